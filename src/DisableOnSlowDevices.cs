@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// It has no members and does nothing when attached.
+/// </summary>
+public class DisableOnSlowDevices : MonoBehaviour
+{
+
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Where a Flurry ad is placed on screen.
+/// </summary>
+public enum FlurryAdPlacement
+{
+	BannerBottom,
+	BannerTop,
+	FullScreen
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Cameras for the level, the menu and the menu fade-in.
+/// </summary>
+public enum LevelCameraIds {
+	CamLevel,
+	CamMenu,
+	CamMenuFadeIn
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty controller; pause needs no scene-side logic.
+/// </summary>
+public class LevelStatePausedController : AbstractFSMStateController {
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public enum MegaHandleType
+{
+   /// <summary>
+   /// Kind of spline handle: positioned or free.
+   /// </summary>
+   Position,
+   Free,
+}

@@ -1,0 +1,4 @@
+public class PanelMissionAccomplishedElements : AbstractPanelDeclarations
+{	
+	public NGUIMissionAchievedWidget missionAchievedWidget;
+}

@@ -1,0 +1,10 @@
+public class WSRequestIAPProducts : WSAbstractRequest
+{
+	public WSRequestIAPProducts() : base(WebserverAction.RequestIAPProducts, "/products.php")
+	{
+	}
+
+	public override void UpdateParameters()
+	{
+	}
+}
