@@ -1,7 +1,12 @@
-// The Unity player's part: builds the scenes and runs the frames (filled in by the start issue).
+using System;
+using UnityEngine;
+
+// The Unity player's part: builds the scenes, loads the first one, then runs the commands read from standard input.
 public static class Program
 {
-    public static void Main(string[] args)
-    {
-    }
+	public static void Main(string[] args)
+	{
+		HostCommands.Start();
+		HostCommands.Run(Console.In, Console.Out);
+	}
 }

@@ -1,5 +1,44 @@
 using UnityEngine;
 
+// Menu input source, polled by its owner through Update; each press of a menu action is raised once
+// through OnButtonDown.
+public abstract class AbstractMenuButtonInput
+{
+    public enum MenuInputAction
+    {
+        Left,
+        Right,
+        Up,
+        Down,
+        Enter,
+        EnterSecondary,
+        Back
+    }
+
+    public delegate void MenuInputActionDelegate(MenuInputAction inputAction);
+
+    public event MenuInputActionDelegate OnButtonDown;
+
+    protected static readonly Logger log = new Logger(typeof(AbstractMenuButtonInput));
+
+    public void Update()
+    {
+        OnUpdate();
+    }
+
+    protected virtual void OnUpdate()
+    {
+    }
+
+    protected void RaiseButtonEvent(MenuInputAction inputAction)
+    {
+        if (OnButtonDown != null)
+        {
+            OnButtonDown(inputAction);
+        }
+    }
+}
+
 /// <summary>
 /// Reads menu input through the OUYA SDK; an action fires once when first held and again only after
 /// every source mapped to it has been released for a whole frame.

@@ -135,7 +135,7 @@ public class AutoEddingtonItemGenerationMethod : AbstractItemGenerationMethod
             }
 		}
 
-		ItemConfigurationPool itemConfigPool = sectionDefinition.itemConfigPool;
+		ItemConfigurationPoolMono itemConfigPool = sectionDefinition.itemConfigPool;
 		var itemConfigs = new List<ItemConfiguration>(itemConfigPool.ItemConfigurations);
 		ItemConfiguration chosenItemConfig = null;
 

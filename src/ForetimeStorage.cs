@@ -249,6 +249,23 @@ public class ForetimeStorage : MonoBehaviour
 		return (Samples.Count >= minimumSamples);
 	}
 
+	// recorded time span, the sum of the sample intervals
+	public float GetActiveStorageDuration()
+	{
+		return Samples.Count > 0 ? GetTimeToIndex(Samples.Count - 1) : 0f;
+	}
+
+	// drops all samples and stops sampling, as after Start
+	public void Reset()
+	{
+		Samples.Clear();
+		EnableSampling = false;
+		manipulatingTime = false;
+		firstFrameInManipulation = true;
+		lastSample = 0;
+		TimeAbsStartReference = 0.0f;
+	}
+
 	public void StartSampling()
 	{
 		// Calling again while sampling keeps the first start time.

@@ -19,7 +19,7 @@ public class HeuristicItemGenerationMethod : AbstractItemGenerationMethod
 	{
 		GeneratedItemDescription lastItem = GetLastGeneratedItem();
 
-		ItemConfigurationPool itemConfigPool = sectionDefinition.itemConfigPool;
+		ItemConfigurationPoolMono itemConfigPool = sectionDefinition.itemConfigPool;
 		List<ItemConfiguration> itemConfigList = itemConfigPool.ItemConfigurations;
 		ItemConfiguration itemConfig = itemConfigList[UnityEngine.Random.Range(0, itemConfigList.Count)];
 
@@ -60,8 +60,8 @@ public class HeuristicItemGenerationMethod : AbstractItemGenerationMethod
 		itemPosition = itemPosition.NewSetX(posX);
 
 		float ypos = LevelController.TerrainQuery.GetHeight(itemPosition.x, itemPosition.z);
-		float distance = Mathf.Lerp(currentItemConfig.minDistanceToGround, currentItemConfig.maxDistanceToGround, UnityEngine.Random.Range(0f, 1f));
-		itemPosition.y = ypos + distance;
+		float groundDistance = Mathf.Lerp(currentItemConfig.minDistanceToGround, currentItemConfig.maxDistanceToGround, UnityEngine.Random.Range(0f, 1f));
+		itemPosition.y = ypos + groundDistance;
 
 		return itemPosition;
 	}

@@ -41,6 +41,29 @@ public class LevelStateFlightController : AbstractFSMStateController
 
     private LevelController LevelController { get; set; }
 
+    // Physics state of the plane; only the slow-motion path of TimeMachine uses it.
+    public class PlanePhysics
+    {
+        public Vector2 TimedVelocityAfterLastUpdateBeforeImpact { get; set; }
+        public Vector2 Velocity { get; set; }
+        public float AngularVelocity { get; set; }
+        public bool IsKinematic { get; private set; }
+        public bool Enabled { get; private set; }
+
+        public void SetKinematic(bool isKinematic, bool keepVelocity)
+        {
+            IsKinematic = isKinematic;
+            if (!keepVelocity) Velocity = Vector2.zero;
+        }
+
+        public void SetEnabled(bool enabled)
+        {
+            Enabled = enabled;
+        }
+    }
+
+    public PlanePhysics PrevPlanePhysics = new PlanePhysics();
+
 	protected override void OnEnter(System.Object onEnterParams)
 	{
         if (GameController.Instance.LevelController.GameCharacter != null) {

@@ -71,7 +71,7 @@ public class PanelTutorialPausedElements : AbstractPanelDeclarations
 
 			var cam = GameController.Instance.LevelController.LevelCameraController.CurrentCamera;
 			var displayPosRel = Vector3.zero;
-			if (CurrentLesson.TutorialDisplayMode == AbstractTutorialLesson.DisplayMode.WorldSpaceTransform)
+			if (CurrentLesson.TutorialDisplayMode == AbstractTutorialLesson.DisplayMode.WorldSpaceRefTransform)
 			{
 				if (CurrentLesson.TutorialReferenceTransform != null)
 				{
@@ -131,7 +131,7 @@ public class PanelTutorialPausedElements : AbstractPanelDeclarations
 	{
 		// Falls back to the down arrow for any hint type not handled below.
 		var hintElement = hintArrowDown;
-		if (CurrentLesson.hintElementType == AbstractTutorialLesson.HintElementType.UpDown)
+		if (CurrentLesson.hintElementType == AbstractTutorialLesson.HintElementType.Arrow)
 		{
 			// A target in the lower half gets the down arrow and one in the upper half the up
 			// arrow; exactly 0.5 counts as upper.

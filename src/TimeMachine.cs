@@ -144,4 +144,10 @@ public class TimeMachine : MonoBehaviour {
             clock.audio.Stop();
         }
     }
+
+    // Starts the clock sound once the delay after entering slow motion has passed.
+    private void DelayPauseUnpause()
+    {
+        GameObject.Find("Clock").audio.Play();
+    }
 }

@@ -1,0 +1,120 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+// "/level_ui_root/Camera" of the level scene: one inactive panel per panel type the level states list (the state
+// machine shows them), with the labels, sliders and buttons they use, buttons named as the handlers compare them.
+public static class LevelUi
+{
+	public static void Create()
+	{
+		GameObject root = Build.Root("level_ui_root");
+		root.AddComponent<UIRoot>();
+		root.AddComponent<LoadingScreen>();
+		GameObject cam = Build.Child(root, "Camera");
+		cam.AddComponent<Camera>();
+		cam.AddComponent<UICamera>();
+		Build.Comp<PanelLoadingScreenElements>(Build.Child(cam, "panel_loading_screen", false));
+
+		Panel<PanelMenuMainElements>(cam, "panel_menu_main", "button_new_game", "button_highscores", "button_shop");
+		PanelLaunchElements launch = Panel<PanelLaunchElements>(cam, "panel_launch");
+		launch.consumableButtons = new List<ConsumableButtonElements>();
+		foreach (string id in new[] { "consumable_coin_magnet", "consumable_forward_boost", "consumable_shield" })
+		{
+			ConsumableButtonElements consumable = Build.Comp<ConsumableButtonElements>(Build.Button(launch.gameObject, "button_" + id, launch));
+			consumable.identifier = id;
+			launch.consumableButtons.Add(consumable);
+		}
+		Panel<PanelDebugInfo>(cam, "panel_debug_info");
+		Panel<PanelFlightElements>(cam, "panel_flight", "button_pause");
+		PanelMissionAccomplishedElements accomplished = Panel<PanelMissionAccomplishedElements>(cam, "panel_mission_accomplished");
+		accomplished.missionAchievedWidget = Build.Comp<NGUIMissionAchievedWidget>(Build.Child(accomplished.gameObject, "mission_achieved_widget"));
+		accomplished.missionAchievedWidget.panelMissionAccomplishedElements = accomplished;
+		Panel<PanelFinishedElements>(cam, "panel_finished", "button_new_game", "button_replay", "button_shop", "button_highscores", "button_tree");
+		PanelMissionsElements missions = Panel<PanelMissionsElements>(cam, "panel_missions");
+		missions.stars = new List<PanelMissionsElements.NGUIMissionStar>();
+		for (int i = 0; i < 5; i++)
+		{
+			PanelMissionsElements.NGUIMissionStar star = new PanelMissionsElements.NGUIMissionStar();
+			GameObject starGo = Build.Child(missions.gameObject, "star_" + i);
+			star.starEmpty = Build.Add<UISprite>(starGo, "star_empty");
+			star.starFull = Build.Add<UISprite>(starGo, "star_full");
+			Build.Clip(star.starFull.gameObject.AddComponent<Animation>(), "star_full", 0.5f);
+			star.particleFX = Build.Add<ParticleSystem>(starGo, "particle_fx");
+			missions.stars.Add(star);
+		}
+		Panel<PanelOptionsIngameElements>(cam, "panel_options_ingame", "button_toggle_ghost", "button_toggle_sound", "button_toggle_music");
+		Panel<PanelToyBoxBackgroundElements>(cam, "panel_toy_box_background");
+		Panel<PanelToyBoxCategoriesElements>(cam, "panel_toy_box_categories", "button_coins", "button_goodies", "button_rockets", "button_lemmings", "button_back");
+		ToyBoxItems(Panel<PanelToyBoxItemsElements>(cam, "panel_toy_box_items", "button_back"));
+		Panel<PanelPausedElements>(cam, "panel_paused", "button_resume", "button_tree", "button_new_game");
+
+		PanelViewHighscoresElements highscores = Panel<PanelViewHighscoresElements>(cam, "panel_view_highscores", "button_back");
+		highscores.highscoreLineRegularPrefab = Entry(highscores, "highscore_line_regular");
+		highscores.highscoreLineBoldPrefab = Entry(highscores, "highscore_line_bold");
+		highscores.highscoreTop1 = Entry(highscores, "highscore_top_1");
+		highscores.highscoreTop2 = Entry(highscores, "highscore_top_2");
+		highscores.highscoreTop3 = Entry(highscores, "highscore_top_3");
+
+		// The left reward box is itself the button "reward_left"; the panel clones it as "reward_right".
+		PanelRewardBoxElements rewards = Panel<PanelRewardBoxElements>(cam, "panel_reward_box");
+		rewards.rewardLeftGO = Build.Comp<NGUIRewardBox>(Build.Button(rewards.gameObject, "reward_left", rewards));
+
+		PanelTutorialPausedElements tutorial = Panel<PanelTutorialPausedElements>(cam, "panel_tutorial_paused", "button_resume");
+		tutorial.hintArrowUp = Hint(tutorial, "hint_arrow_up");
+		tutorial.hintArrowDown = Hint(tutorial, "hint_arrow_down");
+		tutorial.hintControllerStickLeft = Hint(tutorial, "hint_controller_stick_left");
+		tutorial.hintControllerBumperLeft = Hint(tutorial, "hint_controller_bumper_left");
+		foreach (AbstractPanelDeclarations panel in cam.GetComponentsInChildren<AbstractPanelDeclarations>(true)) Build.Fill(panel);
+	}
+
+	// Its unset fields are filled once the special ones are set (end of Create).
+	static T Panel<T>(GameObject cam, string name, params string[] buttons) where T : AbstractPanelDeclarations
+	{
+		GameObject go = Build.Child(cam, name, false);
+		T panel = go.AddComponent<T>();
+		Build.Buttons(go, panel, buttons);
+		return panel;
+	}
+
+	static NGUIHighscoreEntry Entry(Component panel, string name)
+	{
+		return Build.Comp<NGUIHighscoreEntry>(Build.Child(panel.gameObject, name));
+	}
+
+	static TutorialHintElement Hint(Component panel, string name)
+	{
+		return Build.Comp<TutorialHintElement>(Build.Child(panel.gameObject, name));
+	}
+
+	// The item list: a table, a navigation grid on a draggable panel, and an inactive row template whose open part
+	// has one button per action (each title label directly under its button).
+	static void ToyBoxItems(PanelToyBoxItemsElements items)
+	{
+		GameObject navigation = Build.Child(items.gameObject, "navigation");
+		items.draggablePanelItems = navigation.AddComponent<UIDraggablePanel>();
+		items.nguiControllerNavigation = Build.Comp<NGUIControllerNavigation>(navigation);
+		items.tableItems = Build.Add<UITable>(navigation, "table_items");
+
+		GameObject row = Build.Child(items.gameObject, "item_template", false);
+		UIToyBoxItem item = row.AddComponent<UIToyBoxItem>();
+		row.AddComponent<BoxCollider>();
+		ButtonController fold = row.AddComponent<ButtonController>();
+		fold.eventReceiver = row;
+		fold.functionButtonUp = "OnToggleFolding";
+		GameObject open = Build.Child(row, "open");
+		UIToyBoxItemOpen itemOpen = open.AddComponent<UIToyBoxItemOpen>();
+		itemOpen.labelButtonBuyTitle = ButtonLabel(open, "button_buy", itemOpen);
+		itemOpen.labelButtonActivateTitle = ButtonLabel(open, "button_activate", itemOpen);
+		itemOpen.labelButtonUpgradeTitle = ButtonLabel(open, "button_upgrade", itemOpen);
+		Build.Fill(itemOpen);
+		for (int i = 0; i < 3; i++) itemOpen.checkBoxesUpgradeLevel.Add(Build.Add<UICheckbox>(itemOpen.goUpgradeLevels, "level_" + i));
+		item.goOpen = open;
+		Build.Fill(item);
+		items.itemTemplate = row;
+	}
+
+	static UILabel ButtonLabel(GameObject parent, string name, Component receiver)
+	{
+		return Build.Label(Build.Button(parent, name, receiver), "label");
+	}
+}

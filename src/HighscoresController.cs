@@ -1,0 +1,4 @@
+// Created by GameController; nothing uses it yet.
+public class HighscoresController
+{
+}

@@ -1,0 +1,5 @@
+// Element of RocketSimpleController.controlProperties, a list nothing reads.
+[System.Serializable]
+public class LemmingControlProperties
+{
+}

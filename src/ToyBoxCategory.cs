@@ -1,0 +1,11 @@
+public enum ToyBoxCategory
+{
+    Skins,
+    Consumables,
+    JetPacks,
+    Upgradeables,
+    ConsumableStorageFillers,
+    Goodies,
+    InAppPurchase,
+    Lemmings
+}

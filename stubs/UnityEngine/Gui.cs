@@ -1,0 +1,89 @@
+// Stand-in for UnityEngine immediate-mode GUI and text: GUI, GUILayout, GUIStyle, GUISkin, GUIContent, GUIText, TextMesh (value holders; nothing is drawn, buttons are never pressed).
+using System;
+
+namespace UnityEngine
+{
+	public class GUIStyleState { public Color textColor { get; set; } public Texture2D background { get; set; } }
+	public enum TextAnchor { UpperLeft = 0, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+	public class GUIStyle
+	{
+		public GUIStyle() { }
+		public GUIStyle(GUIStyle other) { }
+		public GUIStyleState normal { get; set; } = new GUIStyleState();
+		public GUIStyleState hover { get; set; } = new GUIStyleState();
+		public GUIStyleState active { get; set; } = new GUIStyleState();
+		public int fontSize { get; set; }
+		public bool wordWrap { get; set; }
+		public bool richText { get; set; }
+		public TextAnchor alignment { get; set; }
+	}
+	public class GUISkin : Object
+	{
+		public GUIStyle label = new GUIStyle(), button = new GUIStyle(), box = new GUIStyle(), textField = new GUIStyle();
+	}
+	public class GUIContent
+	{
+		public string text;
+		public Texture image;
+		public GUIContent() { }
+		public GUIContent(string text) { this.text = text; }
+	}
+	public sealed class GUILayoutOption { }
+
+	public static class GUI
+	{
+		public static Color color { get; set; } = Color.white;
+		public static Color backgroundColor { get; set; } = Color.white;
+		public static Color contentColor { get; set; } = Color.white;
+		public static int depth { get; set; }
+		public static bool enabled { get; set; } = true;
+		public static GUISkin skin { get; set; } = new GUISkin();
+		public static void Box(Rect position, string text) { }
+		public static void Label(Rect position, string text) { }
+		public static void Label(Rect position, string text, GUIStyle style) { }
+		public static bool Button(Rect position, string text) { return false; }
+		public static void DrawTexture(Rect position, Texture image) { }
+		public static string TextField(Rect position, string text) { return text; }
+	}
+
+	public static class GUILayout
+	{
+		public static GUILayoutOption Width(float width) { return new GUILayoutOption(); }
+		public static GUILayoutOption Height(float height) { return new GUILayoutOption(); }
+		public static GUILayoutOption ExpandWidth(bool expand) { return new GUILayoutOption(); }
+		public static void BeginArea(Rect screenRect) { }
+		public static void EndArea() { }
+		public static void BeginHorizontal(params GUILayoutOption[] options) { }
+		public static void EndHorizontal() { }
+		public static void BeginVertical(params GUILayoutOption[] options) { }
+		public static void EndVertical() { }
+		public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options) { return scrollPosition; }
+		public static void EndScrollView() { }
+		public static bool Button(string text, params GUILayoutOption[] options) { return false; }
+		public static void Label(string text, params GUILayoutOption[] options) { }
+		public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { }
+		public static void Space(float pixels) { }
+		public static void FlexibleSpace() { }
+		public static string TextField(string text, params GUILayoutOption[] options) { return text; }
+		public static string TextField(string text, GUIStyle style, params GUILayoutOption[] options) { return text; }
+		public static bool Toggle(bool value, string text, params GUILayoutOption[] options) { return value; }
+	}
+
+	public class GUIElement : Behaviour { }
+	public class GUIText : GUIElement
+	{
+		public string text { get; set; } = "";
+		public Material material { get; set; }
+		public Color color { get; set; } = Color.white;
+		public int fontSize { get; set; }
+		public Vector2 pixelOffset { get; set; }
+	}
+	public class GUITexture : GUIElement { public Texture texture; public Color color = Color.white; }
+	public class TextMesh : Component
+	{
+		public string text { get; set; } = "";
+		public Color color { get; set; } = Color.white;
+		public float characterSize { get; set; } = 1f;
+		public int fontSize { get; set; }
+	}
+}

@@ -1,0 +1,275 @@
+// Stand-in for UnityEngine: Time, Input, TouchScreenKeyboard, PlayerPrefs, Application, Screen, SystemInfo, QualitySettings, Debug, attributes, Social.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Text.Json;
+using UnityEngine.SocialPlatforms;
+
+namespace UnityEngine
+{
+	public static class Time
+	{
+		static readonly Stopwatch clock = Stopwatch.StartNew();
+		static double realOffset;
+		internal static float realtime;
+		public static float deltaTime { get; internal set; }
+		public static float time { get; internal set; }
+		public static float fixedTime { get; internal set; }
+		public static int frameCount { get; internal set; }
+		public static float smoothDeltaTime { get; internal set; }
+		public static float fixedDeltaTime { get; set; } = 0.02f;
+		public static float timeScale { get; set; } = 1f;
+		public static float unscaledDeltaTime { get { return 1f / 60f; } }
+		// Real time, but never less than the frames run so far (frames may run faster than real time in tests).
+		public static float realtimeSinceStartup { get { return (float)(clock.Elapsed.TotalSeconds + realOffset); } }
+		internal static void AdvanceFrame(float frame)
+		{
+			double now = clock.Elapsed.TotalSeconds + realOffset;
+			if (now < realtime + frame) realOffset += realtime + frame - now;
+			realtime = realtimeSinceStartup;
+		}
+		internal static void ResetClock()
+		{
+			deltaTime = time = fixedTime = smoothDeltaTime = 0; frameCount = 0; fixedDeltaTime = 0.02f; timeScale = 1f;
+			clock.Restart(); realOffset = 0; realtime = 0;
+		}
+	}
+
+	public enum KeyCode
+	{
+		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
+		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+		UpArrow = 273, DownArrow, RightArrow, LeftArrow,
+		F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
+		Mouse0 = 323, Mouse1, Mouse2,
+		JoystickButton0 = 330, JoystickButton1, JoystickButton2, JoystickButton3
+	}
+	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public struct Touch
+	{
+		public int fingerId;
+		public Vector2 position;
+		public Vector2 deltaPosition;
+		public TouchPhase phase;
+		public int tapCount;
+	}
+
+	// Input values are set by the host (Set* methods); a press shows in GetKeyDown/GetMouseButtonDown for the next frame.
+	public static class Input
+	{
+		static readonly HashSet<string> held = new HashSet<string>(), downNext = new HashSet<string>(), upNext = new HashSet<string>();
+		static HashSet<string> down = new HashSet<string>(), up = new HashSet<string>();
+		static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
+		static Touch[] touchList = new Touch[0];
+		public static Vector3 mousePosition { get; private set; }
+
+		static void Set(string k, bool pressed)
+		{
+			if (pressed && held.Add(k)) downNext.Add(k);
+			if (!pressed && held.Remove(k)) upNext.Add(k);
+		}
+		public static void SetKey(KeyCode key, bool pressed) { Set("k" + key, pressed); }
+		public static void SetMouseButton(int button, bool pressed) { Set("m" + button, pressed); }
+		public static void SetMouse(Vector3 position) { mousePosition = position; }
+		public static void SetMouse(Vector3 position, int button, bool pressed) { mousePosition = position; SetMouseButton(button, pressed); }
+		public static void SetAxis(string axisName, float value) { axes[axisName] = value; }
+		public static void SetTouches(params Vector2[] positions)
+		{
+			touchList = new Touch[positions.Length];
+			for (int i = 0; i < positions.Length; i++) touchList[i] = new Touch { fingerId = i, position = positions[i], phase = TouchPhase.Stationary, tapCount = 1 };
+		}
+		internal static void BeginFrame()
+		{
+			down = new HashSet<string>(downNext); downNext.Clear();
+			up = new HashSet<string>(upNext); upNext.Clear();
+		}
+		internal static void Clear()
+		{
+			held.Clear(); downNext.Clear(); upNext.Clear(); down.Clear(); up.Clear(); axes.Clear();
+			touchList = new Touch[0]; mousePosition = Vector3.zero;
+		}
+
+		public static bool GetKey(KeyCode key) { return held.Contains("k" + key); }
+		public static bool GetKeyDown(KeyCode key) { return down.Contains("k" + key); }
+		public static bool GetKeyUp(KeyCode key) { return up.Contains("k" + key); }
+		public static bool GetMouseButton(int button) { return held.Contains("m" + button); }
+		public static bool GetMouseButtonDown(int button) { return down.Contains("m" + button); }
+		public static bool GetMouseButtonUp(int button) { return up.Contains("m" + button); }
+		public static float GetAxis(string axisName) { float v; return axes.TryGetValue(axisName, out v) ? v : 0f; }
+		public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
+		public static bool anyKey { get { return held.Count > 0; } }
+		public static bool anyKeyDown { get { return down.Count > 0; } }
+		public static int touchCount { get { return touchList.Length; } }
+		public static Touch[] touches { get { return (Touch[])touchList.Clone(); } }
+		public static Touch GetTouch(int index) { return touchList[index]; }
+	}
+
+	public class TouchScreenKeyboard
+	{
+		static TouchScreenKeyboard current;
+		public string text { get; set; }
+		public bool active { get; set; }
+		public bool done { get; set; }
+		public bool wasCanceled { get; set; }
+		public static bool visible { get { return current != null && current.active; } }
+		public static TouchScreenKeyboard Open(string text) { current = new TouchScreenKeyboard { text = text ?? "", active = true }; return current; }
+		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType type, bool autocorrection = true, bool multiline = false, bool secure = false) { return Open(text); }
+		// Host: what the player typed on the open keyboard.
+		public static void SetText(string text) { if (current == null) Open(""); current.text = text; }
+		internal static void Clear() { current = null; }
+	}
+	public enum TouchScreenKeyboardType { Default = 0, ASCIICapable = 1, NumbersAndPunctuation = 2, URL = 3, NumberPad = 4, PhonePad = 5, NamePhonePad = 6, EmailAddress = 7 }
+
+	// Kept in prefs.json under Application.persistentDataPath: loaded on first use, written on every Set/Delete/Save.
+	public static class PlayerPrefs
+	{
+		static Dictionary<string, string[]> prefs;
+		static string file;
+
+		static Dictionary<string, string[]> P
+		{
+			get
+			{
+				if (prefs != null) return prefs;
+				file = Path.Combine(Application.persistentDataPath, "prefs.json");
+				prefs = File.Exists(file) ? JsonSerializer.Deserialize<Dictionary<string, string[]>>(File.ReadAllText(file)) : new Dictionary<string, string[]>();
+				return prefs;
+			}
+		}
+		internal static void Unload() { prefs = null; }
+		static string Get(string key, string type) { string[] v; return P.TryGetValue(key, out v) && v[0] == type ? v[1] : null; }
+		static void Set(string key, string type, string value) { P[key] = new[] { type, value }; Save(); }
+
+		public static int GetInt(string key) { return GetInt(key, 0); }
+		public static int GetInt(string key, int defaultValue) { string v = Get(key, "i"); return v == null ? defaultValue : int.Parse(v); }
+		public static float GetFloat(string key) { return GetFloat(key, 0f); }
+		public static float GetFloat(string key, float defaultValue) { string v = Get(key, "f"); return v == null ? defaultValue : float.Parse(v, System.Globalization.CultureInfo.InvariantCulture); }
+		public static string GetString(string key) { return GetString(key, ""); }
+		public static string GetString(string key, string defaultValue) { return Get(key, "s") ?? defaultValue; }
+		public static void SetInt(string key, int value) { Set(key, "i", value.ToString()); }
+		public static void SetFloat(string key, float value) { Set(key, "f", value.ToString("R", System.Globalization.CultureInfo.InvariantCulture)); }
+		public static void SetString(string key, string value) { Set(key, "s", value ?? ""); }
+		public static bool HasKey(string key) { return P.ContainsKey(key); }
+		public static void DeleteKey(string key) { if (P.Remove(key)) Save(); }
+		public static void DeleteAll() { P.Clear(); Save(); }
+		public static void Save() { string json = JsonSerializer.Serialize(P); File.WriteAllText(file, json); }
+	}
+
+	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
+	public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
+	public enum DeviceType { Unknown = 0, Handheld = 1, Console = 2, Desktop = 3 }
+
+	public static class Application
+	{
+		internal static string loadedLevelNameF = "";
+		public static string loadedLevelName { get { return loadedLevelNameF; } }
+		public static bool isLoadingLevel { get { return false; } }
+		// The host sets these if the game should see another platform or no network.
+		public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
+		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
+		public static bool isEditor { get { return false; } }
+		public static int targetFrameRate { get; set; } = -1;
+		public static string unityVersion { get { return "4.3.4f1"; } }
+		public static string persistentDataPath
+		{
+			get
+			{
+				string dir = Environment.GetEnvironmentVariable("GAME_DATA_DIR");
+				if (string.IsNullOrEmpty(dir)) dir = Path.Combine(Directory.GetCurrentDirectory(), "userdata");
+				Directory.CreateDirectory(dir);
+				return dir;
+			}
+		}
+		public static void LoadLevel(string name) { EngineHost.RequestLoad(name, null); }
+		public static void LoadLevelAdditive(string name) { EngineHost.RequestLoad(name, new AsyncOperation { additive = true }); }
+		public static AsyncOperation LoadLevelAsync(string levelName) { AsyncOperation op = new AsyncOperation(); EngineHost.RequestLoad(levelName, op); return op; }
+		public static AsyncOperation LoadLevelAdditiveAsync(string levelName) { AsyncOperation op = new AsyncOperation { additive = true }; EngineHost.RequestLoad(levelName, op); return op; }
+		public static void Quit() { EngineHost.Quit(); }
+		public static void OpenURL(string url) { }
+	}
+
+	public static class Screen
+	{
+		public static int width { get; set; } = 1920;
+		public static int height { get; set; } = 1080;
+		public static float dpi { get; set; } = 96f;
+		public static bool fullScreen { get; set; } = true;
+		public static int sleepTimeout { get; set; }
+	}
+
+	public static class SystemInfo
+	{
+		public static string deviceModel { get { return "Stand-in Console"; } }
+		public static string deviceName { get { return "stand-in"; } }
+		public static DeviceType deviceType { get { return DeviceType.Console; } }
+		public static string deviceUniqueIdentifier { get { return "0000-stand-in"; } }
+		public static int graphicsDeviceID { get { return 0; } }
+		public static string graphicsDeviceName { get { return "Stand-in GPU"; } }
+		public static string operatingSystem { get { return "Android OS 4.1.2"; } }
+		public static string processorType { get { return "ARMv7"; } }
+		public static int systemMemorySize { get { return 1024; } }
+	}
+
+	public static class QualitySettings
+	{
+		public static string[] names { get { return new[] { "Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic" }; } }
+		public static int currentLevel { get; private set; } = 3;
+		public static void SetQualityLevel(int index, bool applyExpensiveChanges) { currentLevel = index; }
+		public static int GetQualityLevel() { return currentLevel; }
+	}
+
+	public static class Debug
+	{
+		public static void Log(object message) { Console.WriteLine(message); }
+		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
+		public static void LogError(object message) { Console.WriteLine("Error: " + message); }
+		public static void LogException(Exception e) { Console.WriteLine("Exception: " + e); }
+		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
+		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
+	}
+
+	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+	public sealed class RequireComponent : Attribute
+	{
+		public Type m_Type0, m_Type1, m_Type2;
+		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
+		public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
+	}
+	public sealed class HideInInspector : Attribute { }
+	public sealed class SerializeField : Attribute { }
+	public sealed class ExecuteInEditMode : Attribute { }
+	public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
+	public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
+	public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
+
+	public static class Social
+	{
+		static readonly LocalUser user = new LocalUser();
+		public static ILocalUser localUser { get { return user; } }
+		class LocalUser : ILocalUser
+		{
+			public string id { get { return "0"; } }
+			public string userName { get { return "Player"; } }
+			public bool authenticated { get { return false; } }
+			public IUserProfile[] friends { get { return new IUserProfile[0]; } }
+			public void Authenticate(Action<bool> callback) { if (callback != null) callback(false); }
+		}
+	}
+}
+
+namespace UnityEngine.SocialPlatforms
+{
+	public interface IUserProfile
+	{
+		string id { get; }
+		string userName { get; }
+	}
+	public interface ILocalUser : IUserProfile
+	{
+		bool authenticated { get; }
+		IUserProfile[] friends { get; }
+		void Authenticate(Action<bool> callback);
+	}
+}
