@@ -14,6 +14,7 @@ public static class HostCommands
 		EngineHost.RegisterScene(FirstScene, MenuScenes.CatapultLoading);
 		EngineHost.RegisterScene("catapult_menu", MenuScenes.Menu);
 		EngineHost.RegisterScene("s1_lvl_megashapes", LevelScene.Create);
+		EngineHost.RegisterScene("lemming_smash", SmashScene.Create);
 	}
 
 	// Registers the builders and loads the first scene.

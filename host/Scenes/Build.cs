@@ -63,6 +63,12 @@ public static class Build
 		return go;
 	}
 
+	// A button with its title label directly under it; returns the label.
+	public static UILabel ButtonLabel(GameObject parent, string name, Component receiver)
+	{
+		return Label(Button(parent, name, receiver), "label");
+	}
+
 	public static void Buttons(GameObject parent, Component receiver, params string[] names)
 	{
 		foreach (string name in names) Button(parent, name, receiver);

@@ -103,18 +103,13 @@ public static class LevelUi
 		fold.functionButtonUp = "OnToggleFolding";
 		GameObject open = Build.Child(row, "open");
 		UIToyBoxItemOpen itemOpen = open.AddComponent<UIToyBoxItemOpen>();
-		itemOpen.labelButtonBuyTitle = ButtonLabel(open, "button_buy", itemOpen);
-		itemOpen.labelButtonActivateTitle = ButtonLabel(open, "button_activate", itemOpen);
-		itemOpen.labelButtonUpgradeTitle = ButtonLabel(open, "button_upgrade", itemOpen);
+		itemOpen.labelButtonBuyTitle = Build.ButtonLabel(open, "button_buy", itemOpen);
+		itemOpen.labelButtonActivateTitle = Build.ButtonLabel(open, "button_activate", itemOpen);
+		itemOpen.labelButtonUpgradeTitle = Build.ButtonLabel(open, "button_upgrade", itemOpen);
 		Build.Fill(itemOpen);
 		for (int i = 0; i < 3; i++) itemOpen.checkBoxesUpgradeLevel.Add(Build.Add<UICheckbox>(itemOpen.goUpgradeLevels, "level_" + i));
 		item.goOpen = open;
 		Build.Fill(item);
 		items.itemTemplate = row;
-	}
-
-	static UILabel ButtonLabel(GameObject parent, string name, Component receiver)
-	{
-		return Build.Label(Build.Button(parent, name, receiver), "label");
 	}
 }

@@ -33,6 +33,15 @@ public static class MenuScenes
 		mainMenu.nguiMenuRoot = uiRoot;
 		mainMenu.panelLoadingScreenElements = panel;
 		Build.Fill(mainMenu);   // cameraMainMenu, lightsMainMenu
+		// The home area: a decoration shown from player level 2, the mini game's sign (click it with `mouse`) and score.
+		GameObject shed = Build.Child(menuScene, "home_expansion_shed");
+		shed.AddComponent<HomeExpansionUnlock>().unlockLevel = 2;
+		Build.Add<MeshRenderer>(shed, "shed");
+		GameObject sigil = Build.Child(menuScene, "minigame_sigil");
+		sigil.AddComponent<BoxCollider>();
+		sigil.AddComponent<MeshRenderer>();
+		sigil.AddComponent<MiniGameSigil>();
+		Build.Add<TextMesh>(menuScene, "minigame_score_sign").gameObject.AddComponent<MiniGameScoreSign>();
 
 		// GameController sits on a child: its parent is what DontDestroyOnLoad keeps.
 		GameObject logic = Build.Root("game_logic");
@@ -110,7 +119,12 @@ public static class MenuScenes
 
 		h.skins.Add(Item(new ToyBoxItemSkin(), "skin_default", 0, true));
 		h.skins.Add(Item(new ToyBoxItemSkin(), "skin_blue", 2000));
-		h.skins[1].legacyMaterialId = 1;
+		for (int i = 0; i < h.skins.Count; i++)
+		{
+			h.skins[i].legacyMaterialId = i;
+			h.skins[i].lemmingSkin = new Material(Shader.Find("Diffuse"));
+			h.skins[i].lemmingSkin.name = h.skins[i].identifier;
+		}
 
 		ToyBoxItemJetPack jetPack = Item(new ToyBoxItemJetPack(), "jetpack_default", 0, true);
 		jetPack.prefab = Build.Child(go, "jetpack_default");

@@ -1,7 +1,5 @@
 // Stand-in for ClockStone's AudioToolkit AudioController: no sound, only the set of playing audio ids.
-using System;
 using System.Collections.Generic;
-using UnityEngine;
 
 public static class AudioController
 {

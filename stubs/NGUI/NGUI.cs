@@ -1,5 +1,4 @@
 // Stand-in for NGUI 2.x: widgets as MonoBehaviours holding their values (no rendering), NGUITools and UICamera's click events.
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 // Stand-in for the OUYA SDK: controller buttons and axes the host sets, pause/resume listeners the host fires, the gamer id.
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,0 +1,83 @@
+using UnityEngine;
+
+// Builder for the mini game "lemming_smash": six holes whose critters pop up, the score and pop controllers,
+// and one UI object per mini-game state, its buttons sending OnButton to that state's controller.
+public static class SmashScene
+{
+	public static void Create()
+	{
+		GameObject root = Build.Root("smash_ui_root");
+		root.AddComponent<UIRoot>();
+		root.AddComponent<LoadingScreen>();
+		GameObject cam = Build.Child(root, "Camera");
+		cam.AddComponent<Camera>();
+		cam.AddComponent<UICamera>();
+		Build.Comp<PanelLoadingScreenElements>(Build.Child(cam, "panel_loading_screen", false));
+
+		// HoleController finds the score by this name.
+		ScoreController score = Build.Root("score_controller").AddComponent<ScoreController>();
+		score.gameObject.AddComponent<AudioSource>();
+		score.scores = new[] { 10, 20, 50 };
+		score.timeBoni = new[] { 0f, 1f, 2f };
+		score.sessionTime = 30f;
+		score.hitSound = new AudioClip();
+		PopupController popups = Build.Root("popup_controller").AddComponent<PopupController>();
+		popups.scoreController = score;
+		popups.popInterval = 2f;
+		popups.decreasePopIntervalPerSecond = 0.02f;
+		popups.minimumPopInterval = 0.8f;
+		popups.randomHoleInterval = 0.5f;
+		score.popupController = popups;
+		popups.holeControllers = new HoleController[6];
+		GameObject holes = Build.Root("holes");
+		for (int i = 0; i < popups.holeControllers.Length; i++) popups.holeControllers[i] = Hole(holes, i);
+
+		StartMenu menu = Build.Root("start_menu").AddComponent<StartMenu>();
+		menu.scoreController = score;
+		SmashStateInstructionsController instructions = Build.Add<SmashStateInstructionsController>(cam, "state_instructions");
+		instructions.scoreController = score;
+		GameObject panel = Build.Child(instructions.gameObject, "panel_instructions");
+		panel.AddComponent<UIPanel>();
+		instructions.labelButtonMenu = Build.ButtonLabel(panel, "button_menu", instructions);
+		instructions.labelButtonStart = Build.ButtonLabel(panel, "button_start", instructions);
+		menu.smashStateInstructionsController = instructions;
+
+		SmashStatePlayingController playing = Build.Add<SmashStatePlayingController>(cam, "state_playing");
+		playing.scoreController = score;
+		playing.labelButtonPause = Build.ButtonLabel(playing.gameObject, "button_pause", playing);
+		menu.smashStatePlayingController = Build.Fill(playing);
+
+		SmashStateFinishedController finished = Build.Add<SmashStateFinishedController>(cam, "state_finished");
+		finished.scoreController = score;
+		finished.labelButtonMenu = Build.ButtonLabel(finished.gameObject, "button_menu", finished);
+		finished.labelButtonRetry = Build.ButtonLabel(finished.gameObject, "button_retry", finished);
+		finished.labelButtonFacebook = Build.ButtonLabel(finished.gameObject, "button_facebook", finished);
+		menu.smashStateFinishedController = Build.Fill(finished);
+
+		SmashStatePausedController paused = Build.Add<SmashStatePausedController>(cam, "state_paused");
+		paused.scoreController = score;
+		paused.panelInstructions = panel.GetComponent<UIPanel>();
+		paused.buttonInstructionsStart = instructions.labelButtonStart.transform.parent.GetComponent<ButtonController>();
+		paused.labelButtonResume = Build.ButtonLabel(paused.gameObject, "button_resume", paused);
+		menu.smashStatePausedController = paused;
+	}
+
+	// A hole: the critter sits below ground, pops up to y = 1, shows one of three materials, and is hit by a click.
+	static HoleController Hole(GameObject holes, int i)
+	{
+		GameObject go = Build.Child(holes, "hole_" + i);
+		go.transform.position = new Vector3(2f * (i % 3), -1f, 2f * (i / 3));
+		go.AddComponent<BoxCollider>();
+		HoleController hole = go.AddComponent<HoleController>();
+		hole.popoutPositionY = 1f;
+		hole.popTime = 0.3f;
+		hole.rendererDisableY = -0.5f;
+		GameObject critter = Build.Child(go, "lemming");
+		hole.lemmingRenderer = critter.AddComponent<MeshRenderer>();
+		Build.Clip(critter.AddComponent<Animation>(), "look", 1f).wrapMode = WrapMode.Loop;
+		Build.Add<ParticleEmitter>(critter, "smash_particles");
+		hole.lemmingMaterials = new Material[3];
+		for (int m = 0; m < 3; m++) hole.lemmingMaterials[m] = new Material(Shader.Find("Diffuse"));
+		return hole;
+	}
+}
