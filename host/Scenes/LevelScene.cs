@@ -133,7 +133,8 @@ public static class LevelScene
 		GameObject pad = Build.Child(prefabs, "jumppad_simple");
 		pad.AddComponent<BoxCollider>().isTrigger = true;
 		JumpPad jumpPad = Build.Comp<JumpPad>(pad);
-		jumpPad.lemmingExitVelocity = new Vector3(12f, 14f, 0f);
+		jumpPad.lemmingExitVelocity = new Vector3(10f, 10f, 0f);
+		jumpPad.fuel = 0.1f;
 		jumpPad.lemmingCollider = Build.Child(pad, "lemming_collider").AddComponent<BoxCollider>();
 		Build.Clip(pad.AddComponent<Animation>(), "bump_jumppad", 0.5f);
 		pad.AddComponent<PoolableJumppadSimple>().jumpPad = jumpPad;

@@ -67,13 +67,22 @@ public static class LevelUi
 		foreach (AbstractPanelDeclarations panel in cam.GetComponentsInChildren<AbstractPanelDeclarations>(true)) Build.Fill(panel);
 	}
 
-	// Its unset fields are filled once the special ones are set (end of Create).
+	// Its unset fields are filled once the special ones are set (end of Create); its buttons get pad navigation.
 	static T Panel<T>(GameObject cam, string name, params string[] buttons) where T : AbstractPanelDeclarations
 	{
 		GameObject go = Build.Child(cam, name, false);
 		T panel = go.AddComponent<T>();
 		Build.Buttons(go, panel, buttons);
+		if (buttons.Length > 0 && !(panel is PanelToyBoxItemsElements)) Navigation(go);
 		return panel;
+	}
+
+	// The pad walks the object's buttons as one column (up/down select, O clicks).
+	public static void Navigation(GameObject go)
+	{
+		NGUIControllerNavigation navigation = go.AddComponent<NGUIControllerNavigation>();
+		navigation.uiElements = new List<Component>(go.GetComponentsInChildren<ButtonController>(true));
+		navigation.sizeY = navigation.uiElements.Count;
 	}
 
 	static NGUIHighscoreEntry Entry(Component panel, string name)

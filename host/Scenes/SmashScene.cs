@@ -6,7 +6,7 @@ public static class SmashScene
 {
 	public static void Create()
 	{
-		GameObject root = Build.Root("smash_ui_root");
+		GameObject root = Build.Root("UI Root (2D)");   // the name LoadingScreen and PopupHelper look up
 		root.AddComponent<UIRoot>();
 		root.AddComponent<LoadingScreen>();
 		GameObject cam = Build.Child(root, "Camera");
