@@ -56,7 +56,7 @@ public class ItemActivator
     /// </summary>
     public void Update() {
         if (Items != null) {
-            Items.ForEach(item => {
+            new List<GeneratedItemDescription>(Items).ForEach(item => {
                 if (item.GameObject != null) {
                     // Non barrier elements have child objects because they use an audio source as abstraction.
                     // Therefore we have to check if the item has child source objects and these objects are in sight
@@ -67,9 +67,6 @@ public class ItemActivator
                         } else {
                             item.GameObject.SetActive(false);
                             if (sight == SightState.OutOfSightAndAlreadyPassed) {
-                                // Passing this point removes the item from the list being iterated
-                                // by ForEach, so this depends on how RemoveGeneratedItem handles
-                                // that.
                                 this.RemoveGeneratedItem(item);
                             }
                         }
@@ -106,7 +103,7 @@ public class ItemActivator
 
         if(CoinCrateCoins != null)
         {
-            CoinCrateCoins.ForEach(item => 
+            new List<GameObject>(CoinCrateCoins).ForEach(item => 
             {
                 SightState sight = this.CheckSight(item, item.transform);
 				// Crate coins are never hidden here, only removed once they are behind the

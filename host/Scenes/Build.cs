@@ -13,8 +13,8 @@ public static class Build
 		typeof(ParticleSystem), typeof(Animation), typeof(Camera), typeof(TextMesh), typeof(AudioSource), typeof(UIAtlas), typeof(UIFont)
 	};
 
-	// Awake waits until the scene's builder returns (as in Unity), so objects are built active and filled in any order;
-	// Start runs in creation order.
+	// A scene root. Awake waits until the scene's builder returns (as in Unity), so objects are built active and their
+	// fields filled in any order; Start runs in the order the objects were created.
 	public static GameObject Root(string name)
 	{
 		return new GameObject(name);

@@ -111,7 +111,9 @@ public static class LevelScene
 		lemming.AddComponent<Rigidbody>();
 		lemming.AddComponent<SphereCollider>();
 		lemming.AddComponent<TrailRenderer>();
-		Build.Comp<LemmingBaseBehavior>(lemming);
+		LemmingBaseBehavior behavior = Build.Comp<LemmingBaseBehavior>(lemming);
+		behavior.fuelLostPerSecond = 0.1f;            // a full tank lasts 10 s, 4 s while steering
+		behavior.fuelLostPerSecondSteering = 0.25f;
 		lemming.AddComponent<ForetimeStorage>();
 		lemming.AddComponent<TimeMachine>();
 		lemming.AddComponent<LemmingTrailColorizer>();
@@ -134,7 +136,7 @@ public static class LevelScene
 		pad.AddComponent<BoxCollider>().isTrigger = true;
 		JumpPad jumpPad = Build.Comp<JumpPad>(pad);
 		jumpPad.lemmingExitVelocity = new Vector3(10f, 10f, 0f);
-		jumpPad.fuel = 0.1f;
+		jumpPad.fuel = 0f;
 		jumpPad.lemmingCollider = Build.Child(pad, "lemming_collider").AddComponent<BoxCollider>();
 		Build.Clip(pad.AddComponent<Animation>(), "bump_jumppad", 0.5f);
 		pad.AddComponent<PoolableJumppadSimple>().jumpPad = jumpPad;
@@ -145,6 +147,7 @@ public static class LevelScene
 		LemmingFuelRefill refill = Build.Comp<LemmingFuelRefill>(fuel);
 		refill.lemmingExitVelocity = new Vector3(12f, 6f, 0f);
 		refill.hideWhenCollected = true;
+		refill.fuel = 0.25f;
 		Build.Add<MeshRenderer>(fuel, "mesh");
 
 		GameObject coin = Build.Child(prefabs, "coin");
