@@ -1,7 +1,9 @@
 using System;
+using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Text;
+using System.Threading;
 using UnityEngine;
 
 // The player's input loop: one command per line; every command but `wait` is applied, then one frame runs.
@@ -47,7 +49,7 @@ public static class HostCommands
 		switch (p[0])
 		{
 			case "wait":
-				EngineHost.RunSeconds(float.Parse(arg, CultureInfo.InvariantCulture));
+				Wait(float.Parse(arg, CultureInfo.InvariantCulture));
 				return "";
 			case "click":
 				if ((go = GameObject.Find(arg)) == null) return "no active object " + arg + "\n";
@@ -96,6 +98,20 @@ public static class HostCommands
 		}
 		EngineHost.RunFrame();
 		return "";
+	}
+
+	// The player runs 60 frames a real second; tests (RealTime off) run them as fast as they can.
+	public static bool RealTime;
+
+	static void Wait(float seconds)
+	{
+		Stopwatch clock = Stopwatch.StartNew();
+		for (int frame = 1; frame <= Mathf.RoundToInt(seconds * 60f); frame++)
+		{
+			EngineHost.RunFrame();
+			int ahead = frame * 1000 / 60 - (int)clock.ElapsedMilliseconds;
+			if (RealTime && ahead > 0) Thread.Sleep(ahead);
+		}
 	}
 
 	static OuyaSDK.KeyEnum Key(string name)

@@ -6,6 +6,7 @@ public static class Program
 {
 	public static void Main(string[] args)
 	{
+		HostCommands.RealTime = true;
 		HostCommands.Start();
 		HostCommands.Run(Console.In, Console.Out);
 	}

@@ -77,6 +77,14 @@ namespace UnityEngine
 			Animation.AdvanceAll(dt);
 			Send("LateUpdate");
 			Send("OnGUI");
+			// Scene loads first, so that an object destroyed in its own Awake never gets an Update.
+			while (pendingLoads.Count > 0)
+			{
+				KeyValuePair<string, AsyncOperation> l = pendingLoads[0];
+				pendingLoads.RemoveAt(0);
+				LoadScene(l.Key, l.Value != null && l.Value.additive);
+				if (l.Value != null) l.Value.done = true;
+			}
 			for (int i = 0; i < delayedDestroys.Count; i++)
 				if (delayedDestroys[i].Value <= Time.time) { destroyQueue.Add(delayedDestroys[i].Key); delayedDestroys.RemoveAt(i--); }
 			while (destroyQueue.Count > 0)
@@ -84,13 +92,6 @@ namespace UnityEngine
 				Object o = destroyQueue[0];
 				destroyQueue.RemoveAt(0);
 				DestroyNow(o);
-			}
-			while (pendingLoads.Count > 0)
-			{
-				KeyValuePair<string, AsyncOperation> l = pendingLoads[0];
-				pendingLoads.RemoveAt(0);
-				LoadScene(l.Key, l.Value != null && l.Value.additive);
-				if (l.Value != null) l.Value.done = true;
 			}
 		}
 

@@ -30,14 +30,17 @@ public abstract class GameTest : IDisposable
 	{
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dataDir);
 		Environment.SetEnvironmentVariable("WEBSERVICES_BASE_URL", Server.BaseUrl);
-		Restart();
+		EngineHost.Reset();
 	}
 
-	// A new start of the game on the same data folder.
-	protected void Restart()
+	// Starts the game (again, on the same data folder) and runs it to the main menu; a player name skips the name popup.
+	protected void StartGame(string playerName = "Tester")
 	{
 		EngineHost.Reset();
+		if (playerName != null)
+			PlayerPrefs.SetString(PlayerPrefsKeys.playerNickname, playerName);
 		HostCommands.Start();
+		WaitFor(() => CurrentLevelState() == "LevelStateMenuMain");
 	}
 
 	protected string Run(params string[] commands)

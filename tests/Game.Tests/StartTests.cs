@@ -5,7 +5,7 @@ public class StartTests : GameTest
 	[Fact]
 	public void GameStartsToTheMainMenuWithTheCoinBalance()
 	{
-		WaitFor(() => CurrentLevelState() == "LevelStateMenuMain");
+		StartGame(null);
 		string screen = Run("wait 1", "screen");
 		Assert.Contains("state level_state: LevelStateMenuMain", screen);
 		Assert.Contains("panel_menu_main/labelBankAccountCoins: 000000", screen);
