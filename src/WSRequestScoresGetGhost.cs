@@ -1,10 +1,11 @@
 using System.Collections.Generic;
 using System.Text;
+using UnityEngine;
 
 // Get ghost data
 public class WSRequestScoresGetGhost : WSAbstractRequest
 {
-	public WSRequestScoresGetGhost(string udid, string playername, int terrainSeed, List<string> friendIds = null) : base(WebserverAction.RequestGetGhost, GetUrlPatternWithOptionalTable("/scores_ghost_get.php", true) + "udid=" + udid + "&player=" + playername + "&terrainseed=" + terrainSeed.ToString() + CreateFriendsParameter(friendIds), RequestType.GET)
+	public WSRequestScoresGetGhost(string udid, string playername, int terrainSeed, List<string> friendIds = null) : base(WebserverAction.RequestGetGhost, GetUrlPatternWithOptionalTable("/scores_ghost_get.php", true) + "udid=" + WWW.EscapeURL(udid) + "&player=" + WWW.EscapeURL(playername) + "&terrainseed=" + terrainSeed.ToString() + CreateFriendsParameter(friendIds), RequestType.GET)
 	{
 	}
 	

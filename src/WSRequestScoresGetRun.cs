@@ -16,7 +16,7 @@ public class WSRequestScoresGetRun : WSAbstractRequest
 		{ SortCriterion.Duration, "duration"},
 		{ SortCriterion.Coins, "coins"}}; 
 	
-	public WSRequestScoresGetRun(SortCriterion runSortBy, string udid, string playername, string clientVersion) : base(WebserverAction.RequestGetRun, GetUrlPatternWithOptionalTable("/scores_run_get.php", true) + "sort_by=" + sortCriterion[runSortBy] + "&udid=" + udid + "&player=" + playername + "&clientVersion=" + WWW.EscapeURL(clientVersion))
+	public WSRequestScoresGetRun(SortCriterion runSortBy, string udid, string playername, string clientVersion) : base(WebserverAction.RequestGetRun, GetUrlPatternWithOptionalTable("/scores_run_get.php", true) + "sort_by=" + sortCriterion[runSortBy] + "&udid=" + WWW.EscapeURL(udid) + "&player=" + WWW.EscapeURL(playername) + "&clientVersion=" + WWW.EscapeURL(clientVersion))
 	{
 	}
 	

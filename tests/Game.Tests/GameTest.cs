@@ -1,6 +1,11 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Text;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -11,6 +16,7 @@ using Xunit;
 public abstract class GameTest : IDisposable
 {
 	static GameServer server;
+	GameServer ownServer;
 	protected readonly string dataDir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 
 	protected static GameServer Server
@@ -37,10 +43,41 @@ public abstract class GameTest : IDisposable
 	protected void StartGame(string playerName = "Tester")
 	{
 		EngineHost.Reset();
+		ResetGameStatics();
 		if (playerName != null)
 			PlayerPrefs.SetString(PlayerPrefsKeys.playerNickname, playerName);
 		HostCommands.Start();
 		WaitFor(() => CurrentLevelState() == "LevelStateMenuMain");
+	}
+
+	// A start is a new process: the game's static fields get back the values they had after its static constructors ran.
+	static Dictionary<FieldInfo, object> initialStatics;
+
+	static void ResetGameStatics()
+	{
+		if (initialStatics == null)
+		{
+			Type[] types = Array.FindAll(typeof(GameController).Assembly.GetTypes(), t => !t.ContainsGenericParameters);
+			foreach (Type type in types)
+				RuntimeHelpers.RunClassConstructor(type.TypeHandle);
+			initialStatics = new Dictionary<FieldInfo, object>();
+			foreach (Type type in types)
+				foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (!field.IsLiteral && !field.IsInitOnly) initialStatics[field] = field.GetValue(null);
+		}
+		// Collections are copied: the game fills some of them in place.
+		foreach (KeyValuePair<FieldInfo, object> field in initialStatics)
+			field.Key.SetValue(null, field.Value is Array ? ((Array)field.Value).Clone()
+				: field.Value is ICollection ? Activator.CreateInstance(field.Value.GetType(), field.Value) : field.Value);
+	}
+
+	// A server of the test's own on a copy of the shipped data (dataDir/server), used by the game from now on.
+	protected GameServer OwnServer()
+	{
+		ownServer = new GameServer();
+		ownServer.Start(0, Path.Combine(dataDir, "server"));
+		Environment.SetEnvironmentVariable("WEBSERVICES_BASE_URL", ownServer.BaseUrl);
+		return ownServer;
 	}
 
 	protected string Run(params string[] commands)
@@ -58,7 +95,16 @@ public abstract class GameTest : IDisposable
 		{
 			Assert.True(frame < seconds * 60f, "condition not met in time");
 			EngineHost.RunFrame();
+			Thread.Sleep(1); // frames outrun real time: give the server time to answer before a request times out
 		}
+	}
+
+	// Runs frames until the screen shows the text; returns that screen.
+	protected string WaitForScreen(string text)
+	{
+		string screen = null;
+		WaitFor(() => (screen = HostCommands.Screen()).Contains(text));
+		return screen;
 	}
 
 	protected static string CurrentLevelState()
@@ -70,6 +116,7 @@ public abstract class GameTest : IDisposable
 	public void Dispose()
 	{
 		EngineHost.Reset();
+		if (ownServer != null) ownServer.Stop();
 		try { Directory.Delete(dataDir, true); } catch (IOException) { }
 	}
 }
