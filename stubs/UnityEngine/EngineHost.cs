@@ -209,8 +209,9 @@ namespace UnityEngine
 			Component comp = o as Component;
 			if (g != null)
 			{
+				bool active = g.activeInHierarchy;
 				if (g.tr.par != null) { g.tr.par.children.Remove(g.tr); g.tr.par = null; }
-				DestroyTree(g, g.activeInHierarchy);
+				DestroyTree(g, active);
 			}
 			else if (comp != null)
 			{

@@ -41,6 +41,23 @@ public class WebservicesTests : GameTest
 	}
 
 	[Fact]
+	public void RewardTablesAndProductsSignedWithAnotherKeyAreRejected()
+	{
+		GameServer server = OwnServer();
+		File.WriteAllText(Path.Combine(server.DataDir, "config.json"), "{\"ProductsKey\":\"forged\",\"RewardProbabilitiesKey\":\"forged\"}");
+		string log = CapturingLog(() =>
+		{
+			StartGame();
+			WaitFor(() => GameController.Instance.ToyBoxManager != null && Loca.Exists("IAP.CoinsLarge.Price"));
+		}, "/products.php", "/reward_probabilities.php");
+		Assert.Matches(@"/products\.php failed: " + WSErrorCodes.StatusCryptoError, log);
+		Assert.Matches(@"/reward_probabilities\.php\S* failed: " + WSErrorCodes.StatusCryptoError, log);
+		Assert.False(GameController.Instance.ToyBoxManager.IAPProductsReady);
+		Assert.Null(InAppStore.GetProduct("coins_large"));
+		Assert.Equal("Consumables Coins Coins Coins Coins", string.Join(" ", RewardTable<NGUIRewardBox.RewardTypeEnum>("rewardTypesProbability")));
+	}
+
+	[Fact]
 	public void NewerTranslationsAreDownloadedAppliedAndUsedAfterARestart()
 	{
 		GameServer server = OwnServer();
@@ -90,22 +107,13 @@ public class WebservicesTests : GameTest
 	public void WithTheServerStoppedEveryJobEndsInItsErrorPathAndTheMenuGoesOn()
 	{
 		OwnServer().Stop();
-		StringWriter log = new StringWriter();
-		TextWriter console = Console.Out;
-		Console.SetOut(log);
-		try
+		string log = CapturingLog(() =>
 		{
 			StartGame();
 			ClickOnMenu("button_highscores");
-			string[] jobs = { "/products.php", "/loca.php", "/game_news.php", "/reward_probabilities.php", "/scores_run_get.php" };
-			WaitFor(() => jobs.All(job => log.ToString().Split('\n').Any(line => line.Contains(job) && line.Contains(" failed: "))));
-		}
-		finally
-		{
-			Console.SetOut(console);
-		}
-		Assert.Contains("Unable to download products", log.ToString());
-		Assert.Contains("Failed to download loca update information.", log.ToString());
+		}, "/products.php", "/loca.php", "/game_news.php", "/reward_probabilities.php", "/scores_run_get.php");
+		Assert.Contains("Unable to download products", log);
+		Assert.Contains("Failed to download loca update information.", log);
 		Assert.Equal("Consumables Coins Coins Coins Coins", string.Join(" ", RewardTable<NGUIRewardBox.RewardTypeEnum>("rewardTypesProbability")));
 		Assert.Equal("IAP.CoinsSmall.Title", Loca.Get("IAP.CoinsSmall.Title"));
 
@@ -117,6 +125,24 @@ public class WebservicesTests : GameTest
 		Assert.DoesNotContain("popup", screen);
 		ClickOnMenu("button_new_game");
 		Assert.Equal("LevelStateLaunch", CurrentLevelState());
+	}
+
+	// Runs the game with its log captured until each of the requests has failed; returns the log.
+	string CapturingLog(Action run, params string[] failedRequests)
+	{
+		StringWriter log = new StringWriter();
+		TextWriter console = Console.Out;
+		Console.SetOut(log);
+		try
+		{
+			run();
+			WaitFor(() => failedRequests.All(job => log.ToString().Split('\n').Any(line => line.Contains(job) && line.Contains(" failed: "))));
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
+		return log.ToString();
 	}
 
 	// The main menu ignores clicks while a popup shows and for a second after: click until it leaves the menu.
