@@ -88,7 +88,7 @@ public static class Build
 			else if (Array.IndexOf(widgets, t) >= 0) v = Child(c.gameObject, f.Name).AddComponent(t);
 			else if (t.IsArray) v = Array.CreateInstance(t.GetElementType(), 0);
 			else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) v = Activator.CreateInstance(t);
-			else if (t.IsClass && !t.IsAbstract && t.IsSerializable && !typeof(UnityEngine.Object).IsAssignableFrom(t) && t.GetConstructor(Type.EmptyTypes) != null) v = Activator.CreateInstance(t);
+			else if (t.IsClass && !t.IsAbstract && t.IsDefined(typeof(SerializableAttribute), false) && !typeof(UnityEngine.Object).IsAssignableFrom(t) && t.GetConstructor(Type.EmptyTypes) != null) v = Activator.CreateInstance(t);
 			if (v is Animation) Clip((Animation)v, f.Name, 1f);
 			if (v != null) f.SetValue(c, v);
 		}
