@@ -20,6 +20,18 @@ public static class Build
 		return new GameObject(name);
 	}
 
+	// "<rootName>/Camera/panel_loading_screen", as the loading screens and PopupHelper look it up: an NGUI root, its UI
+	// camera and the loading screen panel.
+	public static PanelLoadingScreenElements UiRoot(string rootName, bool panelActive, out GameObject root)
+	{
+		root = Root(rootName);
+		root.AddComponent<UIRoot>();
+		GameObject camera = Child(root, "Camera");
+		camera.AddComponent<Camera>();
+		camera.AddComponent<UICamera>();
+		return Comp<PanelLoadingScreenElements>(Child(camera, "panel_loading_screen", panelActive));
+	}
+
 	// An asset to instantiate: outside the scene, never updated.
 	public static GameObject Prefab(string name)
 	{

@@ -7,13 +7,9 @@ public static class LevelUi
 {
 	public static void Create()
 	{
-		GameObject root = Build.Root("level_ui_root");
-		root.AddComponent<UIRoot>();
+		GameObject root;
+		GameObject cam = Build.UiRoot("level_ui_root", false, out root).transform.parent.gameObject;
 		root.AddComponent<LoadingScreen>();
-		GameObject cam = Build.Child(root, "Camera");
-		cam.AddComponent<Camera>();
-		cam.AddComponent<UICamera>();
-		Build.Comp<PanelLoadingScreenElements>(Build.Child(cam, "panel_loading_screen", false));
 
 		Panel<PanelMenuMainElements>(cam, "panel_menu_main", "button_new_game", "button_highscores", "button_shop");
 		PanelLaunchElements launch = Panel<PanelLaunchElements>(cam, "panel_launch");

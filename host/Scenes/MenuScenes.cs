@@ -4,21 +4,10 @@ using UnityEngine;
 // Builders for the start-up scenes: the first loading screen and the menu scene with the persistent game logic.
 public static class MenuScenes
 {
-	// "UI Root (2D)/Camera/panel_loading_screen", as the loading screens and PopupHelper look it up.
-	static PanelLoadingScreenElements UiRoot(out GameObject root)
-	{
-		root = Build.Root("UI Root (2D)");
-		root.AddComponent<UIRoot>();
-		GameObject camera = Build.Child(root, "Camera");
-		camera.AddComponent<Camera>();
-		camera.AddComponent<UICamera>();
-		return Build.Comp<PanelLoadingScreenElements>(Build.Child(camera, "panel_loading_screen"));
-	}
-
 	public static void CatapultLoading()
 	{
 		GameObject uiRoot;
-		PanelLoadingScreenElements panel = UiRoot(out uiRoot);
+		PanelLoadingScreenElements panel = Build.UiRoot("UI Root (2D)", true, out uiRoot);
 		GameObject loader = Build.Root("loading_screen");
 		loader.AddComponent<CatapultLoadingScreen>().panelLoadingScreenElements = panel;
 	}
@@ -26,7 +15,7 @@ public static class MenuScenes
 	public static void Menu()
 	{
 		GameObject uiRoot;
-		PanelLoadingScreenElements panel = UiRoot(out uiRoot);
+		PanelLoadingScreenElements panel = Build.UiRoot("UI Root (2D)", true, out uiRoot);
 
 		GameObject menuScene = Build.Root("main_menu_scene");
 		MainMenu mainMenu = menuScene.AddComponent<MainMenu>();

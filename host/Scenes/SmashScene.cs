@@ -6,13 +6,9 @@ public static class SmashScene
 {
 	public static void Create()
 	{
-		GameObject root = Build.Root("UI Root (2D)");   // the name LoadingScreen and PopupHelper look up
-		root.AddComponent<UIRoot>();
+		GameObject root;
+		GameObject cam = Build.UiRoot("UI Root (2D)", false, out root).transform.parent.gameObject;
 		root.AddComponent<LoadingScreen>();
-		GameObject cam = Build.Child(root, "Camera");
-		cam.AddComponent<Camera>();
-		cam.AddComponent<UICamera>();
-		Build.Comp<PanelLoadingScreenElements>(Build.Child(cam, "panel_loading_screen", false));
 
 		// HoleController finds the score by this name.
 		ScoreController score = Build.Root("score_controller").AddComponent<ScoreController>();
