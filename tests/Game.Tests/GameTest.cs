@@ -27,6 +27,8 @@ public abstract class GameTest : IDisposable
 			{
 				server = new GameServer();
 				server.Start(0, Path.Combine(Path.GetTempPath(), "game-server-" + Guid.NewGuid().ToString("N")));
+				// Warmed up once: frames outrun real time, and a cold first answer could pass the game's request timeout.
+				new System.Net.Http.HttpClient().GetStringAsync(server.BaseUrl + "/game_news.php").Wait();
 			}
 			return server;
 		}
