@@ -284,11 +284,6 @@ public class GameServer
 				reply["AssetBundles"] = bundles;
 				break;
 			}
-			case "/addscore.php":
-				break;
-			case "/highscores.php":
-				// Plain text, one "rank<TAB>player<TAB>meters" line per player.
-				return string.Concat(Players(r => r.Meters).Select((p, i) => (i + 1) + "\t" + p[0].Player + "\t" + p[0].Meters.ToString(CultureInfo.InvariantCulture) + "\n"));
 			default:
 				return null;
 		}

@@ -148,7 +148,12 @@ public class WebservicesTests : GameTest
 	// The main menu ignores clicks while a popup shows and for a second after: click until it leaves the menu.
 	void ClickOnMenu(string button)
 	{
-		WaitFor(() => CurrentLevelState() != "LevelStateMenuMain" || Run("click " + button) == null);
+		WaitFor(() =>
+		{
+			if (CurrentLevelState() != "LevelStateMenuMain") return true;
+			Run("click " + button);
+			return false;
+		});
 	}
 
 	// The reward box's weighted tables (private to the game).
