@@ -1,0 +1,50 @@
+using System.IO;
+using System.Linq;
+using Syvovio.AssetBundleManager;
+using UnityEngine;
+using Xunit;
+
+// Stage asset bundles (issue 12): the AssetBundleManager as a caller starts and ticks it, and DownloadManager's stage calls.
+public class StageBundlesTests : GameTest
+{
+	[Fact]
+	public void BundlesDownloadOneAtATimeComeFromTheCacheAtTheNextStartAndUpdatesAreReported()
+	{
+		GameServer server = OwnServer();
+		StartGame();
+		AssetBundleManager manager = new AssetBundleManager(server.BaseUrl, "stages.php");
+		manager.Start();
+		WaitFor(() =>
+		{
+			manager.Update();
+			Assert.False(DownloadManagerSimple.Instance.IsDownloadingStage(1) && DownloadManagerSimple.Instance.IsDownloadingStage(2));
+			return manager.DownloadedAssetBundlesInfo.AssetBundles.Count == 2;
+		});
+		Assert.Contains("\"UniqueID\":2,\"Version\":1", File.ReadAllText(Path.Combine(dataDir, "downloaded_content.dat")));
+		Assert.False(manager.AreNewOrUpdatedAssetBundlesOnServer());
+
+		string stage1 = server.BaseUrl + "/files/stage_1.unity3d";
+		File.Delete(Path.Combine(server.DataDir, "files", "stage_1.unity3d"));
+		File.WriteAllText(Path.Combine(server.DataDir, "bundles.json"),
+			"{\"AssetBundles\":[{\"UniqueID\":1,\"Version\":1,\"Url\":\"stage_1.unity3d\"},{\"UniqueID\":2,\"Version\":2,\"Url\":\"stage_2.unity3d\"}]}");
+		StartGame();
+		manager = new AssetBundleManager(server.BaseUrl, "stages.php");
+		Assert.NotNull(DownloadManagerSimple.Instance.GetLoadedAssetBundle(stage1, 1));
+		manager.Start();
+		WaitFor(manager.AreNewOrUpdatedAssetBundlesOnServer);
+		AssetBundleDescription update = manager.GetUpdatableAssetBundles().Single();
+		Assert.Equal(2, update.Version);
+		DownloadManagerSimple.Instance.UnloadStageAssetBundle(stage1);
+		Assert.Null(DownloadManagerSimple.Instance.GetLoadedAssetBundle(stage1, 1));
+
+		DownloadManager downloads = GameController.Instance.DownloadManager;
+		AssetBundle finished = null;
+		downloads.DownloadStageAssetBundle(update, (bundle, stage, error) => finished = bundle);
+		Assert.True(downloads.IsDownloadingStage(2));
+		WaitFor(() => finished != null);
+		Assert.False(downloads.IsDownloadingStage(2));
+		Assert.Same(finished, downloads.GetLoadedAssetBundle(update.Url, 2));
+		downloads.UnloadStageAssetBundle(update.Url);
+		Assert.Null(downloads.GetLoadedAssetBundle(update.Url, 2));
+	}
+}
