@@ -154,6 +154,7 @@ public abstract class AbstractToyBoxItemUpgradeable : AbstractToyBoxItem
         base.LoadFromDisk();
         // Missing saves start at level 0.
         CurrentLevel = EncryptedPlayerPrefs.GetInt("ToyBox.Item.Upgradeable.CurrentLevel." + identifier, 0);
+        UpdateCosts();
     }
 
     public override void SaveToDisk()

@@ -87,8 +87,13 @@ public class LevelStateToyBox : AbstractFSMState
 		
 		GameController.Instance.LevelController.GhostPlayer.Stop();
 		
-		// Every entry starts on the category list, whatever view was open last time.
+		// Every entry starts on the category list, whatever view was open last time, unless the
+		// caller names the category to open.
 		this.CurrentToyBoxState = ToyBoxState.CategoriesView;
+		if (onEnterParams is ToyBoxCategory)
+		{
+			this.LoadToyBoxDetailView((ToyBoxCategory)onEnterParams);
+		}
 	}
 
 	protected override void OnLeave()

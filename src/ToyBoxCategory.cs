@@ -7,5 +7,5 @@ public enum ToyBoxCategory
     ConsumableStorageFillers,
     Goodies,
     InAppPurchase,
-    Lemmings
+    Lemmings = Skins // the toy box's lemmings page: the skins under another name
 }

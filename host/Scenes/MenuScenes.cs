@@ -75,8 +75,8 @@ public static class MenuScenes
 		return sprites;
 	}
 
-	// The shop's items: the three consumables with their upgrades, one skin, one jet pack, storage fillers and
-	// mission skips. Prices are plain round numbers.
+	// The shop's items: the three consumables with their upgrades, two skins, two jet packs (the first of each is the
+	// default), storage fillers and mission skips. Prices are plain round numbers.
 	static ToyBoxItemHolder ToyBox(GameObject go)
 	{
 		ToyBoxItemHolder h = Build.Comp<ToyBoxItemHolder>(go);
@@ -115,17 +115,21 @@ public static class MenuScenes
 			h.skins[i].lemmingSkin.name = h.skins[i].identifier;
 		}
 
-		ToyBoxItemJetPack jetPack = Item(new ToyBoxItemJetPack(), "jetpack_default", 0, true);
-		jetPack.prefab = Build.Child(go, "jetpack_default");
-		for (int i = 0; i < 3; i++)
+		// The large jet pack's tank is twice the default one's at each level.
+		foreach (string id in new[] { "jetpack_default", "jetpack_large" })
 		{
-			ToyBoxItemUpgradeLevelJetPack level = Level(new ToyBoxItemUpgradeLevelJetPack(), i);
-			level.rocketTankProperties = new RocketTankProperties();
-			level.rocketTankProperties.tankSize = 1f + i * 0.5f;
-			level.rocketTankProperties.tankFillAtStart = level.rocketTankProperties.tankSize;
-			jetPack.jetPackLevels.Add(level);
+			ToyBoxItemJetPack jetPack = Item(new ToyBoxItemJetPack(), id, 0, h.jetPacks.Count == 0);
+			jetPack.prefab = Build.Child(go, id);
+			for (int i = 0; i < 3; i++)
+			{
+				ToyBoxItemUpgradeLevelJetPack level = Level(new ToyBoxItemUpgradeLevelJetPack(), i);
+				level.rocketTankProperties = new RocketTankProperties();
+				level.rocketTankProperties.tankSize = (1f + i * 0.5f) * (h.jetPacks.Count + 1);
+				level.rocketTankProperties.tankFillAtStart = level.rocketTankProperties.tankSize;
+				jetPack.jetPackLevels.Add(level);
+			}
+			h.jetPacks.Add(jetPack);
 		}
-		h.jetPacks.Add(jetPack);
 
 		foreach (string id in new[] { "coin_magnet", "forward_boost", "shield" })
 		{
