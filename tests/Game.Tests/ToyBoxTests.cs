@@ -1,0 +1,192 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Playing as the player does: the menu, the toy box's pages and rows, its messages, and flights to the results.
+public abstract class PlayingTest : GameTest
+{
+	protected static GameController Game { get { return GameController.Instance; } }
+
+	// Starts the game to the main menu with the given coins and the server's news dismissed.
+	protected void StartPlaying(int coins = 0)
+	{
+		StartGame();
+		WaitForScreen("/labelTitle: Welcome\n");
+		Dismiss();
+		Game.BankAccount.Collect(ToyBoxCurrency.Coins, coins);
+	}
+
+	// The main menu ignores clicks while a popup shows and for a second after: click until it leaves the menu.
+	protected void ClickOnMenu(string button)
+	{
+		WaitFor(() => CurrentLevelState() != "LevelStateMenuMain" || Run("click " + button) == null);
+	}
+
+	// Presses a button of the open row; returns the toy box's message and dismisses it.
+	protected string Press(string button)
+	{
+		string message = Run("click " + button, "screen").Split("labelText: ").Last();
+		Dismiss();
+		return message.Substring(0, message.IndexOf("\nlabel"));
+	}
+
+	// A popup counts as shown from its first frame on: a click before that would leave the count set.
+	protected void Dismiss()
+	{
+		Run("wait 0.05", "click button_ok");
+		WaitFor(() => !AbstractPopup.PopupVisible);
+	}
+
+	// Runs the flight that has begun until the results screen has counted everything up.
+	protected string FlyToResults()
+	{
+		WaitFor(() => CurrentLevelState() == "LevelStateFinished" && GameObject.Find("/finished_state").GetComponent<FSMSystem>().CurrentStateName == "FinishedStateIdleFinish", 120f);
+		return Run("screen");
+	}
+
+	protected static bool Shown(string name)
+	{
+		return GameObject.Find(name) != null;
+	}
+}
+
+public class ToyBoxTests : PlayingTest
+{
+	const string Rows = "panel_toy_box_items/navigation/table_items/";
+
+	[Fact]
+	public void TheToyBoxIsBrowsedFromTheMenuAndFromTheResults()
+	{
+		StartPlaying();
+		ClickOnMenu("button_shop");
+		Assert.True(Shown("panel_toy_box_categories"));
+		string screen = Run("click button_lemmings", "screen");
+		Assert.Contains(Rows + "item_00_closed/labelTitle: Classic\n", screen);
+		Assert.Contains(Rows + "item_01_closed/labelTitle: Blue\n", screen);
+		Assert.Contains(Rows + "item_01_closed/labelButtonAmount: 2000\n", screen);
+		Assert.False(Shown("panel_toy_box_categories"));
+
+		Assert.Contains("item_01_closed/open/labelDescription: A blue look.\n", Run("click item_01_closed", "screen"));
+		screen = Run("click item_00_closed", "screen");
+		Assert.Contains("item_00_closed/open/labelDescription: The classic look.\n", screen);
+		Assert.DoesNotContain("item_01_closed/open", screen);
+		Assert.DoesNotContain("/open/", Run("click item_00_closed", "screen"));
+
+		Run("click button_back");
+		Assert.True(Shown("panel_toy_box_categories"));
+		screen = Run("click button_rockets", "screen");
+		Assert.Contains(Rows + "item_00_closed/labelTitle: Jet pack\n", screen);
+		Assert.Contains(Rows + "item_01_closed/labelTitle: Large jet pack\n", screen);
+		Run("click button_back", "click button_back");
+		Assert.Equal("LevelStateMenuMain", CurrentLevelState());
+
+		ClickOnMenu("button_new_game");
+		FlyToResults();
+		Run("click button_shop");
+		Assert.Equal("LevelStateToyBox", CurrentLevelState());
+		Assert.Contains(Rows + "item_00_closed/labelTitle: 5 coin magnets\n", Run("click button_goodies", "screen"));
+		Run("click button_back", "click button_back");
+		Assert.Equal("LevelStateFinished", CurrentLevelState());
+	}
+
+	[Fact]
+	public void FillersAndSkinsAreBoughtWithCoinsAndRefusedWhenTheCoinsFallShort()
+	{
+		StartPlaying(2500);
+		ClickOnMenu("button_shop");
+		Run("click button_goodies", "click item_00_closed");
+		Assert.Equal("Purchased\nThe item is yours.", Press("button_buy"));
+		string screen = Run("screen");
+		Assert.Contains("/labelNumCoins: 001500\n", screen);
+		Assert.Contains("/labelConsumableStorageCoinMagnet: 5\n", screen);
+
+		Run("click button_back", "click button_lemmings", "click item_01_closed");
+		Assert.Equal("Not enough money\nYou do not have enough coins for this item.", Press("button_buy"));
+		Assert.Contains("/labelNumCoins: 001500\n", Run("screen"));
+		Assert.True(Shown("item_01_closed/open/button_buy"));
+
+		Game.BankAccount.Collect(ToyBoxCurrency.Coins, 500);
+		Assert.Equal("Purchased\nThe item is yours.", Press("button_buy"));
+		screen = Run("screen");
+		Assert.Contains("/labelNumCoins: 000000\n", screen);
+		Assert.Contains("item_01_closed/open/button_activate/label: Use\n", screen);
+		Assert.DoesNotContain("item_01_closed/labelButtonAmount", screen);
+	}
+
+	[Fact]
+	public void AnActivatedSkinAndJetPackAreUsedInTheNextFlight()
+	{
+		StartPlaying(3000);
+		ClickOnMenu("button_shop");
+		Run("click button_lemmings", "click item_01_closed");
+		Press("button_buy");
+		Assert.Equal("Activated\nThe item is now in use.", Press("button_activate"));
+		Assert.True(Shown("item_01_closed/goActivatedMarker"));
+		Assert.False(Shown("item_00_closed/goActivatedMarker"));
+		Run("click button_back", "click button_rockets", "click item_01_closed");
+		Assert.Contains("item_01_closed/labelButtonAmount: 1000\n", Run("screen"));
+		Press("button_buy");
+		Press("button_activate");
+		Run("click button_back", "click button_back");
+
+		ClickOnMenu("button_new_game");
+		WaitFor(() => CurrentLevelState() == "LevelStateFlight");
+		LemmingBaseBehavior lemming = Game.LevelController.GameCharacter;
+		Assert.Equal("skin_blue", lemming.GetComponentInChildren<LemmingMaterial>().renderer.material.name);
+		Assert.Equal(2f, lemming.RocketTankProperties.tankSize);
+	}
+
+	[Fact]
+	public void AnUpgradeRaisesThePriceAndTakesEffectAtTheNextLaunch()
+	{
+		StartPlaying(1000);
+		ClickOnMenu("button_shop");
+		Run("click button_goodies");
+		Assert.Contains(Rows + "item_04_closed/labelTitle: Forward boost upgrade\n", Run("screen"));
+		Assert.Contains("item_04_closed/labelButtonAmount: 1000\n", Run("click item_04_closed", "screen"));
+		Assert.Equal("Purchased\nThe item is yours.", Press("button_upgrade"));
+		string screen = Run("screen");
+		Assert.Contains("item_04_closed/labelButtonAmount: 2000\n", screen);
+		Assert.Contains("item_04_closed/open/labelDescription: Makes the forward boost push further. Level 2.\n", screen);
+		Assert.Contains("/labelNumCoins: 000000\n", screen);
+		Run("click button_back", "click button_back");
+
+		ClickOnMenu("button_new_game");
+		Assert.Equal(200f, Game.LevelController.ForwardBoostDistance);
+	}
+
+	[Fact]
+	public void ABoostAtLaunchComesFromStorageThenFromCoinsThenOpensTheCoinsPage()
+	{
+		StartPlaying(250);
+		Game.ToyBoxManager.AddAmountToConsumableItem("consumable_forward_boost");
+		ClickOnMenu("button_new_game");
+		Assert.Equal("LevelStateLaunch", CurrentLevelState());
+
+		Run("click button_consumable_forward_boost");
+		Assert.Equal(100f, Game.LevelController.CurrentForwardBoostDistance);
+		Assert.Equal(0, Game.ToyBoxManager.GetStorageAmountForConsumableItem("consumable_forward_boost"));
+		Run("click button_consumable_coin_magnet");
+		Assert.True(Game.LevelController.IsCoinMagnetPowerupEnabled);
+		Assert.Equal(0, Game.BankAccount.GetAmount(ToyBoxCurrency.Coins));
+
+		Run("click button_consumable_shield", "wait 0.1");
+		Assert.Equal("LevelStateToyBox", CurrentLevelState());
+		Assert.Contains(Rows + "item_00_closed/labelTitle: 1000 Coins\n", WaitForScreen("1000 Coins"));
+		Assert.Equal(0f, Game.LevelController.ShieldActiveTimeLeft);
+	}
+
+	[Fact]
+	public void InAppCoinsAreRefusedByTheBillingStandInAndNoCoinsAreCredited()
+	{
+		StartPlaying();
+		WaitFor(() => Game.ToyBoxManager.IAPProductsReady);
+		ClickOnMenu("button_shop");
+		Run("click button_coins", "click item_00_closed", "click button_buy");
+		string screen = WaitForScreen("popup_toybox_message");
+		Assert.Contains("/labelText: Error\nThe purchase could not be completed.\n", screen);
+		Dismiss();
+		Assert.Equal(0, Game.BankAccount.GetAmount(ToyBoxCurrency.Coins));
+		Assert.Contains("/labelNumCoins: 000000\n", Run("screen"));
+	}
+}
