@@ -83,6 +83,8 @@ public abstract class AbstractFSMState
 		if (StateController != null)
 		{
 			StateController.enabled = true;
+			// A state without panels has its controller's object as its screen.
+			if (PanelDeclarations.Count == 0) StateController.gameObject.SetActive(true);
 		}
 
 		OnEnter(onEnterParams);
@@ -119,6 +121,7 @@ public abstract class AbstractFSMState
 		if (StateController != null)
 		{
 			StateController.enabled = false;
+			if (PanelDeclarations.Count == 0) StateController.gameObject.SetActive(false);
 		}
 	}
 

@@ -31,6 +31,7 @@ public class MainMenu : MonoBehaviour
 	{
 		this.IsLoadingLevel = false;
 		this.IsLevelLoaded = false;
+		GameController.Instance.MainMenuController = this;
 		
 		// Caps the frame rate at 30 for the menu and everything after it.
 		Application.targetFrameRate = 30;

@@ -38,13 +38,17 @@ public static class LevelUi
 			star.particleFX = Build.Add<ParticleSystem>(starGo, "particle_fx");
 			missions.stars.Add(star);
 		}
-		Panel<PanelOptionsIngameElements>(cam, "panel_options_ingame", "button_toggle_ghost", "button_toggle_sound", "button_toggle_music");
+		// The options toggles show beside the results and pause screens: those screens' pad navigation walks them too.
+		PanelOptionsIngameElements options = Panel<PanelOptionsIngameElements>(cam, "panel_options_ingame");
+		Build.Buttons(options.gameObject, options, "button_toggle_ghost", "button_toggle_sound", "button_toggle_music");
+		OptionsNavigation(cam.transform.Find("panel_finished"), options);
 		Panel<PanelToyBoxBackgroundElements>(cam, "panel_toy_box_background");
 		Panel<PanelToyBoxCategoriesElements>(cam, "panel_toy_box_categories", "button_coins", "button_goodies", "button_rockets", "button_lemmings", "button_back");
 		ToyBoxItems(Panel<PanelToyBoxItemsElements>(cam, "panel_toy_box_items", "button_back"));
-		Panel<PanelPausedElements>(cam, "panel_paused", "button_resume", "button_tree", "button_new_game");
+		OptionsNavigation(Panel<PanelPausedElements>(cam, "panel_paused", "button_resume", "button_tree", "button_new_game"), options);
 
 		PanelViewHighscoresElements highscores = Panel<PanelViewHighscoresElements>(cam, "panel_view_highscores", "button_back");
+		Build.Comp<OUYAButtonController>(highscores.transform.Find("button_back").gameObject); // A presses back
 		highscores.highscoreLineRegularPrefab = Entry(highscores, "highscore_line_regular");
 		highscores.highscoreLineBoldPrefab = Entry(highscores, "highscore_line_bold");
 		highscores.highscoreTop1 = Entry(highscores, "highscore_top_1");
@@ -78,6 +82,13 @@ public static class LevelUi
 	{
 		NGUIControllerNavigation navigation = go.AddComponent<NGUIControllerNavigation>();
 		navigation.uiElements = new List<Component>(go.GetComponentsInChildren<ButtonController>(true));
+		navigation.sizeY = navigation.uiElements.Count;
+	}
+
+	static void OptionsNavigation(Component panel, PanelOptionsIngameElements options)
+	{
+		NGUIControllerNavigation navigation = panel.GetComponent<NGUIControllerNavigation>();
+		navigation.uiElements.AddRange(options.GetComponentsInChildren<ButtonController>(true));
 		navigation.sizeY = navigation.uiElements.Count;
 	}
 

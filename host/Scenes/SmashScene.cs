@@ -1,7 +1,8 @@
 using UnityEngine;
 
 // Builder for the mini game "lemming_smash": six holes whose critters pop up, the score and pop controllers,
-// and one UI object per mini-game state, its buttons sending OnButton to that state's controller.
+// and one UI object per mini-game state (the pause screen reuses the instructions' panel), its buttons sending OnButton
+// to that state's controller; O presses a screen's main button, A its menu button.
 public static class SmashScene
 {
 	public static void Create()
@@ -30,23 +31,23 @@ public static class SmashScene
 
 		StartMenu menu = Build.Root("start_menu").AddComponent<StartMenu>();
 		menu.scoreController = score;
-		SmashStateInstructionsController instructions = Build.Add<SmashStateInstructionsController>(cam, "state_instructions");
+		SmashStateInstructionsController instructions = Build.Add<SmashStateInstructionsController>(cam, "panel_instructions");
 		instructions.scoreController = score;
-		GameObject panel = Build.Child(instructions.gameObject, "panel_instructions");
+		GameObject panel = instructions.gameObject;
 		panel.AddComponent<UIPanel>();
-		instructions.labelButtonMenu = Build.ButtonLabel(panel, "button_menu", instructions);
-		instructions.labelButtonStart = Build.ButtonLabel(panel, "button_start", instructions);
+		instructions.labelButtonMenu = Pad(Build.ButtonLabel(panel, "button_menu", instructions), OuyaSDK.KeyEnum.BUTTON_A);
+		instructions.labelButtonStart = Pad(Build.ButtonLabel(panel, "button_start", instructions), OuyaSDK.KeyEnum.BUTTON_O);
 		menu.smashStateInstructionsController = instructions;
 
 		SmashStatePlayingController playing = Build.Add<SmashStatePlayingController>(cam, "state_playing");
 		playing.scoreController = score;
-		playing.labelButtonPause = Build.ButtonLabel(playing.gameObject, "button_pause", playing);
+		playing.labelButtonPause = Pad(Build.ButtonLabel(playing.gameObject, "button_pause", playing), OuyaSDK.KeyEnum.BUTTON_O);
 		menu.smashStatePlayingController = Build.Fill(playing);
 
 		SmashStateFinishedController finished = Build.Add<SmashStateFinishedController>(cam, "state_finished");
 		finished.scoreController = score;
-		finished.labelButtonMenu = Build.ButtonLabel(finished.gameObject, "button_menu", finished);
-		finished.labelButtonRetry = Build.ButtonLabel(finished.gameObject, "button_retry", finished);
+		finished.labelButtonMenu = Pad(Build.ButtonLabel(finished.gameObject, "button_menu", finished), OuyaSDK.KeyEnum.BUTTON_A);
+		finished.labelButtonRetry = Pad(Build.ButtonLabel(finished.gameObject, "button_retry", finished), OuyaSDK.KeyEnum.BUTTON_O);
 		finished.labelButtonFacebook = Build.ButtonLabel(finished.gameObject, "button_facebook", finished);
 		menu.smashStateFinishedController = Build.Fill(finished);
 
@@ -54,8 +55,15 @@ public static class SmashScene
 		paused.scoreController = score;
 		paused.panelInstructions = panel.GetComponent<UIPanel>();
 		paused.buttonInstructionsStart = instructions.labelButtonStart.transform.parent.GetComponent<ButtonController>();
-		paused.labelButtonResume = Build.ButtonLabel(paused.gameObject, "button_resume", paused);
+		paused.labelButtonResume = Pad(Build.ButtonLabel(paused.gameObject, "button_resume", paused), OuyaSDK.KeyEnum.BUTTON_O);
 		menu.smashStatePausedController = paused;
+	}
+
+	// The OUYA button that presses the button of this title label.
+	static UILabel Pad(UILabel buttonLabel, OuyaSDK.KeyEnum key)
+	{
+		Build.Comp<OUYAButtonController>(buttonLabel.transform.parent.gameObject).ouyaKey = key;
+		return buttonLabel;
 	}
 
 	// A hole: the critter sits below ground, pops up to y = 1, shows one of three materials, and is hit by a click.
