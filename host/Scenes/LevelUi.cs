@@ -58,6 +58,7 @@ public static class LevelUi
 		// The left reward box is itself the button "reward_left"; the panel clones it as "reward_right".
 		PanelRewardBoxElements rewards = Panel<PanelRewardBoxElements>(cam, "panel_reward_box");
 		rewards.rewardLeftGO = Build.Comp<NGUIRewardBox>(Build.Button(rewards.gameObject, "reward_left", rewards));
+		rewards.rewardLeftGO.gameObject.AddComponent<OUYAButtonController>().ouyaKey = OuyaSDK.KeyEnum.BUTTON_O; // O hits a box
 
 		PanelTutorialPausedElements tutorial = Panel<PanelTutorialPausedElements>(cam, "panel_tutorial_paused", "button_resume");
 		tutorial.hintArrowUp = Hint(tutorial, "hint_arrow_up");

@@ -15,7 +15,7 @@ public static class SmashScene
 		ScoreController score = Build.Root("score_controller").AddComponent<ScoreController>();
 		score.gameObject.AddComponent<AudioSource>();
 		score.scores = new[] { 10, 20, 50 };
-		score.timeBoni = new[] { 0f, 1f, 2f };
+		score.timeBoni = new[] { 1f, 1.5f, 2f };   // every hit adds time
 		score.sessionTime = 30f;
 		score.hitSound = new AudioClip();
 		PopupController popups = Build.Root("popup_controller").AddComponent<PopupController>();

@@ -1,0 +1,107 @@
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+public class MenuTests : GameTest
+{
+	// Pad presses; a menu takes input 0.1 real seconds after it opens.
+	void Pad(params string[] buttons)
+	{
+		foreach (string button in buttons)
+		{
+			Thread.Sleep(120);
+			Run("pad " + button);
+		}
+	}
+
+	// A first start: the server's news pops up once, and the menu takes buttons a second after it closes.
+	void StartGameAndReadNews()
+	{
+		StartGame();
+		WaitForScreen("Welcome");
+		Run("wait 0.2", "click button_ok", "wait 1.5");
+	}
+
+	void FlyThenPause()
+	{
+		Run("wait 1.5", "click button_new_game");    // the menu takes buttons a second after it opens
+		WaitFor(() => CurrentLevelState() == "LevelStateFlight");
+		Run("pause");
+		Assert.Equal("LevelStatePaused", CurrentLevelState());
+	}
+
+	[Fact]
+	public void NamePopupRefusesAnEmptyNameAndKeepsATypedOneAfterARestart()
+	{
+		StartGame(null);
+		WaitForScreen("Enter your name");
+		Run("click button_ok", "wait 1");
+		Assert.Contains("Enter your name", HostCommands.Screen());
+		Run("type Flyer", "click button_ok", "wait 1");
+		Assert.DoesNotContain("Enter your name", HostCommands.Screen());
+
+		StartGame(null);
+		Run("wait 2");
+		Assert.DoesNotContain("Enter your name", HostCommands.Screen());
+		Assert.Equal("Flyer", GameController.Instance.PlayerName);
+	}
+
+	[Fact]
+	public void OptionsOnThePauseAndResultsScreensChangeAndAreKeptAfterARestart()
+	{
+		StartGameAndReadNews();
+		FlyThenPause();
+		// The pad walks the pause screen's buttons, then the toggles below them.
+		Pad("BUTTON_DPAD_DOWN", "BUTTON_DPAD_DOWN", "BUTTON_DPAD_DOWN", "BUTTON_O", "BUTTON_DPAD_DOWN", "BUTTON_O", "BUTTON_DPAD_DOWN", "BUTTON_O");
+		Run("click button_resume");
+		WaitFor(() => CurrentLevelState() == "LevelStateFinished" && !AbstractPopup.PopupVisible, 120f);
+		Pad("BUTTON_DPAD_UP", "BUTTON_O");          // up from the first button wraps round to the music toggle
+		Assert.True(!Options.IsGhostEnabled && !Options.IsSoundEnabled && Options.IsMusicEnabled);
+
+		// The pause screen after a restart shows ghost and sound off (their marks) and music on.
+		StartGame();
+		FlyThenPause();
+		string screen = HostCommands.Screen();
+		Assert.Contains("panel_options_ingame/labelToggleGhost", screen);
+		Assert.Contains("panel_options_ingame/labelToggleSound", screen);
+		Assert.DoesNotContain("panel_options_ingame/labelToggleMusic", screen);
+	}
+
+	[Fact]
+	public void ThePadAloneRunsTheMenus()
+	{
+		StartGame(null);
+		WaitForScreen("Enter your name");
+		Run("type Flyer");
+		Pad("BUTTON_O");
+		WaitForScreen("Welcome");                   // the server's news
+		Pad("BUTTON_A");
+		Assert.False(AbstractPopup.PopupVisible);
+		Run("wait 1.5");                            // the menu takes no buttons for a second after a popup
+
+		Pad("BUTTON_DPAD_DOWN", "BUTTON_O");
+		Assert.Equal("LevelStateViewHighscores", CurrentLevelState());
+		Pad("BUTTON_A");
+		Assert.Equal("LevelStateMenuMain", CurrentLevelState());
+		Pad("BUTTON_DPAD_DOWN", "BUTTON_O");
+		Assert.Equal("LevelStateToyBox", CurrentLevelState());
+		Pad("BUTTON_A");
+		Assert.Equal("LevelStateMenuMain", CurrentLevelState());
+		Pad("BUTTON_DPAD_DOWN", "BUTTON_O");        // wraps round to the new game
+		WaitFor(() => CurrentLevelState() == "LevelStateLaunch");
+	}
+
+	[Fact]
+	public void HomeDecorationShowsFromItsUnlockLevelAlsoAfterARestart()
+	{
+		PlayerPrefs.SetFloat(PlayerPrefsKeys.playerCurrentLevelFlightDistance, 3999f); // one flight short of level 2
+		StartGameAndReadNews();
+		Assert.Null(GameObject.Find("home_expansion_shed"));
+		Run("click button_new_game");
+		WaitFor(() => GameController.Instance.PlayerLevel == 2, 120f);
+		Assert.NotNull(GameObject.Find("home_expansion_shed"));
+
+		StartGame();
+		Assert.NotNull(GameObject.Find("home_expansion_shed"));
+	}
+}
