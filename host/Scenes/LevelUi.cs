@@ -20,6 +20,9 @@ public static class LevelUi
 			consumable.identifier = id;
 			launch.consumableButtons.Add(consumable);
 		}
+		// O skips the launch; U, Y and A press the consumables.
+		OuyaSDK.KeyEnum[] consumableKeys = { OuyaSDK.KeyEnum.BUTTON_U, OuyaSDK.KeyEnum.BUTTON_Y, OuyaSDK.KeyEnum.BUTTON_A };
+		for (int i = 0; i < consumableKeys.Length; i++) launch.consumableButtons[i].gameObject.AddComponent<OUYAButtonController>().ouyaKey = consumableKeys[i];
 		Panel<PanelDebugInfo>(cam, "panel_debug_info");
 		Panel<PanelFlightElements>(cam, "panel_flight", "button_pause");
 		PanelMissionAccomplishedElements accomplished = Panel<PanelMissionAccomplishedElements>(cam, "panel_mission_accomplished");

@@ -70,6 +70,7 @@ public class MenuTests : GameTest
 	[Fact]
 	public void ThePadAloneRunsTheMenus()
 	{
+		PlayerPrefs.SetFloat(PlayerPrefsKeys.playerCurrentLevelFlightDistance, 3999f); // one flight short of the reward boxes
 		StartGame(null);
 		WaitForScreen("Enter your name");
 		Run("type Flyer");
@@ -88,7 +89,14 @@ public class MenuTests : GameTest
 		Pad("BUTTON_A");
 		Assert.Equal("LevelStateMenuMain", CurrentLevelState());
 		Pad("BUTTON_DPAD_DOWN", "BUTTON_O");        // wraps round to the new game
+		WaitFor(() => CurrentLevelState() == "LevelStateRewardBoxes", 120f);
+		WaitFor(() => { Pad("BUTTON_O"); return System.Array.TrueForAll(Object.FindObjectsOfType<NGUIRewardBox>(), box => box.IsBoxOpen); });
+		WaitFor(() => CurrentLevelState() == "LevelStateFinished");
+		Pad("BUTTON_O");                            // the results screen's first button: a new game
 		WaitFor(() => CurrentLevelState() == "LevelStateLaunch");
+		Run("wait 0.1");
+		Pad("BUTTON_U");                            // the coin magnet: taken from storage, or else off to the toy box
+		Assert.True(CurrentLevelState() == "LevelStateToyBox" || GameObject.Find("button_consumable_coin_magnet").GetComponent<ConsumableButtonElements>().IsHighlighted);
 	}
 
 	[Fact]
