@@ -20,6 +20,9 @@ public static class LevelUi
 			consumable.identifier = id;
 			launch.consumableButtons.Add(consumable);
 		}
+		// O skips the launch; U, Y and A press the consumables.
+		OuyaSDK.KeyEnum[] consumableKeys = { OuyaSDK.KeyEnum.BUTTON_U, OuyaSDK.KeyEnum.BUTTON_Y, OuyaSDK.KeyEnum.BUTTON_A };
+		for (int i = 0; i < consumableKeys.Length; i++) launch.consumableButtons[i].gameObject.AddComponent<OUYAButtonController>().ouyaKey = consumableKeys[i];
 		Panel<PanelDebugInfo>(cam, "panel_debug_info");
 		Panel<PanelFlightElements>(cam, "panel_flight", "button_pause");
 		PanelMissionAccomplishedElements accomplished = Panel<PanelMissionAccomplishedElements>(cam, "panel_mission_accomplished");
@@ -38,13 +41,17 @@ public static class LevelUi
 			star.particleFX = Build.Add<ParticleSystem>(starGo, "particle_fx");
 			missions.stars.Add(star);
 		}
-		Panel<PanelOptionsIngameElements>(cam, "panel_options_ingame", "button_toggle_ghost", "button_toggle_sound", "button_toggle_music");
+		// The options toggles show beside the results and pause screens: those screens' pad navigation walks them too.
+		PanelOptionsIngameElements options = Panel<PanelOptionsIngameElements>(cam, "panel_options_ingame");
+		Build.Buttons(options.gameObject, options, "button_toggle_ghost", "button_toggle_sound", "button_toggle_music");
+		OptionsNavigation(cam.transform.Find("panel_finished"), options);
 		Panel<PanelToyBoxBackgroundElements>(cam, "panel_toy_box_background");
 		Panel<PanelToyBoxCategoriesElements>(cam, "panel_toy_box_categories", "button_coins", "button_goodies", "button_rockets", "button_lemmings", "button_back");
 		ToyBoxItems(Panel<PanelToyBoxItemsElements>(cam, "panel_toy_box_items", "button_back"));
-		Panel<PanelPausedElements>(cam, "panel_paused", "button_resume", "button_tree", "button_new_game");
+		OptionsNavigation(Panel<PanelPausedElements>(cam, "panel_paused", "button_resume", "button_tree", "button_new_game"), options);
 
 		PanelViewHighscoresElements highscores = Panel<PanelViewHighscoresElements>(cam, "panel_view_highscores", "button_back");
+		Build.Comp<OUYAButtonController>(highscores.transform.Find("button_back").gameObject); // A presses back
 		highscores.highscoreLineRegularPrefab = Entry(highscores, "highscore_line_regular");
 		highscores.highscoreLineBoldPrefab = Entry(highscores, "highscore_line_bold");
 		highscores.highscoreTop1 = Entry(highscores, "highscore_top_1");
@@ -54,6 +61,7 @@ public static class LevelUi
 		// The left reward box is itself the button "reward_left"; the panel clones it as "reward_right".
 		PanelRewardBoxElements rewards = Panel<PanelRewardBoxElements>(cam, "panel_reward_box");
 		rewards.rewardLeftGO = Build.Comp<NGUIRewardBox>(Build.Button(rewards.gameObject, "reward_left", rewards));
+		rewards.rewardLeftGO.gameObject.AddComponent<OUYAButtonController>().ouyaKey = OuyaSDK.KeyEnum.BUTTON_O; // O hits a box
 
 		PanelTutorialPausedElements tutorial = Panel<PanelTutorialPausedElements>(cam, "panel_tutorial_paused", "button_resume");
 		tutorial.hintArrowUp = Hint(tutorial, "hint_arrow_up");
@@ -78,6 +86,13 @@ public static class LevelUi
 	{
 		NGUIControllerNavigation navigation = go.AddComponent<NGUIControllerNavigation>();
 		navigation.uiElements = new List<Component>(go.GetComponentsInChildren<ButtonController>(true));
+		navigation.sizeY = navigation.uiElements.Count;
+	}
+
+	static void OptionsNavigation(Component panel, PanelOptionsIngameElements options)
+	{
+		NGUIControllerNavigation navigation = panel.GetComponent<NGUIControllerNavigation>();
+		navigation.uiElements.AddRange(options.GetComponentsInChildren<ButtonController>(true));
 		navigation.sizeY = navigation.uiElements.Count;
 	}
 
