@@ -30,7 +30,6 @@ namespace UnityEngine
 		public void Pause() { playing = false; }
 		public void PlayOneShot(AudioClip clip) { }
 		public void PlayOneShot(AudioClip clip, float volumeScale) { }
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
 	}
 
 	public class AudioListener : Behaviour
@@ -70,7 +69,6 @@ namespace UnityEngine
 		public int particleCount { get { return 0; } }
 		public void Emit() { }
 		public void Emit(int count) { }
-		public void ClearParticles() { }
 	}
 	public class ParticleAnimator : Component { public bool autodestruct; }
 	public class ParticleRenderer : Renderer { }

@@ -16,7 +16,7 @@ namespace UnityEngine
 		static int building;
 		static float fixedAccumulator;
 
-		internal class Invocation { public MonoBehaviour owner; public string name; public float at, repeat; }
+		internal class Invocation { public MonoBehaviour owner; public string name; public float at; }
 
 		// Exceptions thrown by game code inside messages and coroutines (logged like the player does, and kept for tests).
 		public static readonly List<Exception> Errors = new List<Exception>();
@@ -46,8 +46,6 @@ namespace UnityEngine
 
 		// Marks a built object (and its children) as a prefab asset: out of the scene, never updated, kept across loads.
 		public static GameObject Prefab(GameObject g) { Transform.MarkAsset(g.transform); return g; }
-
-		public static void RunSeconds(float s) { for (int n = Mathf.RoundToInt(s * 60f); n > 0; n--) RunFrame(); }
 
 		public static void RunFrame()
 		{
@@ -141,7 +139,7 @@ namespace UnityEngine
 			foreach (Invocation i in invokes.ToArray())
 			{
 				if (i.at > Time.time || !invokes.Contains(i)) continue;
-				if (i.repeat > 0) i.at += i.repeat; else invokes.Remove(i);
+				invokes.Remove(i);
 				if (i.owner.destroyed || !i.owner.go.activeInHierarchy) continue;
 				if (Messages.Find(i.owner.GetType(), i.name, false) == null) Debug.LogError("Trying to Invoke method: " + i.owner.GetType().Name + "." + i.name + " couldn't be called.");
 				else Messages.Call(i.owner, i.name);

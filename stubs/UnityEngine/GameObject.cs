@@ -143,11 +143,6 @@ namespace UnityEngine
 			}
 			return null;
 		}
-		public static GameObject FindWithTag(string tag)
-		{
-			foreach (GameObject g in EngineHost.objects.ToArray()) if (!g.isAsset && g.tagF == tag && g.activeInHierarchy) return g;
-			return null;
-		}
 	}
 
 	public class Component : Object

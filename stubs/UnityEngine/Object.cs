@@ -36,7 +36,6 @@ namespace UnityEngine
 
 		public static void Destroy(Object obj) { if (!IsNull(obj)) EngineHost.destroyQueue.Add(obj); }
 		public static void Destroy(Object obj, float t) { if (t <= 0) Destroy(obj); else EngineHost.delayedDestroys.Add(new KeyValuePair<Object, float>(obj, Time.time + t)); }
-		public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) EngineHost.DestroyNow(obj); }
 
 		public static void DontDestroyOnLoad(Object target)
 		{

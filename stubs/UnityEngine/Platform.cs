@@ -20,7 +20,6 @@ namespace UnityEngine
 		public static float smoothDeltaTime { get; internal set; }
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float timeScale { get; set; } = 1f;
-		public static float unscaledDeltaTime { get { return 1f / 60f; } }
 		// Real time, but never less than the frames run so far (frames may run faster than real time in tests).
 		public static float realtimeSinceStartup { get { return (float)(clock.Elapsed.TotalSeconds + realOffset); } }
 		internal static void AdvanceFrame(float frame)
@@ -75,11 +74,6 @@ namespace UnityEngine
 		public static void SetMouse(Vector3 position) { mousePosition = position; }
 		public static void SetMouse(Vector3 position, int button, bool pressed) { mousePosition = position; SetMouseButton(button, pressed); }
 		public static void SetAxis(string axisName, float value) { axes[axisName] = value; }
-		public static void SetTouches(params Vector2[] positions)
-		{
-			touchList = new Touch[positions.Length];
-			for (int i = 0; i < positions.Length; i++) touchList[i] = new Touch { fingerId = i, position = positions[i], phase = TouchPhase.Stationary, tapCount = 1 };
-		}
 		internal static void BeginFrame()
 		{
 			down = new HashSet<string>(downNext); downNext.Clear();
@@ -103,7 +97,6 @@ namespace UnityEngine
 		public static bool anyKeyDown { get { return down.Count > 0; } }
 		public static int touchCount { get { return touchList.Length; } }
 		public static Touch[] touches { get { return (Touch[])touchList.Clone(); } }
-		public static Touch GetTouch(int index) { return touchList[index]; }
 	}
 
 	public class TouchScreenKeyboard
@@ -152,7 +145,6 @@ namespace UnityEngine
 		public static void SetFloat(string key, float value) { Set(key, "f", value.ToString("R", System.Globalization.CultureInfo.InvariantCulture)); }
 		public static void SetString(string key, string value) { Set(key, "s", value ?? ""); }
 		public static bool HasKey(string key) { return P.ContainsKey(key); }
-		public static void DeleteKey(string key) { if (P.Remove(key)) Save(); }
 		public static void DeleteAll() { P.Clear(); Save(); }
 		public static void Save() { string json = JsonSerializer.Serialize(P); File.WriteAllText(file, json); }
 	}
@@ -183,11 +175,9 @@ namespace UnityEngine
 			}
 		}
 		public static void LoadLevel(string name) { EngineHost.RequestLoad(name, null); }
-		public static void LoadLevelAdditive(string name) { EngineHost.RequestLoad(name, new AsyncOperation { additive = true }); }
 		public static AsyncOperation LoadLevelAsync(string levelName) { AsyncOperation op = new AsyncOperation(); EngineHost.RequestLoad(levelName, op); return op; }
 		public static AsyncOperation LoadLevelAdditiveAsync(string levelName) { AsyncOperation op = new AsyncOperation { additive = true }; EngineHost.RequestLoad(levelName, op); return op; }
 		public static void Quit() { EngineHost.Quit(); }
-		public static void OpenURL(string url) { }
 	}
 
 	public static class Screen
@@ -204,7 +194,6 @@ namespace UnityEngine
 		public static string deviceModel { get { return "Stand-in Console"; } }
 		public static string deviceName { get { return "stand-in"; } }
 		public static DeviceType deviceType { get { return DeviceType.Console; } }
-		public static string deviceUniqueIdentifier { get { return "0000-stand-in"; } }
 		public static int graphicsDeviceID { get { return 0; } }
 		public static string graphicsDeviceName { get { return "Stand-in GPU"; } }
 		public static string operatingSystem { get { return "Android OS 4.1.2"; } }
@@ -223,7 +212,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Console.WriteLine(message); }
-		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
 		public static void LogError(object message) { Console.WriteLine("Error: " + message); }
 		public static void LogException(Exception e) { Console.WriteLine("Exception: " + e); }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
@@ -251,7 +239,6 @@ namespace UnityEngine
 		class LocalUser : ILocalUser
 		{
 			public string id { get { return "0"; } }
-			public string userName { get { return "Player"; } }
 			public bool authenticated { get { return false; } }
 			public IUserProfile[] friends { get { return new IUserProfile[0]; } }
 			public void Authenticate(Action<bool> callback) { if (callback != null) callback(false); }
@@ -264,7 +251,6 @@ namespace UnityEngine.SocialPlatforms
 	public interface IUserProfile
 	{
 		string id { get; }
-		string userName { get; }
 	}
 	public interface ILocalUser : IUserProfile
 	{

@@ -126,7 +126,6 @@ namespace UnityEngine
 		public int[] triangles = new int[0];
 		public Vector3[] normals = new Vector3[0];
 		public Bounds bounds;
-		public void RecalculateNormals() { }
 		public void RecalculateBounds() { }
 	}
 	public class MeshFilter : Component { public Mesh mesh, sharedMesh; }
@@ -147,7 +146,6 @@ namespace UnityEngine
 		public static Color color { get; set; }
 		public static void DrawWireCube(Vector3 center, Vector3 size) { }
 		public static void DrawLine(Vector3 from, Vector3 to) { }
-		public static void DrawWireSphere(Vector3 center, float radius) { }
 		public static void DrawSphere(Vector3 center, float radius) { }
 		public static void DrawCube(Vector3 center, Vector3 size) { }
 	}
