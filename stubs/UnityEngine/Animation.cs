@@ -40,7 +40,6 @@ namespace UnityEngine
 		public float length { get { return clip != null ? clip.length : 0f; } }
 		// Events at times after the one set fire when it is passed.
 		public float time { get { return t; } set { t = value; fired = value > 0f ? value : -1f; } }
-		public float normalizedTime { get { return length > 0f ? t / length : 0f; } set { time = value * length; } }
 
 		internal AnimationState(AnimationClip clip, string name, WrapMode mode)
 		{

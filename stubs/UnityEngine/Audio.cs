@@ -16,8 +16,8 @@ namespace UnityEngine
 		float startTime = float.NegativeInfinity;
 		bool playing;
 		public AudioClip clip;
-		public float volume = 1f, pitch = 1f, minDistance = 1f, maxDistance = 500f;
-		public bool loop, mute, playOnAwake = true, ignoreListenerPause;
+		public float volume = 1f, pitch = 1f, maxDistance = 500f;
+		public bool loop;
 		public bool isPlaying { get { return playing && (loop || clip == null || time < clip.length); } }
 		public float time
 		{
@@ -43,12 +43,9 @@ namespace UnityEngine
 	{
 		float startTime;
 		bool playing;
-		public float duration = 1f, startDelay, playbackSpeed = 1f, emissionRate = 10f, startSpeed = 5f, startSize = 1f, startLifetime = 5f;
-		public bool loop, playOnAwake = true, enableEmission = true;
-		public Color startColor = Color.white;
-		public int particleCount { get { return 0; } }
+		public float duration = 1f, startDelay;
+		public bool loop;
 		public bool isPlaying { get { return playing && (loop || Time.time - startTime < duration); } }
-		public bool isStopped { get { return !isPlaying; } }
 		public bool isPaused { get { return false; } }
 		public float time { get { return isPlaying ? Time.time - startTime : 0f; } }
 		public void Play() { Play(true); }
@@ -58,18 +55,11 @@ namespace UnityEngine
 		public void Pause() { playing = false; }
 		public void Clear() { }
 		public void Clear(bool withChildren) { }
-		public void Emit(int count) { }
 		ParticleSystem[] ChildSystems() { return Array.FindAll(GetComponentsInChildren<ParticleSystem>(true), p => p != this); }
 	}
 
 	public class ParticleEmitter : Component
 	{
 		public bool emit = true, enabled = true;
-		public float minEmission, maxEmission, minSize, maxSize, minEnergy, maxEnergy;
-		public int particleCount { get { return 0; } }
-		public void Emit() { }
-		public void Emit(int count) { }
 	}
-	public class ParticleAnimator : Component { public bool autodestruct; }
-	public class ParticleRenderer : Renderer { }
 }

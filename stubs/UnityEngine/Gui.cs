@@ -4,7 +4,6 @@ using System;
 namespace UnityEngine
 {
 	public class GUIStyleState { public Color textColor { get; set; } public Texture2D background { get; set; } }
-	public enum TextAnchor { UpperLeft = 0, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 	public class GUIStyle
 	{
 		public GUIStyle() { }
@@ -12,14 +11,10 @@ namespace UnityEngine
 		public GUIStyleState normal { get; set; } = new GUIStyleState();
 		public GUIStyleState hover { get; set; } = new GUIStyleState();
 		public GUIStyleState active { get; set; } = new GUIStyleState();
-		public int fontSize { get; set; }
-		public bool wordWrap { get; set; }
-		public bool richText { get; set; }
-		public TextAnchor alignment { get; set; }
 	}
 	public class GUISkin : Object
 	{
-		public GUIStyle label = new GUIStyle(), button = new GUIStyle(), box = new GUIStyle(), textField = new GUIStyle();
+		public GUIStyle label = new GUIStyle(), button = new GUIStyle(), box = new GUIStyle();
 	}
 	public class GUIContent
 	{
@@ -33,8 +28,6 @@ namespace UnityEngine
 	public static class GUI
 	{
 		public static Color color { get; set; } = Color.white;
-		public static Color backgroundColor { get; set; } = Color.white;
-		public static Color contentColor { get; set; } = Color.white;
 		public static int depth { get; set; }
 		public static bool enabled { get; set; } = true;
 		public static GUISkin skin { get; set; } = new GUISkin();
@@ -50,7 +43,6 @@ namespace UnityEngine
 	{
 		public static GUILayoutOption Width(float width) { return new GUILayoutOption(); }
 		public static GUILayoutOption Height(float height) { return new GUILayoutOption(); }
-		public static GUILayoutOption ExpandWidth(bool expand) { return new GUILayoutOption(); }
 		public static void BeginArea(Rect screenRect) { }
 		public static void EndArea() { }
 		public static void BeginHorizontal(params GUILayoutOption[] options) { }
@@ -63,7 +55,6 @@ namespace UnityEngine
 		public static void Label(string text, params GUILayoutOption[] options) { }
 		public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { }
 		public static void Space(float pixels) { }
-		public static void FlexibleSpace() { }
 		public static string TextField(string text, params GUILayoutOption[] options) { return text; }
 		public static string TextField(string text, GUIStyle style, params GUILayoutOption[] options) { return text; }
 		public static bool Toggle(bool value, string text, params GUILayoutOption[] options) { return value; }
@@ -75,15 +66,10 @@ namespace UnityEngine
 		public string text { get; set; } = "";
 		public Material material { get; set; }
 		public Color color { get; set; } = Color.white;
-		public int fontSize { get; set; }
-		public Vector2 pixelOffset { get; set; }
 	}
-	public class GUITexture : GUIElement { public Texture texture; public Color color = Color.white; }
 	public class TextMesh : Component
 	{
 		public string text { get; set; } = "";
 		public Color color { get; set; } = Color.white;
-		public float characterSize { get; set; } = 1f;
-		public int fontSize { get; set; }
 	}
 }

@@ -17,7 +17,6 @@ namespace UnityEngine
 		internal bool done, additive;
 		public bool isDone { get { return done; } }
 		public float progress { get { return done ? 1f : 0f; } }
-		public bool allowSceneActivation = true;
 		public int priority;
 	}
 	public sealed class Coroutine : YieldInstruction
@@ -79,7 +78,6 @@ namespace UnityEngine
 		public void CancelInvoke() { EngineHost.invokes.RemoveAll(i => i.owner == this); }
 		public void CancelInvoke(string methodName) { EngineHost.invokes.RemoveAll(i => i.owner == this && i.name == methodName); }
 
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	// Finds message methods by name at any visibility, in the class and its bases; cached per type.

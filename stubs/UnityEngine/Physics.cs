@@ -139,28 +139,6 @@ namespace UnityEngine
 		internal override float LocalRadius { get { return radius; } }
 	}
 
-	// Treated as a box along its direction axis (0 = x, 1 = y, 2 = z).
-	public class CapsuleCollider : Collider
-	{
-		public Vector3 center;
-		public float radius = 0.5f, height = 2f;
-		public int direction = 1;
-		internal override Vector3 LocalCenter { get { return center; } }
-		internal override Vector3 LocalHalf
-		{
-			get
-			{
-				float l = Math.Max(height * 0.5f, radius);
-				return new Vector3(direction == 0 ? l : radius, direction == 1 ? l : radius, direction == 2 ? l : radius);
-			}
-		}
-	}
-
-	// No mesh: the unit box (-0.5..0.5) of its transform, so position, rotation and scale give the terrain's top surface.
-	public class MeshCollider : Collider
-	{
-	}
-
 	// A joined body keeps the offset to its connected body (or its place, when none) it had when connected.
 	public class Joint : Component
 	{

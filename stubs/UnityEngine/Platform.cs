@@ -45,14 +45,9 @@ namespace UnityEngine
 		Mouse0 = 323, Mouse1, Mouse2,
 		JoystickButton0 = 330, JoystickButton1, JoystickButton2, JoystickButton3
 	}
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 	public struct Touch
 	{
-		public int fingerId;
 		public Vector2 position;
-		public Vector2 deltaPosition;
-		public TouchPhase phase;
-		public int tapCount;
 	}
 
 	// Input values are set by the host (Set* methods); a press shows in GetKeyDown/GetMouseButtonDown for the next frame.
@@ -70,9 +65,6 @@ namespace UnityEngine
 			if (!pressed && held.Remove(k)) upNext.Add(k);
 		}
 		public static void SetKey(KeyCode key, bool pressed) { Set("k" + key, pressed); }
-		public static void SetMouseButton(int button, bool pressed) { Set("m" + button, pressed); }
-		public static void SetMouse(Vector3 position) { mousePosition = position; }
-		public static void SetMouse(Vector3 position, int button, bool pressed) { mousePosition = position; SetMouseButton(button, pressed); }
 		public static void SetAxis(string axisName, float value) { axes[axisName] = value; }
 		internal static void BeginFrame()
 		{
@@ -85,16 +77,12 @@ namespace UnityEngine
 			touchList = new Touch[0]; mousePosition = Vector3.zero;
 		}
 
-		public static bool GetKey(KeyCode key) { return held.Contains("k" + key); }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains("k" + key); }
-		public static bool GetKeyUp(KeyCode key) { return up.Contains("k" + key); }
 		public static bool GetMouseButton(int button) { return held.Contains("m" + button); }
 		public static bool GetMouseButtonDown(int button) { return down.Contains("m" + button); }
 		public static bool GetMouseButtonUp(int button) { return up.Contains("m" + button); }
 		public static float GetAxis(string axisName) { float v; return axes.TryGetValue(axisName, out v) ? v : 0f; }
 		public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
-		public static bool anyKey { get { return held.Count > 0; } }
-		public static bool anyKeyDown { get { return down.Count > 0; } }
 		public static int touchCount { get { return touchList.Length; } }
 		public static Touch[] touches { get { return (Touch[])touchList.Clone(); } }
 	}
@@ -105,7 +93,6 @@ namespace UnityEngine
 		public string text { get; set; }
 		public bool active { get; set; }
 		public bool done { get; set; }
-		public bool wasCanceled { get; set; }
 		public static bool visible { get { return current != null && current.active; } }
 		public static TouchScreenKeyboard Open(string text) { current = new TouchScreenKeyboard { text = text ?? "", active = true }; return current; }
 		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType type, bool autocorrection = true, bool multiline = false, bool secure = false) { return Open(text); }
@@ -157,11 +144,9 @@ namespace UnityEngine
 	{
 		internal static string loadedLevelNameF = "";
 		public static string loadedLevelName { get { return loadedLevelNameF; } }
-		public static bool isLoadingLevel { get { return false; } }
 		// The host sets these if the game should see another platform or no network.
 		public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
 		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
-		public static bool isEditor { get { return false; } }
 		public static int targetFrameRate { get; set; } = -1;
 		public static string unityVersion { get { return "4.3.4f1"; } }
 		public static string persistentDataPath
@@ -185,8 +170,6 @@ namespace UnityEngine
 		public static int width { get; set; } = 1920;
 		public static int height { get; set; } = 1080;
 		public static float dpi { get; set; } = 96f;
-		public static bool fullScreen { get; set; } = true;
-		public static int sleepTimeout { get; set; }
 	}
 
 	public static class SystemInfo
@@ -198,7 +181,6 @@ namespace UnityEngine
 		public static string graphicsDeviceName { get { return "Stand-in GPU"; } }
 		public static string operatingSystem { get { return "Android OS 4.1.2"; } }
 		public static string processorType { get { return "ARMv7"; } }
-		public static int systemMemorySize { get { return 1024; } }
 	}
 
 	public static class QualitySettings
@@ -206,16 +188,12 @@ namespace UnityEngine
 		public static string[] names { get { return new[] { "Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic" }; } }
 		public static int currentLevel { get; private set; } = 3;
 		public static void SetQualityLevel(int index, bool applyExpensiveChanges) { currentLevel = index; }
-		public static int GetQualityLevel() { return currentLevel; }
 	}
 
 	public static class Debug
 	{
 		public static void Log(object message) { Console.WriteLine(message); }
 		public static void LogError(object message) { Console.WriteLine("Error: " + message); }
-		public static void LogException(Exception e) { Console.WriteLine("Exception: " + e); }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
@@ -226,7 +204,6 @@ namespace UnityEngine
 		public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
 	}
 	public sealed class HideInInspector : Attribute { }
-	public sealed class SerializeField : Attribute { }
 	public sealed class ExecuteInEditMode : Attribute { }
 	public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
 	public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }

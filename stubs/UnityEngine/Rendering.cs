@@ -8,18 +8,12 @@ namespace UnityEngine
 	{
 		internal static Camera mainOverride;
 		public float fieldOfView = 60f;
-		public float nearClipPlane = 0.3f, farClipPlane = 1000f, depth, orthographicSize = 5f;
+		public float depth, orthographicSize = 5f;
 		public bool orthographic;
-		public int cullingMask = -1;
-		public Color backgroundColor = Color.black;
-		public Rect rect = new Rect(0, 0, 1, 1);
 		float aspectF = -1;
 
 		public float fov { get { return fieldOfView; } set { fieldOfView = value; } }
 		public float aspect { get { return aspectF > 0 ? aspectF : (float)Screen.width / Screen.height; } set { aspectF = value; } }
-		public void ResetAspect() { aspectF = -1; }
-		public int pixelWidth { get { return Screen.width; } }
-		public int pixelHeight { get { return Screen.height; } }
 
 		// The camera tagged MainCamera (first enabled one on an active object), unless the host picked one with SetMain.
 		public static Camera main
@@ -33,8 +27,6 @@ namespace UnityEngine
 		}
 		public static void SetMain(Camera camera) { mainOverride = camera; }
 		public static Camera current { get { return main; } }
-		public static Camera[] allCameras { get { return Array.FindAll(FindObjectsOfType<Camera>(), c => c.enabled); } }
-		public static int allCamerasCount { get { return allCameras.Length; } }
 
 		float TanHalf { get { return Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad); } }
 		// Camera space: x right, y up, z forward (distance in front of the camera).
@@ -53,7 +45,6 @@ namespace UnityEngine
 				: new Vector3((v.x - 0.5f) * 2f * v.z * TanHalf * aspect, (v.y - 0.5f) * 2f * v.z * TanHalf, v.z);
 			return transform.position + transform.rotation * d;
 		}
-		public Vector3 ScreenToWorldPoint(Vector3 s) { return ViewportToWorldPoint(new Vector3(s.x / Screen.width, s.y / Screen.height, s.z)); }
 		public Vector3 ScreenToViewportPoint(Vector3 s) { return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z); }
 		public Ray ViewportPointToRay(Vector3 v)
 		{
@@ -61,24 +52,19 @@ namespace UnityEngine
 			return new Ray(transform.position, ViewportToWorldPoint(new Vector3(v.x, v.y, 1f)) - transform.position);
 		}
 		public Ray ScreenPointToRay(Vector3 s) { return ViewportPointToRay(ScreenToViewportPoint(s)); }
-		public void Render() { }
 	}
 
 	public class Renderer : Component
 	{
 		Material[] mats = { new Material((Shader)null) };
 		public bool enabled = true;
-		public bool castShadows = true, receiveShadows = true;
-		public bool isVisible { get { return enabled && go.activeInHierarchy; } }
+		public bool castShadows = true;
 		public Material material { get { return mats.Length > 0 ? mats[0] : null; } set { if (mats.Length == 0) mats = new Material[1]; mats[0] = value; } }
 		public Material sharedMaterial { get { return material; } set { material = value; } }
 		public Material[] materials { get { return mats; } set { mats = value ?? new Material[0]; } }
-		public Material[] sharedMaterials { get { return mats; } set { materials = value; } }
 		public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
 	}
 	public class MeshRenderer : Renderer { }
-	public class SkinnedMeshRenderer : Renderer { }
-	public class LineRenderer : Renderer { }
 	public class TrailRenderer : Renderer { public float time = 5f, startWidth = 1f, endWidth = 1f; }
 
 	public struct Bounds
@@ -99,8 +85,7 @@ namespace UnityEngine
 		readonly Dictionary<string, object> props = new Dictionary<string, object>();
 		public Shader shader;
 		public Texture mainTexture;
-		public Vector2 mainTextureOffset, mainTextureScale = Vector2.one;
-		public int renderQueue;
+		public Vector2 mainTextureOffset;
 		public Material(Shader shader) { this.shader = shader; }
 		public Material(Material source) { shader = source.shader; mainTexture = source.mainTexture; props = new Dictionary<string, object>(source.props); objName = source.objName; }
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
@@ -109,44 +94,26 @@ namespace UnityEngine
 		public void SetColor(string propertyName, Color color) { props[propertyName] = color; }
 		public float GetFloat(string propertyName) { return Get(propertyName, 0f); }
 		public void SetFloat(string propertyName, float value) { props[propertyName] = value; }
-		public Texture GetTexture(string propertyName) { return Get<Texture>(propertyName, null); }
-		public void SetTexture(string propertyName, Texture t) { props[propertyName] = t; }
-		public bool HasProperty(string propertyName) { return true; }
 	}
 	public class Texture : Object { public int width = 1, height = 1; }
 	public class Texture2D : Texture
 	{
 		public Texture2D(int width, int height) { this.width = width; this.height = height; }
-		public void SetPixel(int x, int y, Color c) { }
-		public void Apply() { }
 	}
 	public class Mesh : Object
 	{
-		public Vector3[] vertices = new Vector3[0];
-		public int[] triangles = new int[0];
-		public Vector3[] normals = new Vector3[0];
 		public Bounds bounds;
-		public void RecalculateBounds() { }
 	}
-	public class MeshFilter : Component { public Mesh mesh, sharedMesh; }
 
-	public enum LightType { Spot = 0, Directional = 1, Point = 2 }
-	public class Light : Behaviour { public Color color = Color.white; public float intensity = 1f, range = 10f; public LightType type = LightType.Directional; }
 
 	public static class RenderSettings
 	{
 		public static Material skybox { get; set; }
-		public static bool fog { get; set; }
-		public static Color fogColor { get; set; }
-		public static Color ambientLight { get; set; }
 	}
 
 	public static class Gizmos
 	{
 		public static Color color { get; set; }
 		public static void DrawWireCube(Vector3 center, Vector3 size) { }
-		public static void DrawLine(Vector3 from, Vector3 to) { }
-		public static void DrawSphere(Vector3 center, float radius) { }
-		public static void DrawCube(Vector3 center, Vector3 size) { }
 	}
 }
