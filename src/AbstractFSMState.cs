@@ -2,7 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 // One state of an FSMSystem, with an optional scene controller and the UI panels shown while it is
-// current. Each hook runs on the state first, then on its controller, then on its panels.
+// current. Each hook runs on the state first, then on its controller, then on its panels; entering
+// runs the controller before the state.
 public abstract class AbstractFSMState
 {
 	protected static readonly Logger log = new Logger(typeof(AbstractFSMState));
@@ -85,11 +86,13 @@ public abstract class AbstractFSMState
 			StateController.enabled = true;
 		}
 
-		OnEnter(onEnterParams);
+		// The controller sets up the scene first (the launch places the lemming and seeds the terrain),
+		// so that the state's OnEnter sees it.
 		if (StateController != null)
 		{
 			StateController.EnterState(onEnterParams);
 		}
+		OnEnter(onEnterParams);
 		foreach (AbstractPanelDeclarations panel in PanelDeclarations)
 		{
 			panel.EnterState(onEnterParams);

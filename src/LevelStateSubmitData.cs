@@ -31,7 +31,7 @@ public class LevelStateSubmitData : AbstractFSMState, IWebserviceResponseHandler
         // later run must beat it.
         if (levelController.LastFlightDistanceFloat > previousLongestFlight)
         {
-			GameController.Instance.SetPreviousLongestFlight(currentSeed, levelController.LastFlightDistance);
+			GameController.Instance.SetPreviousLongestFlight(currentSeed, levelController.LastFlightDistanceFloat);
             Webservices.Instance.SendRequest<WSResponseScoresSubmitGhost>(new WSRequestScoresSubmitGhost(playerName, levelController.LastFlightDistanceFloat, levelController.LastFlightGhostDataNrGhostFrames, levelController.LastFlightGhostData, SocialManager.UserId, 1, currentSeed, DraroviaGlobals.ClientVersion), this);
         }
 

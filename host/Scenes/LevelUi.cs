@@ -21,7 +21,9 @@ public static class LevelUi
 			launch.consumableButtons.Add(consumable);
 		}
 		Panel<PanelDebugInfo>(cam, "panel_debug_info");
-		Panel<PanelFlightElements>(cam, "panel_flight", "button_pause");
+		// In flight the pad's O is gas (AirControlOuyaUnityInput): the pause button is touched, not navigated to.
+		PanelFlightElements flight = Panel<PanelFlightElements>(cam, "panel_flight");
+		Build.Buttons(flight.gameObject, flight, "button_pause");
 		PanelMissionAccomplishedElements accomplished = Panel<PanelMissionAccomplishedElements>(cam, "panel_mission_accomplished");
 		accomplished.missionAchievedWidget = Build.Comp<NGUIMissionAchievedWidget>(Build.Child(accomplished.gameObject, "mission_achieved_widget"));
 		accomplished.missionAchievedWidget.panelMissionAccomplishedElements = accomplished;
