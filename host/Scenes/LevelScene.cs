@@ -15,9 +15,17 @@ public static class LevelScene
 		LevelStateLaunchController launch = LaunchController(logic, Lemming(prefabs));
 		level.levelStateLaunchController = launch;
 		level.levelStateFlightController = Build.Add<LevelStateFlightController>(logic, "level_state_flight");
-		// No moods: a mood is applied on entering the launch, before the terrain is set up, and
-		// EndlessTerrain.AllTerrainParts throws before Initialize.
+		// Two moods, one drawn at each launch: a skybox and the terrain's top and wall materials (blank placeholders).
 		level.moodSettings = Build.Comp<MoodSettingHolder>(Build.Child(logic, "mood_settings"));
+		foreach (string name in new[] { "day", "dusk" })
+		{
+			MoodSetting mood = new MoodSetting();
+			mood.moodName = name;
+			mood.materialSkyBox = Material("sky_" + name);
+			mood.materialTerrainTop = Material("terrain_top_" + name);
+			mood.materialTerrainWall = Material("terrain_wall_" + name);
+			level.moodSettings.moodSettings.Add(mood);
+		}
 		level.parallaxLayers = new List<ParallaxLayer>();
 		ParallaxLayer hills = new ParallaxLayer();
 		hills.name = "hills";
@@ -75,6 +83,13 @@ public static class LevelScene
 		LevelUi.Create();
 	}
 
+	static Material Material(string name)
+	{
+		Material material = new Material(Shader.Find("Diffuse"));
+		material.name = name;
+		return material;
+	}
+
 	static GameObject Camera(GameObject parent, string name, Vector3 position)
 	{
 		GameObject go = Build.Child(parent, name);
@@ -125,32 +140,108 @@ public static class LevelScene
 		return lemming;
 	}
 
-	// Item generation: one section whose text is a run of jump pads (j), fuel refills (f) and coins (c), and the shape
-	// "generation_shape_identity" (one part at the origin).
+	// Item generation: one section whose text is a run of every item kind (the characters below), and the shape
+	// "generation_shape_identity" (one part at the origin). Each item is a trigger with a blank mesh.
 	static ItemGenerator Items(GameObject go, GameObject prefabs)
 	{
 		ItemGenerator generator = go.AddComponent<ItemGenerator>();
 		generator.generateAheadDistance = 24f;
 
-		GameObject pad = Build.Child(prefabs, "jumppad_simple");
-		pad.AddComponent<BoxCollider>().isTrigger = true;
-		JumpPad jumpPad = Build.Comp<JumpPad>(pad);
-		jumpPad.lemmingExitVelocity = new Vector3(10f, 10f, 0f);
-		jumpPad.fuel = 0f;
+		JumpPad jumpPad = Pad<JumpPad>(prefabs, "jumppad_simple", new Vector3(10f, 10f, 0f));
+		GameObject pad = jumpPad.gameObject;
 		jumpPad.lemmingCollider = Build.Child(pad, "lemming_collider").AddComponent<BoxCollider>();
 		Build.Clip(pad.AddComponent<Animation>(), "bump_jumppad", 0.5f);
 		pad.AddComponent<PoolableJumppadSimple>().jumpPad = jumpPad;
-		Build.Add<MeshRenderer>(pad, "mesh");
 
-		GameObject fuel = Build.Child(prefabs, "fuel_refill");
-		fuel.AddComponent<SphereCollider>().isTrigger = true;
-		LemmingFuelRefill refill = Build.Comp<LemmingFuelRefill>(fuel);
-		refill.lemmingExitVelocity = new Vector3(12f, 6f, 0f);
+		LemmingFuelRefill refill = Pad<LemmingFuelRefill>(prefabs, "fuel_refill", new Vector3(12f, 6f, 0f));
+		GameObject fuel = refill.gameObject;
 		refill.hideWhenCollected = true;
 		refill.fuel = 0.25f;
-		Build.Add<MeshRenderer>(fuel, "mesh");
 
-		GameObject coin = Build.Child(prefabs, "coin");
+		CoinMagnetCoinScript coinScript = Coin(prefabs, "coin");
+		GameObject coin = coinScript.gameObject;
+		coin.AddComponent<PoolableCoinGeneric>().followerComponent = coinScript;
+		CoinMagnetCoinScript fallingScript = Coin(prefabs, "coin_falling");
+		fallingScript.gameObject.AddComponent<PoolableCoinFalling>().followerComponent = fallingScript;
+
+		// A bubble whose coin (30 %) is its inner mesh.
+		GameObject bubble = Build.Child(prefabs, "coin_bubble");
+		CoinMagnetBubbleScript bubbleScript = bubble.AddComponent<CoinMagnetBubbleScript>();
+		bubbleScript.mainRenderer = bubble.AddComponent<MeshRenderer>();
+		bubbleScript.coinMeshRenderer = Build.Add<MeshRenderer>(bubble, "coin");
+		Build.Fill(bubbleScript);
+		bubble.AddComponent<PoolableCoinBubble>().followerComponent = bubbleScript;
+
+		CoinCrate crate = Pad<CoinCrate>(prefabs, "coin_crate", Vector3.zero);
+		crate.gameObject.AddComponent<PoolableCoinCrate>().coinCrate = crate;
+
+		AcceleratorPad accelerator = Pad<AcceleratorPad>(prefabs, "accelerator_pad", new Vector3(30f, 6f, 0f));
+		Build.Clip(accelerator.animationAcceleratorPad, "accelerator_air_paddle", 0.5f);
+		accelerator.simplePlatformMover = Build.Add<SimplePlatformMover>(accelerator.gameObject, "platform");
+		accelerator.gameObject.AddComponent<PoolableAccelerator>().acceleratorPad = accelerator;
+
+		GroundAcceleratorPad groundAccelerator = Pad<GroundAcceleratorPad>(prefabs, "ground_accelerator", new Vector3(30f, 2f, 0f));
+		groundAccelerator.gameObject.AddComponent<PoolableGroundAccelerator>().groundAcceleratorPad = groundAccelerator;
+
+		TntCrate tnt = Pad<TntCrate>(prefabs, "tnt_crate", Vector3.zero);
+		tnt.gameObject.AddComponent<PoolableTNTCrate>().tntCrate = tnt;
+		TrapSpikes spikes = Pad<TrapSpikes>(prefabs, "trap_spikes", Vector3.zero);
+		spikes.gameObject.AddComponent<PoolableSpikes>().trapSpikes = spikes;
+		PoisonCloud poison = Pad<PoisonCloud>(prefabs, "poison_cloud", Vector3.zero);
+		poison.gameObject.AddComponent<PoolablePoisonCloud>().poisonCloud = poison;
+
+		GameObject balloonCrate = BalloonCrate(prefabs);
+
+		GameObject shape = Build.Child(prefabs, "generation_shape_identity");
+		Build.Child(shape, "part");
+
+		GameObject[] items = { pad, fuel, coin, fallingScript.gameObject, bubble, crate.gameObject, accelerator.gameObject,
+			groundAccelerator.gameObject, tnt.gameObject, spikes.gameObject, poison.gameObject, balloonCrate };
+		string[] characters = { "j", "f", "c", "o", "b", "k", "a", "g", "t", "s", "p", "l" };
+		generator.itemPrefabs = new List<GameObject>(items);
+		generator.shapePrefabs = new List<GameObject> { shape };
+		generator.coinPrefab = coin;
+
+		generator.itemToTextDictionary = go.AddComponent<ItemToTextDictionary>();
+		generator.itemToTextDictionary.prefabToCharacterMap = new PrefabCharacterPair[items.Length];
+		for (int i = 0; i < items.Length; i++) generator.itemToTextDictionary.prefabToCharacterMap[i] = new PrefabCharacterPair(items[i], characters[i]);
+
+		ItemConfigurationPoolMono configs = Build.Add<ItemConfigurationPoolMono>(go, "item_configurations");
+		configs.itemConfigurationPool = new ItemConfigurationPool();
+		configs.itemConfigurationPool.itemConfigurations = new List<ItemConfiguration> {
+			Config("jumppad_simple", 0f, 0f, true), Config("fuel_refill", 3f, 8f, false), Config("coin", 1f, 6f, false),
+			Config("coin_falling", 4f, 8f, false), Config("coin_bubble", 1f, 6f, false), Config("coin_crate", 2f, 8f, false),
+			Config("accelerator_pad", 2f, 8f, false), Config("ground_accelerator", 0f, 0f, true), Config("tnt_crate", 3f, 10f, false),
+			Config("trap_spikes", 0f, 0f, true), Config("poison_cloud", 4f, 12f, false), Config("balloon_crate", 5f, 10f, false) };
+		LevelSectionDefinitionEddington section = new LevelSectionDefinitionEddington();
+		section.itemConfigPool = configs;
+		section.sectionDistance = 100000f;
+		section.levelSectionDefinitionEddingtonParams = Build.Add<LevelSectionDefinitionEddingtonParams>(go, "section_meadow");
+		section.levelSectionDefinitionEddingtonParams.eddingtonInputString = "jcjfcjbjcakcjgjcobfjltcjsjcfpjcjbajokgcjlcfjtcjsbjpcajfcjc";
+		section.levelSectionDefinitionEddingtonParams.order = 2;
+		generator.levelSectionDefinitionEddington = new List<LevelSectionDefinitionEddington> { section };
+		return Build.Fill(generator);
+	}
+
+	// A pad, crate or hazard: a trigger box 2 wide standing on its spot, a blank mesh and the item script.
+	static T Pad<T>(GameObject prefabs, string name, Vector3 exitVelocity) where T : AbstractJumppad
+	{
+		GameObject go = Build.Child(prefabs, name);
+		BoxCollider box = go.AddComponent<BoxCollider>();
+		box.isTrigger = true;
+		box.center = new Vector3(0f, 0.5f, 0f);
+		box.size = new Vector3(2f, 1f, 2f);
+		Build.Add<MeshRenderer>(go, "mesh");
+		T pad = go.AddComponent<T>();
+		pad.lemmingExitVelocity = exitVelocity;
+		pad.fuel = 0f;
+		return Build.Fill(pad);
+	}
+
+	// A coin: kinematic until its rigidbody is let go, caught by the coin magnet from its spawn point.
+	static CoinMagnetCoinScript Coin(GameObject prefabs, string name)
+	{
+		GameObject coin = Build.Child(prefabs, name);
 		coin.AddComponent<SphereCollider>().isTrigger = true;
 		coin.AddComponent<Rigidbody>().isKinematic = true;
 		coin.AddComponent<MeshRenderer>();
@@ -158,29 +249,26 @@ public static class LevelScene
 		CoinMagnetCoinScript coinScript = Build.Comp<CoinMagnetCoinScript>(coin);
 		coinScript.coinMeshRenderer = coin.GetComponent<MeshRenderer>();
 		coinScript.mainRenderer = coinScript.coinMeshRenderer;
-		coin.AddComponent<PoolableCoinGeneric>().followerComponent = coinScript;
+		return coinScript;
+	}
 
-		GameObject shape = Build.Child(prefabs, "generation_shape_identity");
-		Build.Child(shape, "part");
-
-		generator.itemPrefabs = new List<GameObject> { pad, fuel, coin };
-		generator.shapePrefabs = new List<GameObject> { shape };
-		generator.coinPrefab = coin;
-
-		generator.itemToTextDictionary = go.AddComponent<ItemToTextDictionary>();
-		generator.itemToTextDictionary.prefabToCharacterMap = new[] { new PrefabCharacterPair(pad, "j"), new PrefabCharacterPair(fuel, "f"), new PrefabCharacterPair(coin, "c") };
-
-		ItemConfigurationPoolMono configs = Build.Add<ItemConfigurationPoolMono>(go, "item_configurations");
-		configs.itemConfigurationPool = new ItemConfigurationPool();
-		configs.itemConfigurationPool.itemConfigurations = new List<ItemConfiguration> { Config("jumppad_simple", 0f, 0f, true), Config("fuel_refill", 3f, 8f, false), Config("coin", 1f, 6f, false) };
-		LevelSectionDefinitionEddington section = new LevelSectionDefinitionEddington();
-		section.itemConfigPool = configs;
-		section.sectionDistance = 100000f;
-		section.levelSectionDefinitionEddingtonParams = Build.Add<LevelSectionDefinitionEddingtonParams>(go, "section_meadow");
-		section.levelSectionDefinitionEddingtonParams.eddingtonInputString = "jcjfcjfjcjfcjjcfjcfjc";
-		section.levelSectionDefinitionEddingtonParams.order = 2;
-		generator.levelSectionDefinitionEddington = new List<LevelSectionDefinitionEddington> { section };
-		return Build.Fill(generator);
+	// A coin crate hanging from a balloon held in the air (not pooled): hitting the balloon drops the crate, which breaks
+	// on the terrain (a solid collider under its trigger); hitting the crate lets the balloon fly up.
+	static GameObject BalloonCrate(GameObject prefabs)
+	{
+		CoinCrate crate = Pad<CoinCrate>(prefabs, "balloon_crate", Vector3.zero);
+		GameObject go = crate.gameObject;
+		go.AddComponent<Rigidbody>();
+		Build.Add<SphereCollider>(go, "solid").radius = 0.3f;
+		GameObject balloonGo = Build.Child(go, "balloon");
+		balloonGo.transform.localPosition = new Vector3(0f, 3f, 0f);
+		balloonGo.AddComponent<SphereCollider>().isTrigger = true;
+		balloonGo.AddComponent<MeshRenderer>();
+		go.AddComponent<FixedJoint>().connectedBody = balloonGo.AddComponent<Rigidbody>();
+		balloonGo.AddComponent<HingeJoint>();
+		crate.balloon = Build.Comp<Balloon>(balloonGo);
+		crate.balloon.fuel = 0f;
+		return go;
 	}
 
 	static ItemConfiguration Config(string prefabName, float minHeight, float maxHeight, bool onGround)
