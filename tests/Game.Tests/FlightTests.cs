@@ -77,6 +77,159 @@ public class FlightTests : GameTest
 		FlyToResults();
 	}
 
+	[Fact]
+	public void SteeringWithTheStickBurnsFuelFasterAndClimbs()
+	{
+		StartGame();
+		NewGame();
+		FlyWithoutGeneratedItems();
+		LemmingBaseBehavior lemming = Level.GameCharacter;
+		float fuel = lemming.LemmingFuel;
+		float fallSpeed = lemming.RBody.velocity.y;
+		Run("wait 0.5");
+		float idleBurn = fuel - lemming.LemmingFuel;
+		fallSpeed -= lemming.RBody.velocity.y;
+
+		fuel = lemming.LemmingFuel;
+		float climbSpeed = lemming.RBody.velocity.y;
+		Run("axis LY 1", "wait 0.5");
+		climbSpeed = lemming.RBody.velocity.y - climbSpeed;
+		Assert.True(fuel - lemming.LemmingFuel > 2f * idleBurn);
+		Assert.True(fallSpeed > 0f && climbSpeed > 0f);
+	}
+
+	[Fact]
+	public void ThePauseScreenResumesRestartsAndLeavesAndASystemPauseStopsTheFlight()
+	{
+		StartGame();
+		NewGame();
+		Run("click button_pause");
+		Assert.Equal("LevelStatePaused", CurrentLevelState());
+		Vector3 at = Level.GameCharacter.transform.position;
+		Run("wait 1");
+		Assert.Equal(at, Level.GameCharacter.transform.position);
+		Run("click button_resume", "wait 0.5");
+		Assert.Equal("LevelStateFlight", CurrentLevelState());
+		Assert.NotEqual(at, Level.GameCharacter.transform.position);
+
+		Run("pause");
+		Assert.Equal("LevelStatePaused", CurrentLevelState());
+		Run("resume", "click button_new_game");
+		Assert.Equal("LevelStateLaunch", CurrentLevelState());
+		Assert.Equal(LemmingBaseBehavior.State.ON_CATAPULT, Level.GameCharacter.GetState());
+		WaitFor(() => CurrentLevelState() == "LevelStateFlight");
+
+		Run("pause", "click button_tree");
+		Assert.Equal("LevelStateMenuMain", CurrentLevelState());
+		Assert.Equal(1f, Time.timeScale, 3);
+	}
+
+	[Fact]
+	public void TheTutorialHintPausesTheFlightOnceAndNotAfterARestart()
+	{
+		StartGame();
+		NewGame();
+		WaitFor(() => CurrentLevelState() == "LevelStateTutorialPaused", 60f);
+		Assert.True(Time.timeScale < 0.1f);
+		WaitFor(() => Run("click button_resume") == "" && CurrentLevelState() == "LevelStateFlight");
+		FlyToResults();
+		Assert.Equal(0, tutorialPauses);
+
+		StartGame();
+		NewGame();
+		FlyToResults();
+		Assert.Equal(0, tutorialPauses);
+	}
+
+	[Fact]
+	public void TheRewardBoxesAfterALevelUpCreditWhatTheyShow()
+	{
+		PlayerPrefs.SetFloat(PlayerPrefsKeys.playerCurrentLevelFlightDistance, 3999f);
+		PlayerPrefs.Save();
+		StartGame();
+		NewGame();
+		WaitFor(() =>
+		{
+			if (CurrentLevelState() == "LevelStateTutorialPaused") Run("click button_resume");
+			return CurrentLevelState() == "LevelStateRewardBoxes";
+		}, 600f);
+		Assert.Equal(2, GameController.Instance.PlayerLevel);
+		ToyBoxManager toyBox = GameController.Instance.ToyBoxManager;
+		string[] consumables = { "consumable_coin_magnet", "consumable_forward_boost", "consumable_shield" };
+		int coins = GameController.Instance.BankAccount.GetAmount(ToyBoxCurrency.Coins);
+		int stored = consumables.Sum(id => toyBox.GetStorageAmountForConsumableItem(id));
+
+		Run("click reward_left", "click reward_left", "click reward_left", "click reward_right", "click reward_right", "click reward_right");
+		string[] shown = Run("screen").Split('\n').Where(line => line.Contains("/labelAmount")).ToArray();
+		Assert.Equal(2, shown.Length);
+		int shownCoins = shown.Where(line => line.Contains("labelAmountCoins")).Sum(line => int.Parse(line.Substring(line.LastIndexOf(' ') + 1)));
+		int shownConsumables = shown.Where(line => line.Contains("labelAmountConsumables")).Sum(line => int.Parse(line.Substring(line.LastIndexOf('x') + 1)));
+		Assert.Equal(coins + shownCoins, GameController.Instance.BankAccount.GetAmount(ToyBoxCurrency.Coins));
+		Assert.Equal(stored + shownConsumables, consumables.Sum(id => toyBox.GetStorageAmountForConsumableItem(id)));
+		WaitFor(() => CurrentLevelState() == "LevelStateFinished", 5f);
+	}
+
+	[Fact]
+	public void TheRunAndTheGameStatsReachTheServer()
+	{
+		GameServer server = OwnServer();
+		StartGame();
+		NewGame();
+		FlyToResults();
+		WaitFor(() => server.Data.Runs.Count == 1);
+		GameServer.Run run = server.Data.Runs[0];
+		Assert.Equal("Tester", run.Player);
+		Assert.Equal(Level.LastFlightDistanceFloat, run.Meters, 2);
+		Assert.Equal(Level.NumCoinsCollectedInLevel, run.CoinsCollected);
+		Assert.Equal(Level.GameCharacter.IsDead, run.Dead);
+
+		// The stats go up once more than 50 events are stored.
+		for (int flight = 0; server.Data.Stats.Count == 0; flight++)
+		{
+			Assert.True(flight < 15);
+			Run("click button_replay");
+			FlyToResults();
+			Run("wait 1");
+		}
+		Assert.Contains(server.Data.Stats, e => e.Player == "Tester" && e.Action == "RunStart");
+	}
+
+	[Fact]
+	public void ANewBestSubmitsItsGhostAndTheNextFlightOnThatSeedPlaysItBack()
+	{
+		GameServer server = OwnServer();
+		StartGame("Ace");
+		NewGame();
+		int seed = Level.EndlessTerrain.CurrentSeed;
+		FlyToResults();
+		WaitFor(() => server.Data.Ghosts.Count == 1);
+		Assert.Equal(seed, server.Data.Ghosts[0].TerrainSeed);
+		Assert.Equal(Level.LastFlightDistanceFloat, server.Data.Ghosts[0].Meters, 2);
+		Assert.Equal(Level.LastFlightDistanceFloat, GameController.Instance.GetPreviousLongestFlight(seed), 3);
+
+		// Another player on this device: each launch seeds the terrain from the clock, so launch until it is that seed.
+		StartGame("Bee");
+		WaitFor(() => CurrentLevelState() != "LevelStateMenuMain" || Run("click button_new_game") == null);
+		while (Level.EndlessTerrain.CurrentSeed != seed)
+		{
+			WaitFor(() => CurrentLevelState() == "LevelStateFlight");
+			while (DateTime.Now.Millisecond % 10 != seed) { }
+			Run("pause", "click button_new_game");
+		}
+		WaitFor(() => CurrentLevelState() == "LevelStateFlight");
+		Assert.Contains("ghosts/ghost_lemming(Clone)/labelGhostName: Ace\n", WaitForScreen("labelGhostName: Ace"));
+	}
+
+	[Fact]
+	public void OtherPlayersScoreBalloonsComeUpInFlight()
+	{
+		GameServer server = OwnServer();
+		server.Data.Runs.Add(new GameServer.Run { Udid = "other", Player = "Ann", Meters = 60.5, CoinsCollected = 3 });
+		StartGame();
+		NewGame();
+		Assert.Contains("balloon_60.5_Ann/labelPlayerName: Ann\n60m\n", WaitForScreen("labelPlayerName: Ann"));
+	}
+
 	// Into the flight, with the generated items taken away so that the test's own come one at a time.
 	void FlyWithoutGeneratedItems()
 	{
@@ -101,12 +254,17 @@ public class FlightTests : GameTest
 		WaitFor(() => CurrentLevelState() == "LevelStateFlight");
 	}
 
-	// Flies on until the results have counted up, resuming the tutorial hint; returns the results screen.
+	int tutorialPauses;
+	bool inHint;
+
+	// Flies on until the results have counted up, resuming the tutorial hint (counted); returns the results screen.
 	string FlyToResults()
 	{
 		WaitFor(() =>
 		{
-			if (CurrentLevelState() == "LevelStateTutorialPaused") Run("click button_resume");
+			bool hint = CurrentLevelState() == "LevelStateTutorialPaused";
+			if (hint && !inHint) tutorialPauses++;
+			if (inHint = hint) Run("click button_resume");
 			return CurrentLevelState() == "LevelStateFinished" && GameObject.Find("/finished_state").GetComponent<FSMSystem>().CurrentStateName == "FinishedStateIdleFinish";
 		}, 600f);
 		return Run("screen");
