@@ -147,11 +147,8 @@ public class FlightTests : GameTest
 		PlayerPrefs.Save();
 		StartGame();
 		NewGame();
-		WaitFor(() =>
-		{
-			if (CurrentLevelState() == "LevelStateTutorialPaused") Run("click button_resume");
-			return CurrentLevelState() == "LevelStateRewardBoxes";
-		}, 600f);
+		FlyToResults();
+		Assert.Equal("LevelStateRewardBoxes", CurrentLevelState());
 		Assert.Equal(2, GameController.Instance.PlayerLevel);
 		ToyBoxManager toyBox = GameController.Instance.ToyBoxManager;
 		string[] consumables = { "consumable_coin_magnet", "consumable_forward_boost", "consumable_shield" };
@@ -182,7 +179,7 @@ public class FlightTests : GameTest
 		Assert.Equal(Level.NumCoinsCollectedInLevel, run.CoinsCollected);
 		Assert.Equal(Level.GameCharacter.IsDead, run.Dead);
 
-		// The stats go up once more than 50 events are stored.
+		// The stats go up once more than 50 events are stored, or at once when reward boxes show.
 		for (int flight = 0; server.Data.Stats.Count == 0; flight++)
 		{
 			Assert.True(flight < 15);
@@ -263,7 +260,8 @@ public class FlightTests : GameTest
 	int tutorialPauses;
 	bool inHint;
 
-	// Flies on until the results have counted up, resuming the tutorial hint (counted); returns the results screen.
+	// Flies on until the results have counted up or the reward boxes show, resuming the tutorial hint (counted); returns
+	// that screen.
 	string FlyToResults()
 	{
 		WaitFor(() =>
@@ -271,7 +269,8 @@ public class FlightTests : GameTest
 			bool hint = CurrentLevelState() == "LevelStateTutorialPaused";
 			if (hint && !inHint) tutorialPauses++;
 			if (inHint = hint) Run("click button_resume");
-			return CurrentLevelState() == "LevelStateFinished" && GameObject.Find("/finished_state").GetComponent<FSMSystem>().CurrentStateName == "FinishedStateIdleFinish";
+			return CurrentLevelState() == "LevelStateRewardBoxes"
+				|| CurrentLevelState() == "LevelStateFinished" && GameObject.Find("/finished_state").GetComponent<FSMSystem>().CurrentStateName == "FinishedStateIdleFinish";
 		}, 600f);
 		return Run("screen");
 	}
