@@ -212,7 +212,7 @@ public static class LevelScene
 			Config("jumppad_simple", 0f, 0f, true), Config("fuel_refill", 3f, 8f, false), Config("coin", 1f, 6f, false),
 			Config("coin_falling", 4f, 8f, false), Config("coin_bubble", 1f, 6f, false), Config("coin_crate", 2f, 8f, false),
 			Config("accelerator_pad", 2f, 8f, false), Config("ground_accelerator", 0f, 0f, true), Config("tnt_crate", 3f, 10f, false),
-			Config("trap_spikes", 0f, 0f, true), Config("poison_cloud", 4f, 12f, false), Config("balloon_crate", 5f, 10f, false) };
+			Config("trap_spikes", 0f, 0f, true), Config("poison_cloud", 4f, 12f, false), Config("balloon_crate", 1f, 5f, false) };
 		LevelSectionDefinitionEddington section = new LevelSectionDefinitionEddington();
 		section.itemConfigPool = configs;
 		section.sectionDistance = 100000f;

@@ -21,6 +21,9 @@ public class FlightTests : GameTest
 		Assert.Contains("panel_finished/labelPlayerLevel: 1\n", screen);
 		Assert.Equal(coins, GameController.Instance.BankAccount.GetAmount(ToyBoxCurrency.Coins));
 		Assert.Equal(Level.LastFlightDistanceFloat, GameController.Instance.CurrentPlayerLevelFlightMeters, 3);
+		// The launch applied a mood to the sky and to the terrain it had set up.
+		string mood = RenderSettings.skybox.name.Replace("sky_", "");
+		Assert.All(Level.EndlessTerrain.AllTerrainParts, part => Assert.Equal("terrain_top_" + mood, part.transform.Find("terrain_top").renderer.sharedMaterial.name));
 
 		Replay();
 		FlyToResults();
