@@ -35,7 +35,7 @@ public class FlightTests : GameTest
 	{
 		StartGame();
 		GameController.Instance.BankAccount.Collect(ToyBoxCurrency.Coins, 1000);
-		WaitFor(() => CurrentLevelState() != "LevelStateMenuMain" || Run("click button_new_game") == null);
+		ClickUntilLeaving("LevelStateMenuMain", "button_new_game");
 		Run("click button_consumable_shield");
 		FlyWithoutGeneratedItems();
 		LemmingBaseBehavior lemming = Level.GameCharacter;
@@ -133,7 +133,8 @@ public class FlightTests : GameTest
 		NewGame();
 		WaitFor(() => CurrentLevelState() == "LevelStateTutorialPaused", 60f);
 		Assert.True(Time.timeScale < 0.1f);
-		WaitFor(() => Run("click button_resume") == "" && CurrentLevelState() == "LevelStateFlight");
+		ClickUntilLeaving("LevelStateTutorialPaused", "button_resume");
+		Assert.Equal("LevelStateFlight", CurrentLevelState());
 		FlyToResults();
 		Assert.Equal(0, tutorialPauses);
 
@@ -208,9 +209,10 @@ public class FlightTests : GameTest
 
 		// Another player on this device: each launch seeds the terrain from the clock, so launch until it is that seed.
 		StartGame("Bee");
-		WaitFor(() => CurrentLevelState() != "LevelStateMenuMain" || Run("click button_new_game") == null);
-		while (Level.EndlessTerrain.CurrentSeed != seed)
+		ClickUntilLeaving("LevelStateMenuMain", "button_new_game");
+		for (int launch = 0; Level.EndlessTerrain.CurrentSeed != seed; launch++)
 		{
+			Assert.True(launch < 20);
 			WaitFor(() => CurrentLevelState() == "LevelStateFlight");
 			while (DateTime.Now.Millisecond % 10 != seed) { }
 			Run("pause", "click button_new_game");
@@ -246,17 +248,27 @@ public class FlightTests : GameTest
 		return shaped.transform.GetChild(0).gameObject;
 	}
 
-	// From the main menu (which ignores clicks while a popup shows) into the flight.
+	// Clicks the button until the level leaves that state: the main menu and the results screen ignore clicks while a popup
+	// shows, the tutorial hint for its first moments.
+	void ClickUntilLeaving(string state, string button)
+	{
+		WaitFor(() =>
+		{
+			if (CurrentLevelState() == state) Run("click " + button);
+			return CurrentLevelState() != state;
+		});
+	}
+
+	// From the main menu into the flight.
 	void NewGame()
 	{
-		WaitFor(() => CurrentLevelState() != "LevelStateMenuMain" || Run("click button_new_game") == null);
+		ClickUntilLeaving("LevelStateMenuMain", "button_new_game");
 		WaitFor(() => CurrentLevelState() == "LevelStateFlight");
 	}
 
-	// Clicks replay until the results screen leaves for the launch (it does not take every click).
 	void Replay()
 	{
-		WaitFor(() => CurrentLevelState() != "LevelStateFinished" || Run("click button_replay") == null);
+		ClickUntilLeaving("LevelStateFinished", "button_replay");
 		Assert.Equal("LevelStateLaunch", CurrentLevelState());
 	}
 
