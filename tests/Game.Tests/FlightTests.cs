@@ -80,7 +80,7 @@ public class FlightTests : GameTest
 	}
 
 	[Fact]
-	public void SteeringWithTheStickBurnsFuelFasterAndClimbs()
+	public void SteeringWithTheStickOrOBurnsFuelFasterAndClimbs()
 	{
 		StartGame();
 		NewGame();
@@ -98,6 +98,12 @@ public class FlightTests : GameTest
 		climbSpeed = lemming.RBody.velocity.y - climbSpeed;
 		Assert.True(fuel - lemming.LemmingFuel > 2f * idleBurn);
 		Assert.True(fallSpeed > 0f && climbSpeed > 0f);
+
+		// O is gas too, and does not press the pause button.
+		fuel = lemming.LemmingFuel;
+		Run("axis LY 0", "hold BUTTON_O", "wait 0.5", "release BUTTON_O");
+		Assert.Equal("LevelStateFlight", CurrentLevelState());
+		Assert.True(fuel - lemming.LemmingFuel > 2f * idleBurn);
 	}
 
 	[Fact]
