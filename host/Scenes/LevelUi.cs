@@ -24,7 +24,9 @@ public static class LevelUi
 		OuyaSDK.KeyEnum[] consumableKeys = { OuyaSDK.KeyEnum.BUTTON_U, OuyaSDK.KeyEnum.BUTTON_Y, OuyaSDK.KeyEnum.BUTTON_A };
 		for (int i = 0; i < consumableKeys.Length; i++) launch.consumableButtons[i].gameObject.AddComponent<OUYAButtonController>().ouyaKey = consumableKeys[i];
 		Panel<PanelDebugInfo>(cam, "panel_debug_info");
-		Panel<PanelFlightElements>(cam, "panel_flight", "button_pause");
+		// In flight the pad's O is gas (AirControlOuyaUnityInput): the pause button is touched, not navigated to.
+		PanelFlightElements flight = Panel<PanelFlightElements>(cam, "panel_flight");
+		Build.Buttons(flight.gameObject, flight, "button_pause");
 		PanelMissionAccomplishedElements accomplished = Panel<PanelMissionAccomplishedElements>(cam, "panel_mission_accomplished");
 		accomplished.missionAchievedWidget = Build.Comp<NGUIMissionAchievedWidget>(Build.Child(accomplished.gameObject, "mission_achieved_widget"));
 		accomplished.missionAchievedWidget.panelMissionAccomplishedElements = accomplished;

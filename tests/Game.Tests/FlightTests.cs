@@ -1,0 +1,298 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The flight jobs (issue 9), played from the main menu through the host's level scene.
+public class FlightTests : GameTest
+{
+	static LevelController Level { get { return GameController.Instance.LevelController; } }
+
+	[Fact]
+	public void AFlightEndsInTheResultsAndReplayFliesAgain()
+	{
+		StartGame();
+		NewGame();
+		string screen = FlyToResults();
+		int coins = Level.NumCoinsCollectedInLevel;
+		Assert.True(Level.LastFlightDistance > 0);
+		Assert.Contains("panel_finished/labelCurrentDistance: " + Level.LastFlightDistance + "m\n", screen);
+		Assert.Contains("panel_finished/labelTotalCoins: " + coins.ToString("000000") + "\n", screen);
+		Assert.Contains("panel_finished/labelPlayerLevel: 1\n", screen);
+		Assert.Equal(coins, GameController.Instance.BankAccount.GetAmount(ToyBoxCurrency.Coins));
+		Assert.Equal(Level.LastFlightDistanceFloat, GameController.Instance.CurrentPlayerLevelFlightMeters, 3);
+		// The launch applied a mood to the sky and to the terrain it had set up.
+		string mood = RenderSettings.skybox.name.Replace("sky_", "");
+		Assert.All(Level.EndlessTerrain.AllTerrainParts, part => Assert.Equal("terrain_top_" + mood, part.transform.Find("terrain_top").renderer.sharedMaterial.name));
+
+		Replay();
+		FlyToResults();
+		Assert.Equal(coins + Level.NumCoinsCollectedInLevel, GameController.Instance.BankAccount.GetAmount(ToyBoxCurrency.Coins));
+	}
+
+	[Fact]
+	public void EveryItemKindDoesItsPartAndHazardsEndTheFlightUnlessShielded()
+	{
+		StartGame();
+		GameController.Instance.BankAccount.Collect(ToyBoxCurrency.Coins, 1000);
+		ClickUntilLeaving("LevelStateMenuMain", "button_new_game");
+		Run("click button_consumable_shield");
+		FlyWithoutGeneratedItems();
+		LemmingBaseBehavior lemming = Level.GameCharacter;
+		Assert.True(Level.IsShieldActive);
+		Place("tnt_crate");
+		WaitFor(() => !Level.IsShieldActive, 1f);
+		Assert.True(lemming.IsInControl);
+
+		Place("accelerator_pad");
+		WaitFor(() => lemming.RBody.velocity.x > 25f, 0.5f);
+		int coins = Level.NumCoinsCollectedInLevel;
+		Place("coin");
+		Place("coin_falling");
+		CoinMagnetBubbleScript bubble = Place("coin_bubble").GetComponent<CoinMagnetBubbleScript>();
+		WaitFor(() => !bubble.enabled, 1f);
+		Assert.Equal(coins + 2 + (bubble.HasCoin ? 1 : 0), Level.NumCoinsCollectedInLevel);
+		coins = Level.NumCoinsCollectedInLevel;
+		Place("coin_crate");
+		WaitFor(() => Level.NumCoinsCollectedInLevel > coins, 1f);
+
+		// Hit the balloon: the crate falls and breaks on the terrain.
+		CoinCrate hanging = Place("balloon_crate", new Vector3(0f, -3f, 0f)).GetComponent<CoinCrate>();
+		WaitFor(() => !hanging.balloon.renderer.enabled, 1f);
+		WaitFor(() => !hanging.enabled, 5f);
+
+		Place("trap_spikes");
+		WaitFor(() => lemming.IsDead, 1f);
+		FlyToResults();
+
+		Replay();
+		FlyWithoutGeneratedItems();
+		Place("ground_accelerator");
+		WaitFor(() => Level.GameCharacter.RBody.velocity.x > 25f, 0.5f);
+		Place("poison_cloud");
+		WaitFor(() => Level.GameCharacter.IsPoisoned, 1f);
+		FlyToResults();
+		Replay();
+		FlyWithoutGeneratedItems();
+		Place("tnt_crate");
+		WaitFor(() => Level.GameCharacter.IsBurning, 1f);
+		FlyToResults();
+	}
+
+	[Fact]
+	public void SteeringWithTheStickOrOBurnsFuelFasterAndClimbs()
+	{
+		StartGame();
+		NewGame();
+		FlyWithoutGeneratedItems();
+		LemmingBaseBehavior lemming = Level.GameCharacter;
+		float fuel = lemming.LemmingFuel;
+		float fallSpeed = lemming.RBody.velocity.y;
+		Run("wait 0.5");
+		float idleBurn = fuel - lemming.LemmingFuel;
+		fallSpeed -= lemming.RBody.velocity.y;
+
+		fuel = lemming.LemmingFuel;
+		float climbSpeed = lemming.RBody.velocity.y;
+		Run("axis LY 1", "wait 0.5");
+		climbSpeed = lemming.RBody.velocity.y - climbSpeed;
+		Assert.True(fuel - lemming.LemmingFuel > 2f * idleBurn);
+		Assert.True(fallSpeed > 0f && climbSpeed > 0f);
+
+		// O is gas too, and does not press the pause button.
+		fuel = lemming.LemmingFuel;
+		Run("axis LY 0", "hold BUTTON_O", "wait 0.5", "release BUTTON_O");
+		Assert.Equal("LevelStateFlight", CurrentLevelState());
+		Assert.True(fuel - lemming.LemmingFuel > 2f * idleBurn);
+	}
+
+	[Fact]
+	public void ThePauseScreenResumesRestartsAndLeavesAndASystemPauseStopsTheFlight()
+	{
+		StartGame();
+		NewGame();
+		Run("click button_pause");
+		Assert.Equal("LevelStatePaused", CurrentLevelState());
+		Vector3 at = Level.GameCharacter.transform.position;
+		Run("wait 1");
+		Assert.Equal(at, Level.GameCharacter.transform.position);
+		Run("click button_resume", "wait 0.5");
+		Assert.Equal("LevelStateFlight", CurrentLevelState());
+		Assert.NotEqual(at, Level.GameCharacter.transform.position);
+
+		Run("pause");
+		Assert.Equal("LevelStatePaused", CurrentLevelState());
+		Run("resume", "click button_new_game");
+		Assert.Equal("LevelStateLaunch", CurrentLevelState());
+		Assert.Equal(LemmingBaseBehavior.State.ON_CATAPULT, Level.GameCharacter.GetState());
+		WaitFor(() => CurrentLevelState() == "LevelStateFlight");
+
+		Run("pause", "click button_tree");
+		Assert.Equal("LevelStateMenuMain", CurrentLevelState());
+		Assert.Equal(1f, Time.timeScale, 3);
+	}
+
+	[Fact]
+	public void TheTutorialHintPausesTheFlightOnceAndNotAfterARestart()
+	{
+		StartGame();
+		NewGame();
+		WaitFor(() => CurrentLevelState() == "LevelStateTutorialPaused", 60f);
+		Assert.True(Time.timeScale < 0.1f);
+		ClickUntilLeaving("LevelStateTutorialPaused", "button_resume");
+		Assert.Equal("LevelStateFlight", CurrentLevelState());
+		FlyToResults();
+		Assert.Equal(0, tutorialPauses);
+
+		StartGame();
+		NewGame();
+		FlyToResults();
+		Assert.Equal(0, tutorialPauses);
+	}
+
+	[Fact]
+	public void TheRewardBoxesAfterALevelUpCreditWhatTheyShow()
+	{
+		PlayerPrefs.SetFloat(PlayerPrefsKeys.playerCurrentLevelFlightDistance, 3999f);
+		PlayerPrefs.Save();
+		StartGame();
+		NewGame();
+		FlyToResults();
+		Assert.Equal("LevelStateRewardBoxes", CurrentLevelState());
+		Assert.Equal(2, GameController.Instance.PlayerLevel);
+		ToyBoxManager toyBox = GameController.Instance.ToyBoxManager;
+		string[] consumables = { "consumable_coin_magnet", "consumable_forward_boost", "consumable_shield" };
+		int coins = GameController.Instance.BankAccount.GetAmount(ToyBoxCurrency.Coins);
+		int stored = consumables.Sum(id => toyBox.GetStorageAmountForConsumableItem(id));
+
+		Run("click reward_left", "click reward_left", "click reward_left", "click reward_right", "click reward_right", "click reward_right");
+		string[] shown = Run("screen").Split('\n').Where(line => line.Contains("/labelAmount")).ToArray();
+		Assert.Equal(2, shown.Length);
+		int shownCoins = shown.Where(line => line.Contains("labelAmountCoins")).Sum(line => int.Parse(line.Substring(line.LastIndexOf(' ') + 1)));
+		int shownConsumables = shown.Where(line => line.Contains("labelAmountConsumables")).Sum(line => int.Parse(line.Substring(line.LastIndexOf('x') + 1)));
+		Assert.Equal(coins + shownCoins, GameController.Instance.BankAccount.GetAmount(ToyBoxCurrency.Coins));
+		Assert.Equal(stored + shownConsumables, consumables.Sum(id => toyBox.GetStorageAmountForConsumableItem(id)));
+		WaitFor(() => CurrentLevelState() == "LevelStateFinished", 5f);
+	}
+
+	[Fact]
+	public void TheRunAndTheGameStatsReachTheServer()
+	{
+		GameServer server = OwnServer();
+		StartGame();
+		NewGame();
+		FlyToResults();
+		WaitFor(() => server.Data.Runs.Count == 1);
+		GameServer.Run run = server.Data.Runs[0];
+		Assert.Equal("Tester", run.Player);
+		Assert.Equal(Level.LastFlightDistanceFloat, run.Meters, 2);
+		Assert.Equal(Level.NumCoinsCollectedInLevel, run.CoinsCollected);
+		Assert.Equal(Level.GameCharacter.IsDead, run.Dead);
+
+		// The stats go up once more than 50 events are stored, or at once when reward boxes show.
+		for (int flight = 0; server.Data.Stats.Count == 0; flight++)
+		{
+			Assert.True(flight < 15);
+			Replay();
+			FlyToResults();
+			Run("wait 1");
+		}
+		Assert.Contains(server.Data.Stats, e => e.Player == "Tester" && e.Action == "RunStart");
+	}
+
+	[Fact]
+	public void ANewBestSubmitsItsGhostAndTheNextFlightOnThatSeedPlaysItBack()
+	{
+		GameServer server = OwnServer();
+		StartGame("Ace");
+		NewGame();
+		int seed = Level.EndlessTerrain.CurrentSeed;
+		FlyToResults();
+		WaitFor(() => server.Data.Ghosts.Count == 1);
+		Assert.Equal(seed, server.Data.Ghosts[0].TerrainSeed);
+		Assert.Equal(Level.LastFlightDistanceFloat, server.Data.Ghosts[0].Meters, 2);
+		Assert.Equal(Level.LastFlightDistanceFloat, GameController.Instance.GetPreviousLongestFlight(seed), 3);
+
+		// Another player on this device: each launch seeds the terrain from the clock, so launch until it is that seed.
+		StartGame("Bee");
+		ClickUntilLeaving("LevelStateMenuMain", "button_new_game");
+		for (int launch = 0; Level.EndlessTerrain.CurrentSeed != seed; launch++)
+		{
+			Assert.True(launch < 20);
+			WaitFor(() => CurrentLevelState() == "LevelStateFlight");
+			while (DateTime.Now.Millisecond % 10 != seed) { }
+			Run("pause", "click button_new_game");
+		}
+		WaitFor(() => CurrentLevelState() == "LevelStateFlight");
+		Assert.Contains("ghosts/ghost_lemming(Clone)/labelGhostName: Ace\n", WaitForScreen("labelGhostName: Ace"));
+	}
+
+	[Fact]
+	public void OtherPlayersScoreBalloonsComeUpInFlight()
+	{
+		GameServer server = OwnServer();
+		server.Data.Runs.Add(new GameServer.Run { Udid = "other", Player = "Ann", Meters = 60.5, CoinsCollected = 3 });
+		StartGame();
+		NewGame();
+		Assert.Contains("balloon_60.5_Ann/labelPlayerName: Ann\n60m\n", WaitForScreen("labelPlayerName: Ann"));
+	}
+
+	// Into the flight, with the generated items taken away so that the test's own come one at a time.
+	void FlyWithoutGeneratedItems()
+	{
+		WaitFor(() => CurrentLevelState() == "LevelStateFlight");
+		Level.ItemGenerator.GenerateItemsStop();
+		Level.ItemGenerator.RemoveAllGeneratedItems();
+	}
+
+	// Places the level's item of that name where the lemming is (plus the offset), as the item generator places it.
+	GameObject Place(string name, Vector3 offset = default(Vector3))
+	{
+		ItemGenerator generator = Level.ItemGenerator;
+		GameObject shaped = generator.ItemGenerationMethod.InstantiateShapedItem(generator.itemPrefabs.Find(prefab => prefab.name == name),
+			generator.shapePrefabs[0], name, Level.GameCharacter.transform.position + offset, false, false);
+		return shaped.transform.GetChild(0).gameObject;
+	}
+
+	// Clicks the button until the level leaves that state: the main menu and the results screen ignore clicks while a popup
+	// shows, the tutorial hint for its first moments.
+	void ClickUntilLeaving(string state, string button)
+	{
+		WaitFor(() =>
+		{
+			if (CurrentLevelState() == state) Run("click " + button);
+			return CurrentLevelState() != state;
+		});
+	}
+
+	// From the main menu into the flight.
+	void NewGame()
+	{
+		ClickUntilLeaving("LevelStateMenuMain", "button_new_game");
+		WaitFor(() => CurrentLevelState() == "LevelStateFlight");
+	}
+
+	void Replay()
+	{
+		ClickUntilLeaving("LevelStateFinished", "button_replay");
+		Assert.Equal("LevelStateLaunch", CurrentLevelState());
+	}
+
+	int tutorialPauses;
+	bool inHint;
+
+	// Flies on until the results have counted up or the reward boxes show, resuming the tutorial hint (counted); returns
+	// that screen.
+	string FlyToResults()
+	{
+		WaitFor(() =>
+		{
+			bool hint = CurrentLevelState() == "LevelStateTutorialPaused";
+			if (hint && !inHint) tutorialPauses++;
+			if (inHint = hint) Run("click button_resume");
+			return CurrentLevelState() == "LevelStateRewardBoxes"
+				|| CurrentLevelState() == "LevelStateFinished" && GameObject.Find("/finished_state").GetComponent<FSMSystem>().CurrentStateName == "FinishedStateIdleFinish";
+		}, 600f);
+		return Run("screen");
+	}
+}
