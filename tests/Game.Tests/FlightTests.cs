@@ -6,8 +6,6 @@ using Xunit;
 // The flight jobs (issue 9), played from the main menu through the host's level scene.
 public class FlightTests : GameTest
 {
-	static LevelController Level { get { return GameController.Instance.LevelController; } }
-
 	[Fact]
 	public void AFlightEndsInTheResultsAndReplayFliesAgain()
 	{
@@ -137,6 +135,7 @@ public class FlightTests : GameTest
 	{
 		StartGame();
 		NewGame();
+		FlyWithoutGeneratedItems();  // no hazard ends the flight before the fuel runs low
 		WaitFor(() => CurrentLevelState() == "LevelStateTutorialPaused", 60f);
 		Assert.True(Time.timeScale < 0.1f);
 		ClickUntilLeaving("LevelStateTutorialPaused", "button_resume");
@@ -189,12 +188,13 @@ public class FlightTests : GameTest
 		Assert.Equal(Level.NumCoinsCollectedInLevel, run.CoinsCollected);
 		Assert.Equal(Level.GameCharacter.IsDead, run.Dead);
 
-		// The stats go up once more than 50 events are stored, or at once when reward boxes show.
+		// The stats go up once more than 50 events are stored, or at once when the reward boxes are left.
 		for (int flight = 0; server.Data.Stats.Count == 0; flight++)
 		{
 			Assert.True(flight < 15);
 			Replay();
 			FlyToResults();
+			ClickUntilLeaving("LevelStateRewardBoxes", "reward_left", "reward_right");
 			Run("wait 1");
 		}
 		Assert.Contains(server.Data.Stats, e => e.Player == "Tester" && e.Action == "RunStart");
@@ -237,14 +237,6 @@ public class FlightTests : GameTest
 		Assert.Contains("balloon_60.5_Ann/labelPlayerName: Ann\n60m\n", WaitForScreen("labelPlayerName: Ann"));
 	}
 
-	// Into the flight, with the generated items taken away so that the test's own come one at a time.
-	void FlyWithoutGeneratedItems()
-	{
-		WaitFor(() => CurrentLevelState() == "LevelStateFlight");
-		Level.ItemGenerator.GenerateItemsStop();
-		Level.ItemGenerator.RemoveAllGeneratedItems();
-	}
-
 	// Places the level's item of that name where the lemming is (plus the offset), as the item generator places it.
 	GameObject Place(string name, Vector3 offset = default(Vector3))
 	{
@@ -252,17 +244,6 @@ public class FlightTests : GameTest
 		GameObject shaped = generator.ItemGenerationMethod.InstantiateShapedItem(generator.itemPrefabs.Find(prefab => prefab.name == name),
 			generator.shapePrefabs[0], name, Level.GameCharacter.transform.position + offset, false, false);
 		return shaped.transform.GetChild(0).gameObject;
-	}
-
-	// Clicks the button until the level leaves that state: the main menu and the results screen ignore clicks while a popup
-	// shows, the tutorial hint for its first moments.
-	void ClickUntilLeaving(string state, string button)
-	{
-		WaitFor(() =>
-		{
-			if (CurrentLevelState() == state) Run("click " + button);
-			return CurrentLevelState() != state;
-		});
 	}
 
 	// From the main menu into the flight.
@@ -276,23 +257,5 @@ public class FlightTests : GameTest
 	{
 		ClickUntilLeaving("LevelStateFinished", "button_replay");
 		Assert.Equal("LevelStateLaunch", CurrentLevelState());
-	}
-
-	int tutorialPauses;
-	bool inHint;
-
-	// Flies on until the results have counted up or the reward boxes show, resuming the tutorial hint (counted); returns
-	// that screen.
-	string FlyToResults()
-	{
-		WaitFor(() =>
-		{
-			bool hint = CurrentLevelState() == "LevelStateTutorialPaused";
-			if (hint && !inHint) tutorialPauses++;
-			if (inHint = hint) Run("click button_resume");
-			return CurrentLevelState() == "LevelStateRewardBoxes"
-				|| CurrentLevelState() == "LevelStateFinished" && GameObject.Find("/finished_state").GetComponent<FSMSystem>().CurrentStateName == "FinishedStateIdleFinish";
-		}, 600f);
-		return Run("screen");
 	}
 }

@@ -115,6 +115,52 @@ public abstract class GameTest : IDisposable
 		return fsm == null ? null : fsm.GetComponent<FSMSystem>().CurrentStateName;
 	}
 
+	protected static LevelController Level { get { return GameController.Instance.LevelController; } }
+
+	// Clicks the buttons until the level leaves that state: the main menu and the results screen ignore clicks while a popup
+	// shows, the tutorial hint for its first moments.
+	protected void ClickUntilLeaving(string state, params string[] buttons)
+	{
+		WaitFor(() =>
+		{
+			if (CurrentLevelState() == state) Run(Array.ConvertAll(buttons, button => "click " + button));
+			return CurrentLevelState() != state;
+		});
+	}
+
+	// The main menu ignores clicks while a popup shows and for a second after.
+	protected void ClickOnMenu(string button)
+	{
+		ClickUntilLeaving("LevelStateMenuMain", button);
+	}
+
+	// Into the flight, with the generated items taken away: no hazard ends it early, and a test's own items come
+	// one at a time.
+	protected void FlyWithoutGeneratedItems()
+	{
+		WaitFor(() => CurrentLevelState() == "LevelStateFlight");
+		Level.ItemGenerator.GenerateItemsStop();
+		Level.ItemGenerator.RemoveAllGeneratedItems();
+	}
+
+	protected int tutorialPauses;
+	bool inHint;
+
+	// Flies on until the results have counted up or the reward boxes show, resuming the tutorial hint (counted); returns
+	// that screen.
+	protected string FlyToResults()
+	{
+		WaitFor(() =>
+		{
+			bool hint = CurrentLevelState() == "LevelStateTutorialPaused";
+			if (hint && !inHint) tutorialPauses++;
+			if (inHint = hint) Run("click button_resume");
+			return CurrentLevelState() == "LevelStateRewardBoxes"
+				|| CurrentLevelState() == "LevelStateFinished" && GameObject.Find("/finished_state").GetComponent<FSMSystem>().CurrentStateName == "FinishedStateIdleFinish";
+		}, 600f);
+		return Run("screen");
+	}
+
 	public void Dispose()
 	{
 		EngineHost.Reset();

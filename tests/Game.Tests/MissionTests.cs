@@ -39,6 +39,7 @@ public class MissionTests : PlayingTest
 	{
 		StartWithMissions();
 		ClickOnMenu("button_new_game");
+		FlyWithoutGeneratedItems();  // a death would skip the banner
 		WaitFor(() => HostCommands.Screen().Contains("mission_achieved_widget/labelMissionTitle: Reach a height of 1 m\n"), 120f);
 		string screen = FlyToResults();
 		Assert.True(Shown("panel_missions/star_0/star_full"));
@@ -56,7 +57,7 @@ public class MissionTests : PlayingTest
 		ClickOnMenu("button_new_game");
 		WaitFor(() => CurrentLevelState() == "LevelStateRewardBoxes", 120f);
 		int before = Wealth();
-		WaitFor(() => CurrentLevelState() != "LevelStateRewardBoxes" || Run("click reward_left", "click reward_right") == null);
+		ClickUntilLeaving("LevelStateRewardBoxes", "reward_left", "reward_right");
 		Assert.Equal("LevelStateFinished", CurrentLevelState());
 		Assert.True(Wealth() > before);
 		Assert.Equal(0, Missions.NumMissionStars);

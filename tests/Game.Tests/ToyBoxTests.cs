@@ -16,12 +16,6 @@ public abstract class PlayingTest : GameTest
 		Game.BankAccount.Collect(ToyBoxCurrency.Coins, coins);
 	}
 
-	// The main menu ignores clicks while a popup shows and for a second after: click until it leaves the menu.
-	protected void ClickOnMenu(string button)
-	{
-		WaitFor(() => CurrentLevelState() != "LevelStateMenuMain" || Run("click " + button) == null);
-	}
-
 	// Presses a button of the open row; returns the toy box's message and dismisses it.
 	protected string Press(string button)
 	{
@@ -35,13 +29,6 @@ public abstract class PlayingTest : GameTest
 	{
 		Run("wait 0.05", "click button_ok");
 		WaitFor(() => !AbstractPopup.PopupVisible);
-	}
-
-	// Runs the flight that has begun until the results screen has counted everything up.
-	protected string FlyToResults()
-	{
-		WaitFor(() => CurrentLevelState() == "LevelStateFinished" && GameObject.Find("/finished_state").GetComponent<FSMSystem>().CurrentStateName == "FinishedStateIdleFinish", 120f);
-		return Run("screen");
 	}
 
 	protected static bool Shown(string name)

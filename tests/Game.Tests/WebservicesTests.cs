@@ -145,17 +145,6 @@ public class WebservicesTests : GameTest
 		return log.ToString();
 	}
 
-	// The main menu ignores clicks while a popup shows and for a second after: click until it leaves the menu.
-	void ClickOnMenu(string button)
-	{
-		WaitFor(() =>
-		{
-			if (CurrentLevelState() != "LevelStateMenuMain") return true;
-			Run("click " + button);
-			return false;
-		});
-	}
-
 	// The reward box's weighted tables (private to the game).
 	static List<T> RewardTable<T>(string name)
 	{
