@@ -234,6 +234,7 @@ public class FlightTests : GameTest
 		server.Data.Runs.Add(new GameServer.Run { Udid = "other", Player = "Ann", Meters = 60.5, CoinsCollected = 3 });
 		StartGame();
 		NewGame();
+		FlyWithoutGeneratedItems();
 		Assert.Contains("balloon_60.5_Ann/labelPlayerName: Ann\n60m\n", WaitForScreen("labelPlayerName: Ann"));
 	}
 

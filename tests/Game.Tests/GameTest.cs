@@ -39,6 +39,7 @@ public abstract class GameTest : IDisposable
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dataDir);
 		Environment.SetEnvironmentVariable("WEBSERVICES_BASE_URL", Server.BaseUrl);
 		EngineHost.Reset();
+		ResetGameStatics();
 	}
 
 	// Starts the game (again, on the same data folder) and runs it to the main menu; a player name skips the name popup.

@@ -24,7 +24,7 @@ public class MenuTests : GameTest
 
 	void FlyThenPause()
 	{
-		Run("wait 1.5", "click button_new_game");    // the menu takes buttons a second after it opens
+		ClickOnMenu("button_new_game");
 		WaitFor(() => CurrentLevelState() == "LevelStateFlight");
 		Run("pause");
 		Assert.Equal("LevelStatePaused", CurrentLevelState());
@@ -105,7 +105,8 @@ public class MenuTests : GameTest
 		PlayerPrefs.SetFloat(PlayerPrefsKeys.playerCurrentLevelFlightDistance, 3999f); // one flight short of level 2
 		StartGameAndReadNews();
 		Assert.Null(GameObject.Find("home_expansion_shed"));
-		Run("click button_new_game");
+		ClickOnMenu("button_new_game");
+		FlyWithoutGeneratedItems();
 		WaitFor(() => GameController.Instance.PlayerLevel == 2, 120f);
 		Assert.NotNull(GameObject.Find("home_expansion_shed"));
 

@@ -42,7 +42,7 @@ public class SmashTests : GameTest
 		WaitFor(() => CurrentLevelState() == "LevelStateMenuMain");
 		MainMenu menu = GameObject.Find("/main_menu_scene").GetComponent<MainMenu>();
 		Assert.True(menu.lightsMainMenu.activeSelf);
-		Run("wait 1.5", "click button_new_game");
+		ClickOnMenu("button_new_game");
 		WaitFor(() => CurrentLevelState() == "LevelStateFlight");
 		Assert.False(menu.lightsMainMenu.activeSelf);
 
