@@ -6,7 +6,8 @@ using System.Text;
 using System.Threading;
 using UnityEngine;
 
-// The player's input loop: one command per line; every command but `wait` is applied, then one frame runs.
+// The player's input loop: one command per line; every command but wait is applied, then one frame
+// runs.
 public static class HostCommands
 {
 	public const string FirstScene = "catapult_loading_screen";
@@ -26,7 +27,7 @@ public static class HostCommands
 		EngineHost.LoadScene(FirstScene);
 	}
 
-	// Runs every line of input (until `quit`), then sends OnApplicationQuit.
+	// Runs every line of input (until quit), then sends OnApplicationQuit.
 	public static void Run(TextReader input, TextWriter output)
 	{
 		string line;
@@ -39,7 +40,7 @@ public static class HostCommands
 		EngineHost.Quit();
 	}
 
-	// Applies one command and returns what it prints (the `screen` dump, or an error line).
+	// Applies one command and returns what it prints (the screen dump, or an error line).
 	public static string Execute(string line)
 	{
 		string[] p = line.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);

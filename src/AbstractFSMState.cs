@@ -88,8 +88,8 @@ public abstract class AbstractFSMState
 			if (PanelDeclarations.Count == 0) StateController.gameObject.SetActive(true);
 		}
 
-		// The controller sets up the scene first (the launch places the lemming and seeds the terrain),
-		// so that the state's OnEnter sees it.
+		// The controller sets up the scene first (the launch places the lemming and seeds the
+		// terrain), so that the state's OnEnter sees it.
 		if (StateController != null)
 		{
 			StateController.EnterState(onEnterParams);

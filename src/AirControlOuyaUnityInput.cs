@@ -1,7 +1,7 @@
 using UnityEngine;
 
-// Steering from the OUYA pad: the left stick up, the O button or d-pad up is gas; a double tap on gas
-// or on the down direction (stick down, d-pad down) requests a power move.
+// Steering from the OUYA pad: the left stick up, the O button or d-pad up is gas; a double tap on
+// gas or on the down direction (stick down, d-pad down) requests a power move.
 public class AirControlOuyaUnityInput : AirControlInput
 {
 	private const float doubleTapThreshold = 0.125f;

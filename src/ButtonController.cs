@@ -1,8 +1,8 @@
 using UnityEngine;
 
-// NGUI button: a press sends functionButtonDown and a release sends functionButtonUp to eventReceiver,
-// with this button's GameObject as the argument, e.g. a panel's OnButton(GameObject sender). Every
-// press and release is also raised through OnButtonEvent (click sounds).
+// NGUI button: a press sends functionButtonDown and a release sends functionButtonUp to
+// eventReceiver, with this button's GameObject as the argument, e.g. a panel's OnButton(GameObject
+// sender). Every press and release is also raised through OnButtonEvent (click sounds).
 public class ButtonController : MonoBehaviour
 {
 	public enum ButtonEvent

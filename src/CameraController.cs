@@ -2,7 +2,8 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-// Switches between the child cameras by id; the current camera is the enabled one tagged MainCamera.
+// Switches between the child cameras by id; the current camera is the enabled one tagged
+// MainCamera.
 public class CameraController : MonoBehaviour
 {
     private static readonly Logger log = new Logger(typeof(CameraController));
@@ -40,7 +41,8 @@ public class CameraController : MonoBehaviour
 
         transitionHelper = FindChildCamera(transitionHelperName);
 
-        // The default camera becomes current without OnCameraEnabled: the cameras may not have run Start yet.
+        // The default camera becomes current without OnCameraEnabled: the cameras may not have run
+        // Start yet.
         Camera defaultCamera = GetCamera(defaultCameraId);
         if (defaultCamera != null)
         {
@@ -74,7 +76,8 @@ public class CameraController : MonoBehaviour
         }
     }
 
-    // Moves the transition helper camera from the current pose to the target's pose in the given time, then switches.
+    // Moves the transition helper camera from the current pose to the target's pose in the given
+    // time, then switches.
     public void SetCurrentCamera(string cameraId, bool useTransition, float transitionSeconds)
     {
         Camera target = GetCamera(cameraId);
@@ -120,7 +123,8 @@ public class CameraController : MonoBehaviour
         }
     }
 
-    // Plays a shake clip on this object's animation (the cameras' parent), else on the current camera's.
+    // Plays a shake clip on this object's animation (the cameras' parent), else on the current
+    // camera's.
     public void StartCameraShake(string animationName)
     {
         Animation anim = GetComponent<Animation>();

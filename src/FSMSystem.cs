@@ -12,7 +12,8 @@ public class FSMSystem : MonoBehaviour
 	private string InitialStateName { get; set; }
 	internal AbstractFSMState CurrentState { get; private set; }
 
-	// Changes asked for while a change runs (from OnLeave or OnEnter) wait here and follow in order.
+	// Changes asked for while a change runs (from OnLeave or OnEnter) wait here and follow in
+	// order.
 	private Queue<KeyValuePair<AbstractFSMState, object>> PendingChanges { get; set; }
 	private bool IsChangingState { get; set; }
 

@@ -2,7 +2,8 @@ using System;
 using System.Collections;
 using System.Globalization;
 
-// Typed reads from a decoded JSON object (numbers arrive as double); a missing key gives the default.
+// Typed reads from a decoded JSON object (numbers arrive as double); a missing key gives the
+// default.
 public static class JSONTools
 {
     public static string GetString(Hashtable hashtable, string key)

@@ -1,6 +1,7 @@
 using UnityEngine;
 
-// The lemming on its rocket: flight state, fuel, air control stepping, death and the end of a flight.
+// The lemming on its rocket: flight state, fuel, air control stepping, death and the end of a
+// flight.
 public class LemmingBaseBehavior : MonoBehaviour
 {
 	protected static readonly Logger log = new Logger(typeof(LemmingBaseBehavior));

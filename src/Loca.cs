@@ -2,8 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 
-// Localised texts by code. Files hold one `code=text` a line ('#' starts a comment, "\n" in a text is a line break, {0}, {1}... are filled from the arguments).
-// The built-in table is Resources/translations_<language>.txt beside the program; ReadTranslations lays a downloaded file over it.
+// Localised texts by code. Files hold one code=text a line ('#' starts a comment, "\n" in a text is
+// a line break, {0}, {1}... are filled from the arguments). The built-in table is
+// Resources/translations_<language>.txt beside the program; ReadTranslations lays a downloaded file
+// over it.
 public static class Loca
 {
     public enum LocaFileReadMethod

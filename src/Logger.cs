@@ -1,7 +1,7 @@
 using System;
 
-// Writes one line per message to standard output, e.g. "[WARN] LevelController (Fendario): text", and
-// copies it to the on-screen console.
+// Writes one line per message to standard output, e.g. "[WARN] LevelController (Fendario): text",
+// and copies it to the on-screen console.
 public class Logger
 {
 	[Flags]

@@ -165,7 +165,8 @@ public class MissionsController
 		return prototypes;
 	}
 
-	// Difficulty grows with the player level (level 1 gives 0); a kind already open is not picked twice.
+	// Difficulty grows with the player level (level 1 gives 0); a kind already open is not picked
+	// twice.
 	private AbstractMission CreateRandomMission()
 	{
 		List<AbstractMission> prototypes = CreatePrototypes();
@@ -181,8 +182,8 @@ public class MissionsController
 		return chosen.CreateMissionForDifficulty();
 	}
 
-	// Only open missions see events, so an achieved one cannot fire again; a copy of the list is used
-	// because an achievement reports a new event through the same path.
+	// Only open missions see events, so an achieved one cannot fire again; a copy of the list is
+	// used because an achievement reports a new event through the same path.
 	private void OnGameEventReported(AbstractGameEvent gameEvent)
 	{
 		foreach (AbstractMission mission in CurrentActiveMissions.ToArray())

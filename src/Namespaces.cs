@@ -1,4 +1,4 @@
-// Namespaces imported by `using` but with no members used; each needs a type to exist.
+// Namespaces imported by using but with no members used; each needs a type to exist.
 namespace Common
 {
     internal static class NamespaceMarker

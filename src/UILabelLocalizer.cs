@@ -1,6 +1,7 @@
 using UnityEngine;
 
-// Put on a UILabel: hands the label and its loca code to the auto-localisation list, which sets and refreshes its text.
+// Put on a UILabel: hands the label and its loca code to the auto-localisation list, which sets and
+// refreshes its text.
 public class UILabelLocalizer : MonoBehaviour
 {
     public delegate void AddLabelToAutoLocaListHandler(UILabel label, string locaCode);

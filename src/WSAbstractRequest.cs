@@ -11,8 +11,9 @@ public enum RequestType
 	POST
 }
 
-// A request to the web server. Url is the path plus query relative to the server's base URL (it starts with "/").
-// A POST sends the public properties declared on the concrete request as form fields.
+// A request to the web server. Url is the path plus query relative to the server's base URL (it
+// starts with "/"). A POST sends the public properties declared on the concrete request as form
+// fields.
 public abstract class WSAbstractRequest
 {
 	protected WSAbstractRequest(WebserverAction action, string url, RequestType requestType = RequestType.GET)
@@ -28,7 +29,8 @@ public abstract class WSAbstractRequest
 
 	public RequestType RequestType { get; private set; }
 
-	// With moreParameters the caller appends "name=value..." directly, so the separator is added here.
+	// With moreParameters the caller appends "name=value..." directly, so the separator is added
+	// here.
 	protected static string GetUrlPatternWithOptionalTable(string script, bool moreParameters = false)
 	{
 		if (DraroviaGlobals.useWebserviceDebugEndpoint)
@@ -41,7 +43,8 @@ public abstract class WSAbstractRequest
 	// Called by the client just before the request is sent.
 	public abstract void UpdateParameters();
 
-	// Built at send time: numbers with the invariant culture, bools as true/false, other objects (lists) as JSON text.
+	// Built at send time: numbers with the invariant culture, bools as true/false, other objects
+	// (lists) as JSON text.
 	public WWWForm CreateForm()
 	{
 		WWWForm form = new WWWForm();

@@ -1,6 +1,7 @@
 using System.Collections;
 
-// A reply of the web server. State 0 is success; 1000 or more (WSErrorCodes) sends the reply to the handler's error side.
+// A reply of the web server. State 0 is success; 1000 or more (WSErrorCodes) sends the reply to the
+// handler's error side.
 public abstract class WSAbstractResponse
 {
 	// isJson false: the reply text is not decoded, only handed to OnResponseDeserialized.
@@ -32,6 +33,7 @@ public abstract class WSAbstractResponse
 	{
 	}
 
-	// Only called when the reply decoded to a Hashtable; State and Message are read from it afterwards.
+	// Only called when the reply decoded to a Hashtable; State and Message are read from it
+	// afterwards.
 	public abstract void InitializeFromJSONHashtable(Hashtable jsonHashtable);
 }

@@ -2,7 +2,8 @@ using System;
 using System.Collections;
 using Syvovio.Common;
 
-// A reply signed by the server: its "Signature" field must equal MD5(DataString + Key), else State becomes StatusCryptoError.
+// A reply signed by the server: its "Signature" field must equal MD5(DataString + Key), else State
+// becomes StatusCryptoError.
 public abstract class WSAbstractResponseSecure : WSAbstractResponse
 {
 	protected WSAbstractResponseSecure() : base(true)

@@ -2,8 +2,9 @@ using System;
 using System.Collections;
 using UnityEngine;
 
-// Sends requests to the game's web server, one coroutine per request. The handler is called exactly once, on a
-// later frame; failures arrive at OnWebserviceError as a response of the same type with its error state set.
+// Sends requests to the game's web server, one coroutine per request. The handler is called exactly
+// once, on a later frame; failures arrive at OnWebserviceError as a response of the same type with
+// its error state set.
 public class Webservices : MonoBehaviour, IWebserviceClient
 {
 	const float REQUEST_TIMEOUT = 15.0f;

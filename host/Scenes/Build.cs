@@ -13,15 +13,16 @@ public static class Build
 		typeof(ParticleSystem), typeof(Animation), typeof(Camera), typeof(TextMesh), typeof(AudioSource), typeof(UIAtlas), typeof(UIFont)
 	};
 
-	// A scene root. Awake waits until the scene's builder returns (as in Unity), so objects are built active and their
-	// fields filled in any order; Start runs in the order the objects were created.
+	// A scene root. Awake waits until the scene's builder returns (as in Unity), so objects are
+	// built active and their fields filled in any order; Start runs in the order the objects were
+	// created.
 	public static GameObject Root(string name)
 	{
 		return new GameObject(name);
 	}
 
-	// "<rootName>/Camera/panel_loading_screen", as the loading screens and PopupHelper look it up: an NGUI root, its UI
-	// camera and the loading screen panel.
+	// "<rootName>/Camera/panel_loading_screen", as the loading screens and PopupHelper look it up:
+	// an NGUI root, its UI camera and the loading screen panel.
 	public static PanelLoadingScreenElements UiRoot(string rootName, bool panelActive, out GameObject root)
 	{
 		root = Root(rootName);
@@ -51,7 +52,8 @@ public static class Build
 		return Child(parent, name, active).AddComponent<T>();
 	}
 
-	// Adds T to go and gives its unset public fields the values Unity's serializer and a plain scene would.
+	// Adds T to go and gives its unset public fields the values Unity's serializer and a plain
+	// scene would.
 	public static T Comp<T>(GameObject go) where T : Component
 	{
 		return Fill(go.AddComponent<T>());
@@ -64,7 +66,8 @@ public static class Build
 		return label;
 	}
 
-	// An NGUI button: a collider to hit and a ButtonController that sends `message` (sender = the button) to receiver.
+	// An NGUI button: a collider to hit and a ButtonController that sends message (sender = the
+	// button) to receiver.
 	public static GameObject Button(GameObject parent, string name, Component receiver, string message = "OnButton")
 	{
 		GameObject go = Child(parent, name);
@@ -86,8 +89,8 @@ public static class Build
 		foreach (string name in names) Button(parent, name, receiver);
 	}
 
-	// Lists and [Serializable] objects start non-null (Unity's serializer); widget, GameObject and Transform
-	// fields get a child named after the field (a blank placeholder).
+	// Lists and [Serializable] objects start non-null (Unity's serializer); widget, GameObject and
+	// Transform fields get a child named after the field (a blank placeholder).
 	public static T Fill<T>(T c) where T : Component
 	{
 		foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))

@@ -1,13 +1,15 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// Builder for the level scene "s1_lvl_megashapes" (loaded on top of the menu): level logic, cameras, terrain,
-// item generation, parallax and the level UI with every panel the level states list.
+// Builder for the level scene "s1_lvl_megashapes" (loaded on top of the menu): level logic,
+// cameras, terrain, item generation, parallax and the level UI with every panel the level states
+// list.
 public static class LevelScene
 {
 	public static void Create()
 	{
-		// Created first: Start runs in creation order, and the item generator's Start needs the level's state machine.
+		// Created first: Start runs in creation order, and the item generator's Start needs the
+		// level's state machine.
 		GameObject logic = Build.Root("level_logic");
 		LevelController level = logic.AddComponent<LevelController>();
 		GameObject prefabs = Build.Prefab("level_prefabs");
@@ -15,7 +17,8 @@ public static class LevelScene
 		LevelStateLaunchController launch = LaunchController(logic, Lemming(prefabs));
 		level.levelStateLaunchController = launch;
 		level.levelStateFlightController = Build.Add<LevelStateFlightController>(logic, "level_state_flight");
-		// Two moods, one drawn at each launch: a skybox and the terrain's top and wall materials (blank placeholders).
+		// Two moods, one drawn at each launch: a skybox and the terrain's top and wall materials
+		// (blank placeholders).
 		level.moodSettings = Build.Comp<MoodSettingHolder>(Build.Child(logic, "mood_settings"));
 		foreach (string name in new[] { "day", "dusk" })
 		{
@@ -98,7 +101,8 @@ public static class LevelScene
 		return go;
 	}
 
-	// The catapult: where the lemming is placed and the reference object whose launch clip fires the launch events.
+	// The catapult: where the lemming is placed and the reference object whose launch clip fires
+	// the launch events.
 	static LevelStateLaunchController LaunchController(GameObject logic, GameObject lemming)
 	{
 		LevelStateLaunchController launch = Build.Add<LevelStateLaunchController>(logic, "level_state_launch");
@@ -118,7 +122,8 @@ public static class LevelScene
 		return launch;
 	}
 
-	// The lemming prefab: body, collider tagged Lemming, behaviour, time machine, trail, shield and rocket.
+	// The lemming prefab: body, collider tagged Lemming, behaviour, time machine, trail, shield and
+	// rocket.
 	static GameObject Lemming(GameObject prefabs)
 	{
 		GameObject lemming = Build.Child(prefabs, "lemming_standard");
@@ -140,8 +145,9 @@ public static class LevelScene
 		return lemming;
 	}
 
-	// Item generation: one section whose text is a run of every item kind (the characters below), and the shape
-	// "generation_shape_identity" (one part at the origin). Each item is a trigger with a blank mesh.
+	// Item generation: one section whose text is a run of every item kind (the characters below),
+	// and the shape "generation_shape_identity" (one part at the origin). Each item is a trigger
+	// with a blank mesh.
 	static ItemGenerator Items(GameObject go, GameObject prefabs)
 	{
 		ItemGenerator generator = go.AddComponent<ItemGenerator>();
@@ -223,7 +229,8 @@ public static class LevelScene
 		return Build.Fill(generator);
 	}
 
-	// A pad, crate or hazard: a trigger box 2 wide standing on its spot, a blank mesh and the item script.
+	// A pad, crate or hazard: a trigger box 2 wide standing on its spot, a blank mesh and the item
+	// script.
 	static T Pad<T>(GameObject prefabs, string name, Vector3 exitVelocity) where T : AbstractJumppad
 	{
 		GameObject go = Build.Child(prefabs, name);
@@ -238,7 +245,8 @@ public static class LevelScene
 		return Build.Fill(pad);
 	}
 
-	// A coin: kinematic until its rigidbody is let go, caught by the coin magnet from its spawn point.
+	// A coin: kinematic until its rigidbody is let go, caught by the coin magnet from its spawn
+	// point.
 	static CoinMagnetCoinScript Coin(GameObject prefabs, string name)
 	{
 		GameObject coin = Build.Child(prefabs, name);
@@ -252,8 +260,9 @@ public static class LevelScene
 		return coinScript;
 	}
 
-	// A coin crate hanging from a balloon held in the air (not pooled): hitting the balloon drops the crate, which breaks
-	// on the terrain (a solid collider under its trigger); hitting the crate lets the balloon fly up.
+	// A coin crate hanging from a balloon held in the air (not pooled): hitting the balloon drops
+	// the crate, which breaks on the terrain (a solid collider under its trigger); hitting the
+	// crate lets the balloon fly up.
 	static GameObject BalloonCrate(GameObject prefabs)
 	{
 		CoinCrate crate = Pad<CoinCrate>(prefabs, "balloon_crate", Vector3.zero);

@@ -1,8 +1,9 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// "/level_ui_root/Camera" of the level scene: one inactive panel per panel type the level states list (the state
-// machine shows them), with the labels, sliders and buttons they use, buttons named as the handlers compare them.
+// "/level_ui_root/Camera" of the level scene: one inactive panel per panel type the level states
+// list (the state machine shows them), with the labels, sliders and buttons they use, buttons named
+// as the handlers compare them.
 public static class LevelUi
 {
 	public static void Create()
@@ -24,7 +25,8 @@ public static class LevelUi
 		OuyaSDK.KeyEnum[] consumableKeys = { OuyaSDK.KeyEnum.BUTTON_U, OuyaSDK.KeyEnum.BUTTON_Y, OuyaSDK.KeyEnum.BUTTON_A };
 		for (int i = 0; i < consumableKeys.Length; i++) launch.consumableButtons[i].gameObject.AddComponent<OUYAButtonController>().ouyaKey = consumableKeys[i];
 		Panel<PanelDebugInfo>(cam, "panel_debug_info");
-		// In flight the pad's O is gas (AirControlOuyaUnityInput): the pause button is touched, not navigated to.
+		// In flight the pad's O is gas (AirControlOuyaUnityInput): the pause button is touched, not
+		// navigated to.
 		PanelFlightElements flight = Panel<PanelFlightElements>(cam, "panel_flight");
 		Build.Buttons(flight.gameObject, flight, "button_pause");
 		PanelMissionAccomplishedElements accomplished = Panel<PanelMissionAccomplishedElements>(cam, "panel_mission_accomplished");
@@ -43,7 +45,8 @@ public static class LevelUi
 			star.particleFX = Build.Add<ParticleSystem>(starGo, "particle_fx");
 			missions.stars.Add(star);
 		}
-		// The options toggles show beside the results and pause screens: those screens' pad navigation walks them too.
+		// The options toggles show beside the results and pause screens: those screens' pad
+		// navigation walks them too.
 		PanelOptionsIngameElements options = Panel<PanelOptionsIngameElements>(cam, "panel_options_ingame");
 		Build.Buttons(options.gameObject, options, "button_toggle_ghost", "button_toggle_sound", "button_toggle_music");
 		OptionsNavigation(cam.transform.Find("panel_finished"), options);
@@ -53,17 +56,20 @@ public static class LevelUi
 		OptionsNavigation(Panel<PanelPausedElements>(cam, "panel_paused", "button_resume", "button_tree", "button_new_game"), options);
 
 		PanelViewHighscoresElements highscores = Panel<PanelViewHighscoresElements>(cam, "panel_view_highscores", "button_back");
-		Build.Comp<OUYAButtonController>(highscores.transform.Find("button_back").gameObject); // A presses back
+		// A presses back
+		Build.Comp<OUYAButtonController>(highscores.transform.Find("button_back").gameObject);
 		highscores.highscoreLineRegularPrefab = Entry(highscores, "highscore_line_regular");
 		highscores.highscoreLineBoldPrefab = Entry(highscores, "highscore_line_bold");
 		highscores.highscoreTop1 = Entry(highscores, "highscore_top_1");
 		highscores.highscoreTop2 = Entry(highscores, "highscore_top_2");
 		highscores.highscoreTop3 = Entry(highscores, "highscore_top_3");
 
-		// The left reward box is itself the button "reward_left"; the panel clones it as "reward_right".
+		// The left reward box is itself the button "reward_left"; the panel clones it as
+		// "reward_right".
 		PanelRewardBoxElements rewards = Panel<PanelRewardBoxElements>(cam, "panel_reward_box");
 		rewards.rewardLeftGO = Build.Comp<NGUIRewardBox>(Build.Button(rewards.gameObject, "reward_left", rewards));
-		rewards.rewardLeftGO.gameObject.AddComponent<OUYAButtonController>().ouyaKey = OuyaSDK.KeyEnum.BUTTON_O; // O hits a box
+		// O hits a box
+		rewards.rewardLeftGO.gameObject.AddComponent<OUYAButtonController>().ouyaKey = OuyaSDK.KeyEnum.BUTTON_O;
 
 		PanelTutorialPausedElements tutorial = Panel<PanelTutorialPausedElements>(cam, "panel_tutorial_paused", "button_resume");
 		tutorial.hintArrowUp = Hint(tutorial, "hint_arrow_up");
@@ -73,7 +79,8 @@ public static class LevelUi
 		foreach (AbstractPanelDeclarations panel in cam.GetComponentsInChildren<AbstractPanelDeclarations>(true)) Build.Fill(panel);
 	}
 
-	// Its unset fields are filled once the special ones are set (end of Create); its buttons get pad navigation.
+	// Its unset fields are filled once the special ones are set (end of Create); its buttons get
+	// pad navigation.
 	static T Panel<T>(GameObject cam, string name, params string[] buttons) where T : AbstractPanelDeclarations
 	{
 		GameObject go = Build.Child(cam, name, false);
@@ -108,8 +115,8 @@ public static class LevelUi
 		return Build.Comp<TutorialHintElement>(Build.Child(panel.gameObject, name));
 	}
 
-	// The item list: a table, a navigation grid on a draggable panel, and an inactive row template whose open part
-	// has one button per action (each title label directly under its button).
+	// The item list: a table, a navigation grid on a draggable panel, and an inactive row template
+	// whose open part has one button per action (each title label directly under its button).
 	static void ToyBoxItems(PanelToyBoxItemsElements items)
 	{
 		GameObject navigation = Build.Child(items.gameObject, "navigation");

@@ -1,7 +1,8 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// Builders for the start-up scenes: the first loading screen and the menu scene with the persistent game logic.
+// Builders for the start-up scenes: the first loading screen and the menu scene with the persistent
+// game logic.
 public static class MenuScenes
 {
 	public static void CatapultLoading()
@@ -22,7 +23,8 @@ public static class MenuScenes
 		mainMenu.nguiMenuRoot = uiRoot;
 		mainMenu.panelLoadingScreenElements = panel;
 		Build.Fill(mainMenu);   // cameraMainMenu, lightsMainMenu
-		// The home area: a decoration shown from player level 2, the mini game's sign (click it with `mouse`) and score.
+		// The home area: a decoration shown from player level 2, the mini game's sign (click it
+		// with mouse) and score.
 		GameObject shed = Build.Child(menuScene, "home_expansion_shed");
 		shed.AddComponent<HomeExpansionUnlock>().unlockLevel = 2;
 		Build.Add<MeshRenderer>(shed, "shed");
@@ -52,7 +54,8 @@ public static class MenuScenes
 		Build.Child(logic, "ouya_controller");
 	}
 
-	// An inactive prototype (an active one would count as a visible popup) with its labels and buttons.
+	// An inactive prototype (an active one would count as a visible popup) with its labels and
+	// buttons.
 	static AbstractPopup Popup<T>(PopupHelper helper, string name, params string[] buttons) where T : AbstractPopup
 	{
 		GameObject go = Build.Child(helper.gameObject, name, false);
@@ -75,8 +78,9 @@ public static class MenuScenes
 		return sprites;
 	}
 
-	// The shop's items: the three consumables with their upgrades, two skins, two jet packs (the first of each is the
-	// default), storage fillers and mission skips. Prices are plain round numbers.
+	// The shop's items: the three consumables with their upgrades, two skins, two jet packs (the
+	// first of each is the default), storage fillers and mission skips. Prices are plain round
+	// numbers.
 	static ToyBoxItemHolder ToyBox(GameObject go)
 	{
 		ToyBoxItemHolder h = Build.Comp<ToyBoxItemHolder>(go);

@@ -1,8 +1,9 @@
 using UnityEngine;
 
-// Builder for the mini game "lemming_smash": six holes whose critters pop up, the score and pop controllers,
-// and one UI object per mini-game state (the pause screen reuses the instructions' panel), its buttons sending OnButton
-// to that state's controller; O presses a screen's main button, A its menu button.
+// Builder for the mini game "lemming_smash": six holes whose critters pop up, the score and pop
+// controllers, and one UI object per mini-game state (the pause screen reuses the instructions'
+// panel), its buttons sending OnButton to that state's controller; O presses a screen's main
+// button, A its menu button.
 public static class SmashScene
 {
 	public static void Create()
@@ -66,7 +67,8 @@ public static class SmashScene
 		return buttonLabel;
 	}
 
-	// A hole: the critter sits below ground, pops up to y = 1, shows one of three materials, and is hit by a click.
+	// A hole: the critter sits below ground, pops up to y = 1, shows one of three materials, and is
+	// hit by a click.
 	static HoleController Hole(GameObject holes, int i)
 	{
 		GameObject go = Build.Child(holes, "hole_" + i);

@@ -1,4 +1,5 @@
-// Stand-in for ClockStone's AudioToolkit AudioController: no sound, only the set of playing audio ids.
+// Stand-in for ClockStone's AudioToolkit AudioController: no sound, only the set of playing audio
+// ids.
 using System.Collections.Generic;
 
 public static class AudioController

@@ -1,4 +1,5 @@
-// Stand-in for ClockStone's InAppStore billing: every purchase answers "not paid" unless a test sets TestPurchasesSucceed.
+// Stand-in for ClockStone's InAppStore billing: every purchase answers "not paid" unless a test
+// sets TestPurchasesSucceed.
 using System;
 using System.Collections.Generic;
 using UnityEngine;

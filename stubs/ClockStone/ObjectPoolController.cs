@@ -1,4 +1,5 @@
-// Stand-in for ClockStone's ObjectPoolController: no pooling, hands on to Object.Instantiate and Object.Destroy.
+// Stand-in for ClockStone's ObjectPoolController: no pooling, hands on to Object.Instantiate and
+// Object.Destroy.
 using UnityEngine;
 
 public static class ObjectPoolController

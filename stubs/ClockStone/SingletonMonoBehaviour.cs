@@ -1,4 +1,5 @@
-// Stand-in for ClockStone's SingletonMonoBehaviour<T>: Instance finds the scene's T or creates one that survives scene loads.
+// Stand-in for ClockStone's SingletonMonoBehaviour<T>: Instance finds the scene's T or creates one
+// that survives scene loads.
 using UnityEngine;
 
 public abstract class SingletonMonoBehaviour<T> : MonoBehaviour where T : MonoBehaviour
@@ -27,6 +28,6 @@ public abstract class SingletonMonoBehaviour<T> : MonoBehaviour where T : MonoBe
 
 namespace ClockStone
 {
-	// Placeholder so that `using ClockStone;` compiles.
+	// Placeholder so that using ClockStone; compiles.
 	public static class Placeholder { }
 }

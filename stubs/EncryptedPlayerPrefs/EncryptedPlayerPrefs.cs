@@ -1,4 +1,5 @@
-// Stand-in for EncryptedPlayerPrefs: a plain pass-through to PlayerPrefs under the same keys (no cipher); bools are stored as 0/1.
+// Stand-in for EncryptedPlayerPrefs: a plain pass-through to PlayerPrefs under the same keys (no
+// cipher); bools are stored as 0/1.
 using UnityEngine;
 
 public static class EncryptedPlayerPrefs

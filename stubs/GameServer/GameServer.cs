@@ -1,4 +1,5 @@
-// Stand-in for the game's web server: the PHP endpoints the WSRequest* classes call, answered from the runs, ghosts and stats submitted to it and its data folder.
+// Stand-in for the game's web server: the PHP endpoints the WSRequest* classes call, answered from
+// the runs, ghosts and stats submitted to it and its data folder.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -55,7 +56,8 @@ public class GameServer
 		}
 	}
 
-	// Port 0 picks a free loopback port. A data folder without config.json is first filled with the shipped defaults.
+	// Port 0 picks a free loopback port. A data folder without config.json is first filled with the
+	// shipped defaults.
 	public int Start(int port, string dataDir)
 	{
 		if (port == 0)
@@ -190,7 +192,8 @@ public class GameServer
 				break;
 			}
 			case "/scores_indicators_get.php":
-				// Each player's best run; the 20 best, nearest first (the client takes them in order of distance).
+				// Each player's best run; the 20 best, nearest first (the client takes them in
+				// order of distance).
 				reply["ScoreIndicators"] = new JsonArray(Players(r => r.Meters).Take(20).Select((p, i) => new { Run = p[0], Rank = i + 1 })
 					.OrderBy(x => x.Run.Meters).Select(x => (JsonNode)new JsonObject { ["Player"] = x.Run.Player, ["Meters"] = x.Run.Meters,
 					["Udid"] = x.Run.Udid, ["Rank"] = x.Rank, ["Dead"] = x.Run.Dead }).ToArray());
@@ -214,7 +217,8 @@ public class GameServer
 			}
 			case "/scores_ghost_get.php":
 			{
-				// Other players' ghosts for this seed: friends first, then the farthest; at most 10.
+				// Other players' ghosts for this seed: friends first, then the farthest; at most
+				// 10.
 				int seed = Int(q["terrainseed"]);
 				string[] friends = (q["friends"] ?? "").Split(',');
 				var ghosts = Data.Ghosts.Where(g => g.TerrainSeed == seed && g.NrGhostFrames > 0 && !(g.Udid == q["udid"] && g.Player == q["player"]))
@@ -274,7 +278,8 @@ public class GameServer
 			}
 			case "/stages.php":
 			{
-				// The bundle list (any platform); a Url without scheme names a file in the data folder's files/.
+				// The bundle list (any platform); a Url without scheme names a file in the data
+				// folder's files/.
 				JsonArray bundles = ReadData("bundles.json")["AssetBundles"].DeepClone().AsArray();
 				foreach (JsonNode bundle in bundles)
 				{
@@ -308,7 +313,8 @@ public class GameServer
 		return JsonNode.Parse(File.ReadAllText(Path.Combine(DataDir, name)));
 	}
 
-	// The secrets shared with the client (the placeholder values its request and response classes hold).
+	// The secrets shared with the client (the placeholder values its request and response classes
+	// hold).
 	string Config(string name)
 	{
 		return ReadData("config.json")[name].ToString();

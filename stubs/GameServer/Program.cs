@@ -1,4 +1,5 @@
-// Stand-in for the game's web server: the command line start (--port N, default 8085; --data DIR, default the shipped data folder).
+// Stand-in for the game's web server: the command line start (--port N, default 8085; --data DIR,
+// default the shipped data folder).
 using System;
 using System.IO;
 using System.Threading;

@@ -1,4 +1,5 @@
-// Stand-in for JsonFx.Json: JsonWriter writes an object's public properties and fields as JSON (via System.Text.Json), honouring [JsonIgnore].
+// Stand-in for JsonFx.Json: JsonWriter writes an object's public properties and fields as JSON (via
+// System.Text.Json), honouring [JsonIgnore].
 using System;
 using System.Collections;
 using System.Reflection;

@@ -1,4 +1,5 @@
-// Stand-in for MiniJSON: jsonDecode gives Hashtable, ArrayList, double, string, bool or null (parsed by System.Text.Json).
+// Stand-in for MiniJSON: jsonDecode gives Hashtable, ArrayList, double, string, bool or null
+// (parsed by System.Text.Json).
 using System.Collections;
 using System.Text.Json;
 

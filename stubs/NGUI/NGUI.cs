@@ -1,4 +1,5 @@
-// Stand-in for NGUI 2.x: widgets as MonoBehaviours holding their values (no rendering), NGUITools and UICamera's click events.
+// Stand-in for NGUI 2.x: widgets as MonoBehaviours holding their values (no rendering), NGUITools
+// and UICamera's click events.
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,4 +1,5 @@
-// Stand-in for the OUYA SDK: controller buttons and axes the host sets, pause/resume listeners the host fires, the gamer id.
+// Stand-in for the OUYA SDK: controller buttons and axes the host sets, pause/resume listeners the
+// host fires, the gamer id.
 using System.Collections.Generic;
 using UnityEngine;
 

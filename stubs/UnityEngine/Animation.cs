@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine: legacy animation (clips with a length and events, states, the Animation component); transforms are not animated.
+// Stand-in for UnityEngine: legacy animation (clips with a length and events, states, the Animation
+// component); transforms are not animated.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -49,7 +50,8 @@ namespace UnityEngine
 			wrapMode = clip.wrapMode != WrapMode.Default ? clip.wrapMode : mode;
 		}
 
-		// Moves the time on; collects the events passed; a Once clip that reaches its end stops and rewinds.
+		// Moves the time on; collects the events passed; a Once clip that reaches its end stops and
+		// rewinds.
 		internal void Advance(float dt, List<AnimationEvent> passed)
 		{
 			float len = length, to = t + dt * speed;
@@ -98,7 +100,8 @@ namespace UnityEngine
 			}
 		}
 
-		// States are made per instance (a copied object gets fresh ones); the default clip always has one.
+		// States are made per instance (a copied object gets fresh ones); the default clip always
+		// has one.
 		List<AnimationState> States
 		{
 			get
@@ -151,8 +154,9 @@ namespace UnityEngine
 			foreach (AnimationState s in States) s.time = 0f;
 		}
 
-		// Once per frame: an enabled Animation on an active object that was not running last frame starts its
-		// default clip if playAutomatically; playing states move on by dt * speed and the events passed are sent.
+		// Once per frame: an enabled Animation on an active object that was not running last frame
+		// starts its default clip if playAutomatically; playing states move on by dt * speed and
+		// the events passed are sent.
 		internal static void AdvanceAll(float dt)
 		{
 			var now = new HashSet<Animation>(ReferenceEqualityComparer.Instance);

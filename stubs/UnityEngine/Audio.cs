@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine audio and particles: AudioSource, AudioClip, AudioListener, ParticleSystem, ParticleEmitter (holders with play timers, no sound or particles).
+// Stand-in for UnityEngine audio and particles: AudioSource, AudioClip, AudioListener,
+// ParticleSystem, ParticleEmitter (holders with play timers, no sound or particles).
 using System;
 
 namespace UnityEngine
@@ -10,7 +11,8 @@ namespace UnityEngine
 		public int frequency { get; set; } = 44100;
 	}
 
-	// Plays until Stop or until its clip's length has passed (unless looping); time is scaled game time.
+	// Plays until Stop or until its clip's length has passed (unless looping); time is scaled game
+	// time.
 	public class AudioSource : Behaviour
 	{
 		float startTime = float.NegativeInfinity;

@@ -1,4 +1,5 @@
-// Stand-in for the Unity player loop (not a Unity API): scene builders, frame stepping, activation and destruction.
+// Stand-in for the Unity player loop (not a Unity API): scene builders, frame stepping, activation
+// and destruction.
 using System;
 using System.Collections.Generic;
 
@@ -18,14 +19,16 @@ namespace UnityEngine
 
 		internal class Invocation { public MonoBehaviour owner; public string name; public float at; }
 
-		// Exceptions thrown by game code inside messages and coroutines (logged like the player does, and kept for tests).
+		// Exceptions thrown by game code inside messages and coroutines (logged like the player
+		// does, and kept for tests).
 		public static readonly List<Exception> Errors = new List<Exception>();
 		internal static void Report(Exception e) { Errors.Add(e); Console.WriteLine("Exception: " + e); }
 
 		public static void RegisterScene(string name, Action build) { scenes[name] = build; }
 
-		// Loads a scene now: destroys every root not kept by DontDestroyOnLoad, then runs the builder.
-		// While a builder runs, Awake/OnEnable wait until it returns (as when Unity loads a scene).
+		// Loads a scene now: destroys every root not kept by DontDestroyOnLoad, then runs the
+		// builder. While a builder runs, Awake/OnEnable wait until it returns (as when Unity loads
+		// a scene).
 		public static void LoadScene(string name) { LoadScene(name, false); }
 		internal static void LoadScene(string name, bool additive)
 		{
@@ -44,7 +47,8 @@ namespace UnityEngine
 		}
 		internal static void RequestLoad(string name, AsyncOperation op) { pendingLoads.Add(new KeyValuePair<string, AsyncOperation>(name, op)); }
 
-		// Marks a built object (and its children) as a prefab asset: out of the scene, never updated, kept across loads.
+		// Marks a built object (and its children) as a prefab asset: out of the scene, never
+		// updated, kept across loads.
 		public static GameObject Prefab(GameObject g) { Transform.MarkAsset(g.transform); return g; }
 
 		public static void RunFrame()
@@ -95,8 +99,9 @@ namespace UnityEngine
 
 		public static void Quit() { foreach (MonoBehaviour mb in Behaviours(false)) Messages.Call(mb, "OnApplicationQuit"); }
 
-		// Destroys everything (also DontDestroyOnLoad objects and prefabs), clears the clocks, input and queued work.
-		// Registered scene builders are kept; PlayerPrefs are re-read from the current GAME_DATA_DIR on next use.
+		// Destroys everything (also DontDestroyOnLoad objects and prefabs), clears the clocks,
+		// input and queued work. Registered scene builders are kept; PlayerPrefs are re-read from
+		// the current GAME_DATA_DIR on next use.
 		public static void Reset()
 		{
 			foreach (GameObject g in objects.ToArray()) if (!g.destroyed && g.tr.par == null) DestroyNow(g);
@@ -157,7 +162,8 @@ namespace UnityEngine
 		}
 		internal static void StopCoroutines(MonoBehaviour mb) { foreach (Coroutine c in coroutines) if (c.owner == mb) c.done = true; }
 
-		// Runs a change to activeSelf or parent, then sends Awake/OnEnable/OnDisable where activeInHierarchy changed.
+		// Runs a change to activeSelf or parent, then sends Awake/OnEnable/OnDisable where
+		// activeInHierarchy changed.
 		internal static void ChangeHierarchy(GameObject g, Action change)
 		{
 			List<GameObject> tree = new List<GameObject>();
@@ -180,7 +186,8 @@ namespace UnityEngine
 				StopCoroutines(mb);
 			}
 		}
-		// Awake (once) and OnEnable for behaviours of active objects in the tree that have not been woken yet.
+		// Awake (once) and OnEnable for behaviours of active objects in the tree that have not been
+		// woken yet.
 		internal static void Activate(GameObject g)
 		{
 			if (building > 0 || g.isAsset || g.destroyed || !g.activeInHierarchy) return;

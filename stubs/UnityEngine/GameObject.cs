@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine: GameObject, Component and Behaviour (activation, component lookup, Find, SendMessage).
+// Stand-in for UnityEngine: GameObject, Component and Behaviour (activation, component lookup,
+// Find, SendMessage).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -126,7 +127,8 @@ namespace UnityEngine
 		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 		public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
 
-		// Path lookup over active scene objects: "/a/b" anchored at a root, "a/b" starting anywhere, "a" any object.
+		// Path lookup over active scene objects: "/a/b" anchored at a root, "a/b" starting
+		// anywhere, "a" any object.
 		public static GameObject Find(string name)
 		{
 			if (string.IsNullOrEmpty(name)) return null;

@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine immediate-mode GUI and text: GUI, GUILayout, GUIStyle, GUISkin, GUIContent, GUIText, TextMesh (value holders; nothing is drawn, buttons are never pressed).
+// Stand-in for UnityEngine immediate-mode GUI and text: GUI, GUILayout, GUIStyle, GUISkin,
+// GUIContent, GUIText, TextMesh (value holders; nothing is drawn, buttons are never pressed).
 using System;
 
 namespace UnityEngine

@@ -99,7 +99,8 @@ namespace UnityEngine
 			return cache[key] = res;
 		}
 
-		// Engine message (no argument). A Start/other message returning IEnumerator runs as a coroutine.
+		// Engine message (no argument). A Start/other message returning IEnumerator runs as a
+		// coroutine.
 		internal static void Call(MonoBehaviour mb, string name)
 		{
 			MethodInfo m = Find(mb.GetType(), name, false);

@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine: Object (fake null, names, Destroy, DontDestroyOnLoad, deep-copying Instantiate, FindObjectsOfType).
+// Stand-in for UnityEngine: Object (fake null, names, Destroy, DontDestroyOnLoad, deep-copying
+// Instantiate, FindObjectsOfType).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -63,7 +64,8 @@ namespace UnityEngine
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Clone(original, true, position, rotation); }
 	}
 
-	// Deep copy of a hierarchy: every field of every component; references into the original are re-pointed at the copy.
+	// Deep copy of a hierarchy: every field of every component; references into the original are
+	// re-pointed at the copy.
 	static class Cloner
 	{
 		static readonly Dictionary<Type, FieldInfo[]> fieldCache = new Dictionary<Type, FieldInfo[]>();
@@ -151,7 +153,8 @@ namespace UnityEngine
 				return l;
 			}
 			bool own = t.Namespace == null || !t.Namespace.StartsWith("System");
-			// [Serializable] classes (TypeAttributes.Serializable) are copied by value, as Unity serializes them
+			// [Serializable] classes (TypeAttributes.Serializable) are copied by value, as Unity
+			// serializes them
 			if (own && (((int)t.Attributes & 0x2000) != 0 || t.Namespace == "UnityEngine"))
 			{
 				object c = RuntimeHelpers.GetUninitializedObject(t);

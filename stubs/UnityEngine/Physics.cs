@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine: plain physics (Rigidbody, colliders as boxes and spheres, joints, raycasts, contact messages).
+// Stand-in for UnityEngine: plain physics (Rigidbody, colliders as boxes and spheres, joints,
+// raycasts, contact messages).
 using System;
 using System.Collections.Generic;
 
@@ -61,7 +62,8 @@ namespace UnityEngine
 		public ContactPoint[] contacts { get; internal set; }
 	}
 
-	// Every collider is an oriented box or a sphere in the space of its transform (position, rotation, scale).
+	// Every collider is an oriented box or a sphere in the space of its transform (position,
+	// rotation, scale).
 	public class Collider : Component
 	{
 		public bool enabled = true, isTrigger;
@@ -139,7 +141,8 @@ namespace UnityEngine
 		internal override float LocalRadius { get { return radius; } }
 	}
 
-	// A joined body keeps the offset to its connected body (or its place, when none) it had when connected.
+	// A joined body keeps the offset to its connected body (or its place, when none) it had when
+	// connected.
 	public class Joint : Component
 	{
 		Rigidbody body, capturedFor;
@@ -287,7 +290,8 @@ namespace UnityEngine
 			return new Collision { collider = other, rigidbody = body, relativeVelocity = rel, contacts = new[] { new ContactPoint { point = point, normal = normal } } };
 		}
 
-		// One fixed step: integrate free bodies, move joined ones, then resolve contacts and send the messages.
+		// One fixed step: integrate free bodies, move joined ones, then resolve contacts and send
+		// the messages.
 		internal static void Simulate(float dt)
 		{
 			var joined = new List<KeyValuePair<Rigidbody, Joint>>();

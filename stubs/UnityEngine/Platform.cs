@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine: Time, Input, TouchScreenKeyboard, PlayerPrefs, Application, Screen, SystemInfo, QualitySettings, Debug, attributes, Social.
+// Stand-in for UnityEngine: Time, Input, TouchScreenKeyboard, PlayerPrefs, Application, Screen,
+// SystemInfo, QualitySettings, Debug, attributes, Social.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -20,7 +21,8 @@ namespace UnityEngine
 		public static float smoothDeltaTime { get; internal set; }
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float timeScale { get; set; } = 1f;
-		// Real time, but never less than the frames run so far (frames may run faster than real time in tests).
+		// Real time, but never less than the frames run so far (frames may run faster than real
+		// time in tests).
 		public static float realtimeSinceStartup { get { return (float)(clock.Elapsed.TotalSeconds + realOffset); } }
 		internal static void AdvanceFrame(float frame)
 		{
@@ -50,7 +52,8 @@ namespace UnityEngine
 		public Vector2 position;
 	}
 
-	// Input values are set by the host (Set* methods); a press shows in GetKeyDown/GetMouseButtonDown for the next frame.
+	// Input values are set by the host (Set* methods); a press shows in
+	// GetKeyDown/GetMouseButtonDown for the next frame.
 	public static class Input
 	{
 		static readonly HashSet<string> held = new HashSet<string>(), downNext = new HashSet<string>(), upNext = new HashSet<string>();
@@ -102,7 +105,8 @@ namespace UnityEngine
 	}
 	public enum TouchScreenKeyboardType { Default = 0, ASCIICapable = 1, NumbersAndPunctuation = 2, URL = 3, NumberPad = 4, PhonePad = 5, NamePhonePad = 6, EmailAddress = 7 }
 
-	// Kept in prefs.json under Application.persistentDataPath: loaded on first use, written on every Set/Delete/Save.
+	// Kept in prefs.json under Application.persistentDataPath: loaded on first use, written on
+	// every Set/Delete/Save.
 	public static class PlayerPrefs
 	{
 		static Dictionary<string, string[]> prefs;

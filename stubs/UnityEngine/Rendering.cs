@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine rendering: Camera (simple perspective model), Renderer family, Material, Shader, Textures, Mesh, RenderSettings, Gizmos (holders, no drawing).
+// Stand-in for UnityEngine rendering: Camera (simple perspective model), Renderer family, Material,
+// Shader, Textures, Mesh, RenderSettings, Gizmos (holders, no drawing).
 using System;
 using System.Collections.Generic;
 
@@ -15,7 +16,8 @@ namespace UnityEngine
 		public float fov { get { return fieldOfView; } set { fieldOfView = value; } }
 		public float aspect { get { return aspectF > 0 ? aspectF : (float)Screen.width / Screen.height; } set { aspectF = value; } }
 
-		// The camera tagged MainCamera (first enabled one on an active object), unless the host picked one with SetMain.
+		// The camera tagged MainCamera (first enabled one on an active object), unless the host
+		// picked one with SetMain.
 		public static Camera main
 		{
 			get

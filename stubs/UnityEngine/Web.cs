@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine: web access (WWW over HttpClient, WWWForm, AssetBundle, Caching as files).
+// Stand-in for UnityEngine: web access (WWW over HttpClient, WWWForm, AssetBundle, Caching as
+// files).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -21,7 +22,8 @@ namespace UnityEngine
 		public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
 		public WWW(string url, byte[] postData) : this(url, postData, null) { }
 
-		// Without post data a GET, else a POST; done once the answer is in, with error set on a failure status.
+		// Without post data a GET, else a POST; done once the answer is in, with error set on a
+		// failure status.
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
 			this.url = url;

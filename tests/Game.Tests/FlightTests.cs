@@ -188,7 +188,8 @@ public class FlightTests : GameTest
 		Assert.Equal(Level.NumCoinsCollectedInLevel, run.CoinsCollected);
 		Assert.Equal(Level.GameCharacter.IsDead, run.Dead);
 
-		// The stats go up once more than 50 events are stored, or at once when the reward boxes are left.
+		// The stats go up once more than 50 events are stored, or at once when the reward boxes are
+		// left.
 		for (int flight = 0; server.Data.Stats.Count == 0; flight++)
 		{
 			Assert.True(flight < 15);
@@ -213,7 +214,8 @@ public class FlightTests : GameTest
 		Assert.Equal(Level.LastFlightDistanceFloat, server.Data.Ghosts[0].Meters, 2);
 		Assert.Equal(Level.LastFlightDistanceFloat, GameController.Instance.GetPreviousLongestFlight(seed), 3);
 
-		// Another player on this device: each launch seeds the terrain from the clock, so launch until it is that seed.
+		// Another player on this device: each launch seeds the terrain from the clock, so launch
+		// until it is that seed.
 		StartGame("Bee");
 		ClickUntilLeaving("LevelStateMenuMain", "button_new_game");
 		for (int launch = 0; Level.EndlessTerrain.CurrentSeed != seed; launch++)
@@ -238,7 +240,8 @@ public class FlightTests : GameTest
 		Assert.Contains("balloon_60.5_Ann/labelPlayerName: Ann\n60m\n", WaitForScreen("labelPlayerName: Ann"));
 	}
 
-	// Places the level's item of that name where the lemming is (plus the offset), as the item generator places it.
+	// Places the level's item of that name where the lemming is (plus the offset), as the item
+	// generator places it.
 	GameObject Place(string name, Vector3 offset = default(Vector3))
 	{
 		ItemGenerator generator = Level.ItemGenerator;

@@ -11,8 +11,8 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Each test: a fresh GAME_DATA_DIR, the engine reset, and the game started through the host's builders against one
-// game server stand-in running in-process on a free loopback port.
+// Each test: a fresh GAME_DATA_DIR, the engine reset, and the game started through the host's
+// builders against one game server stand-in running in-process on a free loopback port.
 public abstract class GameTest : IDisposable
 {
 	static GameServer server;
@@ -27,7 +27,8 @@ public abstract class GameTest : IDisposable
 			{
 				server = new GameServer();
 				server.Start(0, Path.Combine(Path.GetTempPath(), "game-server-" + Guid.NewGuid().ToString("N")));
-				// Warmed up once: frames outrun real time, and a cold first answer could pass the game's request timeout.
+				// Warmed up once: frames outrun real time, and a cold first answer could pass the
+				// game's request timeout.
 				new System.Net.Http.HttpClient().GetStringAsync(server.BaseUrl + "/game_news.php").Wait();
 			}
 			return server;
@@ -42,7 +43,8 @@ public abstract class GameTest : IDisposable
 		ResetGameStatics();
 	}
 
-	// Starts the game (again, on the same data folder) and runs it to the main menu; a player name skips the name popup.
+	// Starts the game (again, on the same data folder) and runs it to the main menu; a player name
+	// skips the name popup.
 	protected void StartGame(string playerName = "Tester")
 	{
 		EngineHost.Reset();
@@ -53,7 +55,8 @@ public abstract class GameTest : IDisposable
 		WaitFor(() => CurrentLevelState() == "LevelStateMenuMain");
 	}
 
-	// A start is a new process: the game's static fields get back the values they had after its static constructors ran.
+	// A start is a new process: the game's static fields get back the values they had after its
+	// static constructors ran.
 	static Dictionary<FieldInfo, object> initialStatics;
 
 	static void ResetGameStatics()
@@ -74,7 +77,8 @@ public abstract class GameTest : IDisposable
 				: field.Value is ICollection ? Activator.CreateInstance(field.Value.GetType(), field.Value) : field.Value);
 	}
 
-	// A server of the test's own on a copy of the shipped data (dataDir/server), used by the game from now on.
+	// A server of the test's own on a copy of the shipped data (dataDir/server), used by the game
+	// from now on.
 	protected GameServer OwnServer()
 	{
 		ownServer = new GameServer();
@@ -98,7 +102,8 @@ public abstract class GameTest : IDisposable
 		{
 			Assert.True(frame < seconds * 60f, "condition not met in time");
 			EngineHost.RunFrame();
-			Thread.Sleep(1); // frames outrun real time: give the server time to answer before a request times out
+			// frames outrun real time: give the server time to answer before a request times out
+			Thread.Sleep(1);
 		}
 	}
 
@@ -118,8 +123,8 @@ public abstract class GameTest : IDisposable
 
 	protected static LevelController Level { get { return GameController.Instance.LevelController; } }
 
-	// Clicks the buttons until the level leaves that state: the main menu and the results screen ignore clicks while a popup
-	// shows, the tutorial hint for its first moments.
+	// Clicks the buttons until the level leaves that state: the main menu and the results screen
+	// ignore clicks while a popup shows, the tutorial hint for its first moments.
 	protected void ClickUntilLeaving(string state, params string[] buttons)
 	{
 		WaitFor(() =>
@@ -135,8 +140,8 @@ public abstract class GameTest : IDisposable
 		ClickUntilLeaving("LevelStateMenuMain", button);
 	}
 
-	// Into the flight, with the generated items taken away: no hazard ends it early, and a test's own items come
-	// one at a time.
+	// Into the flight, with the generated items taken away: no hazard ends it early, and a test's
+	// own items come one at a time.
 	protected void FlyWithoutGeneratedItems()
 	{
 		WaitFor(() => CurrentLevelState() == "LevelStateFlight");
@@ -147,8 +152,8 @@ public abstract class GameTest : IDisposable
 	protected int tutorialPauses;
 	bool inHint;
 
-	// Flies on until the results have counted up or the reward boxes show, resuming the tutorial hint (counted); returns
-	// that screen.
+	// Flies on until the results have counted up or the reward boxes show, resuming the tutorial
+	// hint (counted); returns that screen.
 	protected string FlyToResults()
 	{
 		WaitFor(() =>

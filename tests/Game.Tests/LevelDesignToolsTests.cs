@@ -1,7 +1,8 @@
 using UnityEngine;
 using Xunit;
 
-// The level-design tools (issue 12): a scene's items under /entities encoded as text, and sample sequences generated from it.
+// The level-design tools (issue 12): a scene's items under /entities encoded as text, and sample
+// sequences generated from it.
 public class LevelDesignToolsTests : GameTest
 {
 	[Fact]

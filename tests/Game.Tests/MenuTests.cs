@@ -14,7 +14,8 @@ public class MenuTests : GameTest
 		}
 	}
 
-	// A first start: the server's news pops up once, and the menu takes buttons a second after it closes.
+	// A first start: the server's news pops up once, and the menu takes buttons a second after it
+	// closes.
 	void StartGameAndReadNews()
 	{
 		StartGame();
@@ -55,7 +56,8 @@ public class MenuTests : GameTest
 		Pad("BUTTON_DPAD_DOWN", "BUTTON_DPAD_DOWN", "BUTTON_DPAD_DOWN", "BUTTON_O", "BUTTON_DPAD_DOWN", "BUTTON_O", "BUTTON_DPAD_DOWN", "BUTTON_O");
 		Run("click button_resume");
 		WaitFor(() => CurrentLevelState() == "LevelStateFinished" && !AbstractPopup.PopupVisible, 120f);
-		Pad("BUTTON_DPAD_UP", "BUTTON_O");          // up from the first button wraps round to the music toggle
+		// up from the first button wraps round to the music toggle
+		Pad("BUTTON_DPAD_UP", "BUTTON_O");
 		Assert.True(!Options.IsGhostEnabled && !Options.IsSoundEnabled && Options.IsMusicEnabled);
 
 		// The pause screen after a restart shows ghost and sound off (their marks) and music on.
@@ -70,7 +72,8 @@ public class MenuTests : GameTest
 	[Fact]
 	public void ThePadAloneRunsTheMenus()
 	{
-		PlayerPrefs.SetFloat(PlayerPrefsKeys.playerCurrentLevelFlightDistance, 3999f); // one flight short of the reward boxes
+		// one flight short of the reward boxes
+		PlayerPrefs.SetFloat(PlayerPrefsKeys.playerCurrentLevelFlightDistance, 3999f);
 		StartGame(null);
 		WaitForScreen("Enter your name");
 		Run("type Flyer");
@@ -78,7 +81,8 @@ public class MenuTests : GameTest
 		WaitForScreen("Welcome");                   // the server's news
 		Pad("BUTTON_A");
 		Assert.False(AbstractPopup.PopupVisible);
-		Run("wait 1.5");                            // the menu takes no buttons for a second after a popup
+		// the menu takes no buttons for a second after a popup
+		Run("wait 1.5");
 
 		Pad("BUTTON_DPAD_DOWN", "BUTTON_O");
 		Assert.Equal("LevelStateViewHighscores", CurrentLevelState());
@@ -95,14 +99,16 @@ public class MenuTests : GameTest
 		Pad("BUTTON_O");                            // the results screen's first button: a new game
 		WaitFor(() => CurrentLevelState() == "LevelStateLaunch");
 		Run("wait 0.1");
-		Pad("BUTTON_U");                            // the coin magnet: taken from storage, or else off to the toy box
+		// the coin magnet: taken from storage, or else off to the toy box
+		Pad("BUTTON_U");
 		Assert.True(CurrentLevelState() == "LevelStateToyBox" || GameObject.Find("button_consumable_coin_magnet").GetComponent<ConsumableButtonElements>().IsHighlighted);
 	}
 
 	[Fact]
 	public void HomeDecorationShowsFromItsUnlockLevelAlsoAfterARestart()
 	{
-		PlayerPrefs.SetFloat(PlayerPrefsKeys.playerCurrentLevelFlightDistance, 3999f); // one flight short of level 2
+		// one flight short of level 2
+		PlayerPrefs.SetFloat(PlayerPrefsKeys.playerCurrentLevelFlightDistance, 3999f);
 		StartGameAndReadNews();
 		Assert.Null(GameObject.Find("home_expansion_shed"));
 		ClickOnMenu("button_new_game");

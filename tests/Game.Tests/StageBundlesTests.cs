@@ -4,7 +4,8 @@ using Syvovio.AssetBundleManager;
 using UnityEngine;
 using Xunit;
 
-// Stage asset bundles (issue 12): the AssetBundleManager as a caller starts and ticks it, and DownloadManager's stage calls.
+// Stage asset bundles (issue 12): the AssetBundleManager as a caller starts and ticks it, and
+// DownloadManager's stage calls.
 public class StageBundlesTests : GameTest
 {
 	[Fact]

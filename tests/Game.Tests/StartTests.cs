@@ -18,7 +18,8 @@ public class StartTests : GameTest
 		Assert.NotNull(GameObject.Find("/level_logic"));
 		Assert.NotNull(GameObject.Find("/game_logic"));
 		Assert.Null(GameObject.Find("/loading_screen"));
-		Assert.Null(GameObject.Find("/UI Root (2D)"));  // the menu's loading screen is hidden once the level is in
+		// the menu's loading screen is hidden once the level is in
+		Assert.Null(GameObject.Find("/UI Root (2D)"));
 		Assert.Contains("panel_menu_main/labelBankAccountCoins: 001234\n", Run("screen"));
 	}
 }

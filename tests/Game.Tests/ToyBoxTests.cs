@@ -2,7 +2,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Playing as the player does: the menu, the toy box's pages and rows, its messages, and flights to the results.
+// Playing as the player does: the menu, the toy box's pages and rows, its messages, and flights to
+// the results.
 public abstract class PlayingTest : GameTest
 {
 	protected static GameController Game { get { return GameController.Instance; } }
@@ -24,7 +25,8 @@ public abstract class PlayingTest : GameTest
 		return message.Substring(0, message.IndexOf("\nlabel"));
 	}
 
-	// A popup counts as shown from its first frame on: a click before that would leave the count set.
+	// A popup counts as shown from its first frame on: a click before that would leave the count
+	// set.
 	protected void Dismiss()
 	{
 		Run("wait 0.05", "click button_ok");

@@ -3,8 +3,8 @@ using System.Collections.Generic;
 
 namespace Syvovio.AssetBundleManager
 {
-	// One downloadable bundle. The property names are the JSON keys, since the lists are written to disk by JsonWriter
-	// and read back by InitializeFromJSONHashtable.
+	// One downloadable bundle. The property names are the JSON keys, since the lists are written to
+	// disk by JsonWriter and read back by InitializeFromJSONHashtable.
 	public sealed class AssetBundleDescription
 	{
 		public AssetBundleDescription()
