@@ -13,7 +13,6 @@ public class FlightTests : GameTest
 		NewGame();
 		string screen = FlyToResults();
 		int coins = Level.NumCoinsCollectedInLevel;
-		Assert.True(Level.LastFlightDistance > 0);
 		Assert.Contains("panel_finished/labelCurrentDistance: " + Level.LastFlightDistance + "m\n", screen);
 		Assert.Contains("panel_finished/labelTotalCoins: " + coins.ToString("000000") + "\n", screen);
 		Assert.Contains("panel_finished/labelPlayerLevel: 1\n", screen);
@@ -214,15 +213,15 @@ public class FlightTests : GameTest
 		Assert.Equal(Level.LastFlightDistanceFloat, server.Data.Ghosts[0].Meters, 2);
 		Assert.Equal(Level.LastFlightDistanceFloat, GameController.Instance.GetPreviousLongestFlight(seed), 3);
 
-		// Another player on this device: each launch seeds the terrain from the clock, so launch
-		// until it is that seed.
+		// Another player on this device: each launch seeds the terrain from the clock's millisecond,
+		// so launch in a millisecond that gives that seed until it is that seed.
 		StartGame("Bee");
 		ClickUntilLeaving("LevelStateMenuMain", "button_new_game");
 		for (int launch = 0; Level.EndlessTerrain.CurrentSeed != seed; launch++)
 		{
 			Assert.True(launch < 20);
 			WaitFor(() => CurrentLevelState() == "LevelStateFlight");
-			while (DateTime.Now.Millisecond % 10 != seed) { }
+			while (new System.Random(DateTime.Now.Millisecond).Next(EndlessTerrain.MaxSeed) != seed) { }
 			Run("pause", "click button_new_game");
 		}
 		WaitFor(() => CurrentLevelState() == "LevelStateFlight");

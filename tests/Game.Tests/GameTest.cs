@@ -152,8 +152,8 @@ public abstract class GameTest : IDisposable
 	protected int tutorialPauses;
 	bool inHint;
 
-	// Flies on until the results have counted up or the reward boxes show, resuming the tutorial
-	// hint (counted); returns that screen.
+	// Flies on until the results have counted up or the reward boxes show, resuming the tutorial hint
+	// (counted); returns that screen.
 	protected string FlyToResults()
 	{
 		WaitFor(() =>
@@ -161,9 +161,12 @@ public abstract class GameTest : IDisposable
 			bool hint = CurrentLevelState() == "LevelStateTutorialPaused";
 			if (hint && !inHint) tutorialPauses++;
 			if (inHint = hint) Run("click button_resume");
-			return CurrentLevelState() == "LevelStateRewardBoxes"
-				|| CurrentLevelState() == "LevelStateFinished" && GameObject.Find("/finished_state").GetComponent<FSMSystem>().CurrentStateName == "FinishedStateIdleFinish";
+			return CurrentLevelState() == "LevelStateRewardBoxes" || CurrentLevelState() == "LevelStateFinished";
 		}, 600f);
+		// The results start counting on their first frame; until then they show the last flight's end.
+		Run("wait 0.02");
+		WaitFor(() => CurrentLevelState() != "LevelStateFinished"
+			|| GameObject.Find("/finished_state").GetComponent<FSMSystem>().CurrentStateName == "FinishedStateIdleFinish", 60f);
 		return Run("screen");
 	}
 
