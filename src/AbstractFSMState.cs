@@ -86,12 +86,8 @@ public abstract class AbstractFSMState
 			StateController.enabled = true;
 			// A state without panels has its controller's object as its screen.
 			if (PanelDeclarations.Count == 0) StateController.gameObject.SetActive(true);
-		}
-
-		// The controller sets up the scene first (the launch places the lemming and seeds the
-		// terrain), so that the state's OnEnter sees it.
-		if (StateController != null)
-		{
+			// The controller sets up the scene first (the launch places the lemming and seeds the
+			// terrain), so that the state's OnEnter sees it.
 			StateController.EnterState(onEnterParams);
 		}
 		OnEnter(onEnterParams);
