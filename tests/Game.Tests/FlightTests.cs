@@ -32,7 +32,7 @@ public class FlightTests : GameTest
 	{
 		StartGame();
 		GameController.Instance.BankAccount.Collect(ToyBoxCurrency.Coins, 1000);
-		ClickUntilLeaving("LevelStateMenuMain", "button_new_game");
+		ClickOnMenu("button_new_game");
 		Run("click button_consumable_shield");
 		FlyWithoutGeneratedItems();
 		LemmingBaseBehavior lemming = Level.GameCharacter;
@@ -216,7 +216,7 @@ public class FlightTests : GameTest
 		// Another player on this device: each launch seeds the terrain from the clock's millisecond,
 		// so launch in a millisecond that gives that seed until it is that seed.
 		StartGame("Bee");
-		ClickUntilLeaving("LevelStateMenuMain", "button_new_game");
+		ClickOnMenu("button_new_game");
 		for (int launch = 0; Level.EndlessTerrain.CurrentSeed != seed; launch++)
 		{
 			Assert.True(launch < 20);
@@ -247,13 +247,6 @@ public class FlightTests : GameTest
 		GameObject shaped = generator.ItemGenerationMethod.InstantiateShapedItem(generator.itemPrefabs.Find(prefab => prefab.name == name),
 			generator.shapePrefabs[0], name, Level.GameCharacter.transform.position + offset, false, false);
 		return shaped.transform.GetChild(0).gameObject;
-	}
-
-	// From the main menu into the flight.
-	void NewGame()
-	{
-		ClickUntilLeaving("LevelStateMenuMain", "button_new_game");
-		WaitFor(() => CurrentLevelState() == "LevelStateFlight");
 	}
 
 	void Replay()

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Text;
@@ -140,6 +141,13 @@ public abstract class GameTest : IDisposable
 		ClickUntilLeaving("LevelStateMenuMain", button);
 	}
 
+	// From the main menu into the flight.
+	protected void NewGame()
+	{
+		ClickOnMenu("button_new_game");
+		WaitFor(() => CurrentLevelState() == "LevelStateFlight");
+	}
+
 	// Into the flight, with the generated items taken away: no hazard ends it early, and a test's
 	// own items come one at a time.
 	protected void FlyWithoutGeneratedItems()
@@ -175,5 +183,42 @@ public abstract class GameTest : IDisposable
 		EngineHost.Reset();
 		if (ownServer != null) ownServer.Stop();
 		try { Directory.Delete(dataDir, true); } catch (IOException) { }
+	}
+}
+
+// Playing as the player does: the menu, the toy box's pages and rows, its messages, and flights to
+// the results.
+public abstract class PlayingTest : GameTest
+{
+	protected static GameController Game { get { return GameController.Instance; } }
+
+	// Starts the game to the main menu with the given coins and the server's news dismissed.
+	protected void StartPlaying(int coins = 0)
+	{
+		StartGame();
+		WaitForScreen("/labelTitle: Welcome\n");
+		Dismiss();
+		Game.BankAccount.Collect(ToyBoxCurrency.Coins, coins);
+	}
+
+	// Presses a button of the open row; returns the toy box's message and dismisses it.
+	protected string Press(string button)
+	{
+		string message = Run("click " + button, "screen").Split("labelText: ").Last();
+		Dismiss();
+		return message.Substring(0, message.IndexOf("\nlabel"));
+	}
+
+	// A popup counts as shown from its first frame on: a click before that would leave the count
+	// set.
+	protected void Dismiss()
+	{
+		Run("wait 0.05", "click button_ok");
+		WaitFor(() => !AbstractPopup.PopupVisible);
+	}
+
+	protected static bool Shown(string name)
+	{
+		return GameObject.Find(name) != null;
 	}
 }

@@ -2,7 +2,7 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-public class MenuTests : GameTest
+public class MenuTests : PlayingTest
 {
 	// Pad presses; a menu takes input 0.1 real seconds after it opens.
 	void Pad(params string[] buttons)
@@ -14,19 +14,9 @@ public class MenuTests : GameTest
 		}
 	}
 
-	// A first start: the server's news pops up once, and the menu takes buttons a second after it
-	// closes.
-	void StartGameAndReadNews()
-	{
-		StartGame();
-		WaitForScreen("Welcome");
-		Run("wait 0.2", "click button_ok", "wait 1.5");
-	}
-
 	void FlyThenPause()
 	{
-		ClickOnMenu("button_new_game");
-		WaitFor(() => CurrentLevelState() == "LevelStateFlight");
+		NewGame();
 		Run("pause");
 		Assert.Equal("LevelStatePaused", CurrentLevelState());
 	}
@@ -50,7 +40,7 @@ public class MenuTests : GameTest
 	[Fact]
 	public void OptionsOnThePauseAndResultsScreensChangeAndAreKeptAfterARestart()
 	{
-		StartGameAndReadNews();
+		StartPlaying();
 		FlyThenPause();
 		// The pad walks the pause screen's buttons, then the toggles below them.
 		Pad("BUTTON_DPAD_DOWN", "BUTTON_DPAD_DOWN", "BUTTON_DPAD_DOWN", "BUTTON_O", "BUTTON_DPAD_DOWN", "BUTTON_O", "BUTTON_DPAD_DOWN", "BUTTON_O");
@@ -109,7 +99,7 @@ public class MenuTests : GameTest
 	{
 		// one flight short of level 2
 		PlayerPrefs.SetFloat(PlayerPrefsKeys.playerCurrentLevelFlightDistance, 3999f);
-		StartGameAndReadNews();
+		StartPlaying();
 		Assert.Null(GameObject.Find("home_expansion_shed"));
 		ClickOnMenu("button_new_game");
 		FlyWithoutGeneratedItems();

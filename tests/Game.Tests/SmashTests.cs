@@ -1,14 +1,13 @@
 using UnityEngine;
 using Xunit;
 
-public class SmashTests : GameTest
+public class SmashTests : PlayingTest
 {
 	[Fact]
 	public void MiniGameFromTheSigilToTheMenuSignAndBackToAWorkingMenu()
 	{
-		StartGame();
-		WaitForScreen("Welcome");                   // the server's news
-		Run("wait 0.2", "click button_ok", "mouse minigame_sigil");
+		StartPlaying();
+		Run("mouse minigame_sigil");
 		WaitForScreen("state smash_state: SmashStateInstructions");
 		Run("wait 0.2", "pad BUTTON_O");
 		string screen = HostCommands.Screen();
@@ -42,8 +41,7 @@ public class SmashTests : GameTest
 		WaitFor(() => CurrentLevelState() == "LevelStateMenuMain");
 		MainMenu menu = GameObject.Find("/main_menu_scene").GetComponent<MainMenu>();
 		Assert.True(menu.lightsMainMenu.activeSelf);
-		ClickOnMenu("button_new_game");
-		WaitFor(() => CurrentLevelState() == "LevelStateFlight");
+		NewGame();
 		Assert.False(menu.lightsMainMenu.activeSelf);
 
 		StartGame();

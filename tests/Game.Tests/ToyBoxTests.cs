@@ -1,43 +1,5 @@
-using System.Linq;
 using UnityEngine;
 using Xunit;
-
-// Playing as the player does: the menu, the toy box's pages and rows, its messages, and flights to
-// the results.
-public abstract class PlayingTest : GameTest
-{
-	protected static GameController Game { get { return GameController.Instance; } }
-
-	// Starts the game to the main menu with the given coins and the server's news dismissed.
-	protected void StartPlaying(int coins = 0)
-	{
-		StartGame();
-		WaitForScreen("/labelTitle: Welcome\n");
-		Dismiss();
-		Game.BankAccount.Collect(ToyBoxCurrency.Coins, coins);
-	}
-
-	// Presses a button of the open row; returns the toy box's message and dismisses it.
-	protected string Press(string button)
-	{
-		string message = Run("click " + button, "screen").Split("labelText: ").Last();
-		Dismiss();
-		return message.Substring(0, message.IndexOf("\nlabel"));
-	}
-
-	// A popup counts as shown from its first frame on: a click before that would leave the count
-	// set.
-	protected void Dismiss()
-	{
-		Run("wait 0.05", "click button_ok");
-		WaitFor(() => !AbstractPopup.PopupVisible);
-	}
-
-	protected static bool Shown(string name)
-	{
-		return GameObject.Find(name) != null;
-	}
-}
 
 public class ToyBoxTests : PlayingTest
 {
@@ -118,8 +80,7 @@ public class ToyBoxTests : PlayingTest
 		Press("button_activate");
 		Run("click button_back", "click button_back");
 
-		ClickOnMenu("button_new_game");
-		WaitFor(() => CurrentLevelState() == "LevelStateFlight");
+		NewGame();
 		LemmingBaseBehavior lemming = Game.LevelController.GameCharacter;
 		Assert.Equal("skin_blue", lemming.GetComponentInChildren<LemmingMaterial>().renderer.material.name);
 		Assert.Equal(2f, lemming.RocketTankProperties.tankSize);
