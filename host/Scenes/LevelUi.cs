@@ -70,6 +70,9 @@ public static class LevelUi
 		rewards.rewardLeftGO = Build.Comp<NGUIRewardBox>(Build.Button(rewards.gameObject, "reward_left", rewards));
 		// O hits a box
 		rewards.rewardLeftGO.gameObject.AddComponent<OUYAButtonController>().ouyaKey = OuyaSDK.KeyEnum.BUTTON_O;
+		// The level line belongs to the level-up elements: the five-star screen hides it.
+		rewards.elementsLevelUp = Build.Child(rewards.gameObject, "elementsLevelUp");
+		rewards.labelPlayerLevel = Build.Add<UILabel>(rewards.elementsLevelUp, "labelPlayerLevel");
 
 		PanelTutorialPausedElements tutorial = Panel<PanelTutorialPausedElements>(cam, "panel_tutorial_paused", "button_resume");
 		tutorial.hintArrowUp = Hint(tutorial, "hint_arrow_up");

@@ -158,6 +158,7 @@ public class FlightTests : GameTest
 		FlyToResults();
 		Assert.Equal("LevelStateRewardBoxes", CurrentLevelState());
 		Assert.Equal(2, GameController.Instance.PlayerLevel);
+		Assert.Contains("elementsLevelUp/labelPlayerLevel: Level 2 reached!\n", Run("screen"));
 		ToyBoxManager toyBox = GameController.Instance.ToyBoxManager;
 		string[] consumables = { "consumable_coin_magnet", "consumable_forward_boost", "consumable_shield" };
 		int coins = GameController.Instance.BankAccount.GetAmount(ToyBoxCurrency.Coins);

@@ -56,6 +56,7 @@ public class MissionTests : PlayingTest
 		StartWithMissions(4);
 		ClickOnMenu("button_new_game");
 		WaitFor(() => CurrentLevelState() == "LevelStateRewardBoxes", 120f);
+		Assert.DoesNotContain(" reached!", Run("screen"));
 		int before = Wealth();
 		ClickUntilLeaving("LevelStateRewardBoxes", "reward_left", "reward_right");
 		Assert.Equal("LevelStateFinished", CurrentLevelState());
