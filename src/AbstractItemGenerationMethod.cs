@@ -17,10 +17,10 @@ public abstract class AbstractItemGenerationMethod
     protected const float firstItemDistance = 10f;
 
     /// <summary>
-    /// int.MaxValue means the failure abort can effectively never trigger, so generation only stops
-    /// through one of the breaks or when the coroutine is stopped.
+    /// A failure does not yield, so generation is aborted after this many failures in a row rather
+    /// than spinning.
     /// </summary>
-    private const int maxConsecutiveGenerateFailures = int.MaxValue;
+    private const int maxConsecutiveGenerateFailures = 100;
     protected const string identityShapePrefabName = "generation_shape_identity";
     private const int numItemsTilPrintDebugInfo = 50;
 
@@ -450,7 +450,7 @@ public abstract class AbstractItemGenerationMethod
 
             Vector3 itemPos = centerPosition;
 
-            itemParentGO = this.InstantiateItem(prefab, null, Vector3.zero, alignRotationToGround);
+            itemParentGO = this.InstantiateItem(prefab, null, itemPos, alignRotationToGround);
             itemParentGO.name = itemParentGOName;
             itemParentGO.transform.position = centerPosition;
             itemParentGO.transform.parent = itemParent;

@@ -92,15 +92,15 @@ public abstract class AbstractJumppad : MonoBehaviour
 			
 			if( rbody != null && rbody.isKinematic == false && lemmingExitVelocity.sqrMagnitude > float.Epsilon )
 			{
-				// Never slows the body along x: a faster body keeps its own x speed. This also
-				// writes the faster x back into lemmingExitVelocity, which persists for later
-				// hits.
-				if( rbody.velocity.x > lemmingExitVelocity.x )
+				// Never slows the body along x: a faster body keeps its own x speed; the pad's own
+				// exit velocity stays as configured for later hits.
+				Vector3 exitVelocity = lemmingExitVelocity;
+				if( rbody.velocity.x > exitVelocity.x )
 				{
-					lemmingExitVelocity = lemmingExitVelocity.NewSetX( rbody.velocity.x );
+					exitVelocity = exitVelocity.NewSetX( rbody.velocity.x );
 				}
 				
-				rbody.velocity = lemmingExitVelocity;
+				rbody.velocity = exitVelocity;
 			}
 		}
 		

@@ -143,10 +143,9 @@ public class AutoEddingtonItemGenerationMethod : AbstractItemGenerationMethod
 		string nextCharacter = null;
 		if (num > 0)
 		{
-			// The draw is in [0, num], and the loop stops at the first running total of zero or
-			// less. A draw of 0 or 1 both pick the first character, so that character gets one
-			// extra share of weight.
-			int randomIndex = UnityEngine.Random.Range(0, num + 1);
+			// The draw is in [1, num], and the loop stops at the first running total of zero or
+			// less, so each character is picked in proportion to its count.
+			int randomIndex = UnityEngine.Random.Range(1, num + 1);
 			foreach (KeyValuePair<string, int> kv in Probabilities)
 			{
 				if (kv.Value == 0)
@@ -215,9 +214,8 @@ public class AutoEddingtonItemGenerationMethod : AbstractItemGenerationMethod
         }
         else
         {
-            // Reads previousItem.GameObject, which throws if there is no previous item or if it
-            // was an empty space element.
-            log.Error(Logger.User.Fendario, "pcp == null. nextCharacter = '" + nextCharacter + "', sectionName = " + sectionDefinition.SectionName + ", previousItem.position = " + previousItem.GameObject.transform.position);
+            // There is no previous item at the start, and an empty space element has no object.
+            log.Error(Logger.User.Fendario, "pcp == null. nextCharacter = '" + nextCharacter + "', sectionName = " + sectionDefinition.SectionName + ", previousItem.position = " + (previousItem != null ? previousItem.ItemSpawnPosition.ToString() : "none"));
         }
 
 		// A fail falls back to a uniformly random item configuration of the section.

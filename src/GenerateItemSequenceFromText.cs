@@ -171,7 +171,7 @@ public class GenerateItemSequenceFromText : MonoBehaviour
 		string nextCharacter = "$";
 		if (num > 0)
 		{
-			int randomIndex = UnityEngine.Random.Range(0, num + 1);
+			int randomIndex = UnityEngine.Random.Range(1, num + 1);
 			foreach (KeyValuePair<string, int> kv in Probabilities)
 			{
 				if (kv.Value == 0)

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using RestKit.Serialization;
 using UnityEngine;
 
@@ -86,8 +87,8 @@ public class GhostReplay {
 	#region methods
 
 	/// <summary>
-	/// The text holds space-separated floats, eight per frame in the order x y z rW rX rY rZ t.
-	/// float.Parse follows the current culture.
+	/// The text holds space-separated floats, eight per frame in the order x y z rW rX rY rZ t,
+	/// with dots as decimal separators whatever the device's culture.
 	/// </summary>
 	public void ParseGhostFromStringData() {
 		if (IsParsingStarted) {
@@ -112,7 +113,7 @@ public class GhostReplay {
 						// stays false.
 						endArray = GhostData.IndexOf(" ", startArray);
 						float floatNr = 0;
-						floatNr = float.Parse(GhostData.Substring(startArray, endArray - startArray));
+						floatNr = float.Parse(GhostData.Substring(startArray, endArray - startArray), CultureInfo.InvariantCulture);
 						floats[propertyIndex] = floatNr;
 						startArray = endArray + 1; //Dont jump to far
 					}

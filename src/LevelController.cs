@@ -285,6 +285,12 @@ public sealed class LevelController : MonoBehaviour
     
     public void Start()
     {
+        // Awake has loaded the main menu instead.
+        if(GameController.Instance == null)
+        {
+            return;
+        }
+
         NumCoinsCollectedInLevel = 0;
         
         // MinValue so the first sampled height of a flight always replaces it, even below zero.
@@ -629,7 +635,7 @@ public sealed class LevelController : MonoBehaviour
         // Capacity guesses eight values of about five characters per frame; the builder grows if
         // more is needed.
         System.Text.StringBuilder ghostData = new System.Text.StringBuilder(LastFlightGhostDataNrGhostFrames * 8 * 5);
-        ghostReplay.GhostReplayFrames.ForEach(sample => ghostData.AppendFormat("{0} {1} {2} {3} {4} {5} {6} {7} ", sample.pX, sample.pY, sample.pZ, sample.rW, sample.rX, sample.rY, sample.rZ, sample.tAbs));
+        ghostReplay.GhostReplayFrames.ForEach(sample => ghostData.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "{0} {1} {2} {3} {4} {5} {6} {7} ", sample.pX, sample.pY, sample.pZ, sample.rW, sample.rX, sample.rY, sample.rZ, sample.tAbs));
         // Values are space separated with one space per value, so the trailing one is trimmed; an
         // empty replay gives an empty string.
         LastFlightGhostData = ghostData.ToString().TrimEnd(new char[]{' '});

@@ -116,6 +116,10 @@ public class ParallaxBackground {
 
         Layers.ForEach(layer => {
             Transform t = layer.RootTransform;
+            // A layer without a prefab has no parts to move.
+            if (t == null) {
+                return;
+            }
 
             float speedY = 0f;
             // A speed of 1 keeps a layer fixed to the reference and 0 leaves it in world space; y

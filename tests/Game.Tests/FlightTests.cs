@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -22,8 +23,11 @@ public class FlightTests : GameTest
 		string mood = RenderSettings.skybox.name.Replace("sky_", "");
 		Assert.All(Level.EndlessTerrain.AllTerrainParts, part => Assert.Equal("terrain_top_" + mood, part.transform.Find("terrain_top").renderer.sharedMaterial.name));
 
+		// A parallax layer without a prefab is left out of the scrolling.
+		Level.parallaxLayers.Add(new ParallaxLayer { name = "no_prefab" });
 		Replay();
 		FlyToResults();
+		Assert.Empty(EngineHost.Errors);
 		Assert.Equal(coins + Level.NumCoinsCollectedInLevel, GameController.Instance.BankAccount.GetAmount(ToyBoxCurrency.Coins));
 	}
 
@@ -43,6 +47,11 @@ public class FlightTests : GameTest
 
 		Place("accelerator_pad");
 		WaitFor(() => lemming.RBody.velocity.x > 25f, 0.5f);
+		// A faster lemming keeps its speed and the pad its configured exit velocity.
+		JumpPad jumpPad = Place("jumppad_simple").GetComponent<JumpPad>();
+		WaitFor(() => jumpPad.animation.isPlaying, 0.5f);
+		Assert.True(lemming.RBody.velocity.x > 25f);
+		Assert.Equal(new Vector3(10f, 10f, 0f), jumpPad.lemmingExitVelocity);
 		int coins = Level.NumCoinsCollectedInLevel;
 		Place("coin");
 		Place("coin_falling");
@@ -74,6 +83,18 @@ public class FlightTests : GameTest
 		Place("tnt_crate");
 		WaitFor(() => Level.GameCharacter.IsBurning, 1f);
 		FlyToResults();
+	}
+
+	[Fact]
+	public void ASectionWithNoItemLeftToPlaceEndsTheItemGeneration()
+	{
+		StartGame();
+		NewGame();
+		FlyWithoutGeneratedItems();
+		Level.ItemGenerator.levelSectionDefinitionEddington[0].itemConfigPool.ItemConfigurations.Clear();
+		// The generation runs its first step at once: it gives up instead of spinning.
+		Assert.True(System.Threading.Tasks.Task.Run(() => Level.ItemGenerator.GenerateItemsStart()).Wait(10000));
+		Assert.Empty(Level.ItemGenerator.AllGeneratedItems);
 	}
 
 	[Fact]
@@ -214,8 +235,10 @@ public class FlightTests : GameTest
 		Assert.Equal(Level.LastFlightDistanceFloat, server.Data.Ghosts[0].Meters, 2);
 		Assert.Equal(Level.LastFlightDistanceFloat, GameController.Instance.GetPreviousLongestFlight(seed), 3);
 
-		// Another player on this device: each launch seeds the terrain from the clock's millisecond,
-		// so launch in a millisecond that gives that seed until it is that seed.
+		// Another player on this device, whose culture writes decimal commas: each launch seeds the
+		// terrain from the clock's millisecond, so launch in a millisecond that gives that seed until
+		// it is that seed.
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 		StartGame("Bee");
 		ClickOnMenu("button_new_game");
 		for (int launch = 0; Level.EndlessTerrain.CurrentSeed != seed; launch++)
@@ -227,6 +250,14 @@ public class FlightTests : GameTest
 		}
 		WaitFor(() => CurrentLevelState() == "LevelStateFlight");
 		Assert.Contains("ghosts/ghost_lemming(Clone)/labelGhostName: Ace\n", WaitForScreen("labelGhostName: Ace"));
+		// The ghost flies on the path it was submitted with: between two of its frames.
+		float[] n = Array.ConvertAll(server.Data.Ghosts[0].GhostData.Split(' ', StringSplitOptions.RemoveEmptyEntries), s => float.Parse(s, CultureInfo.InvariantCulture));
+		Transform ghost = GameObject.Find("ghosts/ghost_lemming(Clone)").transform;
+		WaitFor(() => Enumerable.Range(0, n.Length / 8 - 1).Any(i =>
+		{
+			float t = n[i * 8 + 8] == n[i * 8] ? 0f : (ghost.position.x - n[i * 8]) / (n[i * 8 + 8] - n[i * 8]);
+			return t >= 0f && t <= 1f && Math.Abs(n[i * 8 + 1] + t * (n[i * 8 + 9] - n[i * 8 + 1]) - ghost.position.y) < 0.01f;
+		}));
 	}
 
 	[Fact]

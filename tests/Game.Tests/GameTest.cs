@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -40,6 +41,8 @@ public abstract class GameTest : IDisposable
 	{
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dataDir);
 		Environment.SetEnvironmentVariable("WEBSERVICES_BASE_URL", Server.BaseUrl);
+		// A test may play on a device whose culture is another.
+		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		EngineHost.Reset();
 		ResetGameStatics();
 	}
