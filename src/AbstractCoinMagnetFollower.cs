@@ -178,8 +178,8 @@ public abstract class AbstractCoinMagnetFollower : MonoBehaviour
 			// Lerp from the current position with a growing t eases toward the character and lands
 			// on it once t reaches 1.
 			ThisTransform.position = Vector3.Lerp (ThisTransform.position, LemmingTransform.position, t);
-			// Scale drops to 25% at t = 1; for t above 1 it shrinks further.
-			ThisTransform.localScale = Vector3.one * (1 - t * 0.75f);
+			// Scale drops to 25% of the original at t = 1 and no further.
+			ThisTransform.localScale = OriginalLocalScale * (1 - Mathf.Min(t, 1f) * 0.75f);
 			
 			// Has been caught by Lemming?
 			if( Vector3.Distance( ThisTransform.position, LemmingTransform.position ) < touchDistance ) 

@@ -87,9 +87,9 @@ public class EndlessTerrain
         List<GameObject> parts = GetTerrainPrefabs();
 
         // Returns before Current and Pool are created, so a later UpdateTerrain would hit null
-        // collections.
-        if (parts.Count < 2) {
-            log.Fatal(Logger.User.Welvetro, "At least 2 terrain parts needed");
+        // collections. Two parts stay active, so a third one must be free to move in front.
+        if (parts.Count < 3) {
+            log.Fatal(Logger.User.Welvetro, "At least 3 terrain parts needed");
             return;
         }
         // Hint: The "trick" to imitate a forward infinite amount 

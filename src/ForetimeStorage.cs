@@ -132,7 +132,7 @@ public class ForetimeStorage : MonoBehaviour
 				RBody.isKinematic = false;
 			}
 			// Only when manipulation was on is the body put back at the state chosen while
-			// scrubbing.
+			// scrubbing and the recording cut there.
 			if(manipulatingTime)
 			{
 				RBody.velocity = this.currentVelocity;
@@ -140,16 +140,16 @@ public class ForetimeStorage : MonoBehaviour
 				RBody.MovePosition(currentPosition);
 				RBody.MoveRotation(currentRotation);
 				LemmingBaseBehavior.SwitchState(currentState);
+				// Samples after the chosen point are dropped so later recording continues from there.
+				ResetStorage(currentIndex);
+				firstFrameInManipulation = true;
+				// Setting appropriate time offset for next time manipulation (you won't loose timeupdate)
+				float time = 0;
+				
+				if(Samples.Count > 0)
+					time = Samples[Samples.Count-1].TimeAbsSinceStart+ interval * 2;
+				TimeAbsStartReference = Time.time - time;
 			}
-			// Samples after the chosen point are dropped so later recording continues from there.
-			ResetStorage(currentIndex);
-			firstFrameInManipulation = true;
-			// Setting appropriate time offset for next time manipulation (you won't loose timeupdate)
-			float time = 0;
-			
-			if(Samples.Count > 0)
-				time = Samples[Samples.Count-1].TimeAbsSinceStart+ interval * 2;
-			TimeAbsStartReference = Time.time - time;
 			
 		}
 		manipulatingTime = enable;

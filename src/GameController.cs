@@ -378,7 +378,7 @@ public sealed class GameController : MonoBehaviour, OuyaSDK.IPauseListener, Ouya
 		this.SelectedStage = stage;
 		this.SelectedLevel = level;
 
-		string levelFullName = "s" + stage.ToString() + "_lvl_" + string.Format("{0:00}", level.ToString());
+		string levelFullName = "s" + stage.ToString() + "_lvl_" + string.Format("{0:00}", level);
 		StartLevel(levelFullName);
 	}
 	

@@ -296,10 +296,9 @@ public class LemmingAirControl
             lvlCtrl.RequestPowerMoveDown();
         }
 
-        // Upward force grows the longer the player holds up; this scaling uses rotationSpeedDown
-        // as a multiplier.
+        // Upward force grows the longer the player holds up.
         float forceFactorUp = this.LemmingBaseBehavior.airControlForceUp +
-                              SteerUpTime*rotationSpeedDown*LemmingBaseBehavior.forceUpIncreasePerSecond;
+                              SteerUpTime*LemmingBaseBehavior.forceUpIncreasePerSecond;
 
         float forceFactorDown = this.LemmingBaseBehavior.airControlForceDown +
                                 SteerDownTime*LemmingBaseBehavior.forceDownIncreasePerSecond;

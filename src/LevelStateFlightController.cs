@@ -76,8 +76,9 @@ public class LevelStateFlightController : AbstractFSMStateController
 
         ButtonPausePressed = false;
 
-		TimeSinceLastButtonDownPress = 0f;
-		TimeSinceLastButtonUpPress = 0f;
+		// Past the double-press threshold, so the first press of a flight is a single press.
+		TimeSinceLastButtonDownPress = powerMoveDoubleClickThreshold;
+		TimeSinceLastButtonUpPress = powerMoveDoubleClickThreshold;
 
 		// MinValue means no request is pending, so old times never count as recent.
 		PowerMoveUpActionRequestTime = float.MinValue;

@@ -43,21 +43,20 @@ public class MusicPitcher : MonoBehaviour
 		{
 			currentPitch = audio.pitch;
 
-			timeScale = Time.timeScale;
-
-			// timeScale was just set to Time.timeScale, so this comparison is never true and the
-			// check below always matches.
-			if (timeScale < Time.timeScale)
+			// A lower time scale than before lowers the pitch, a higher one raises it back.
+			if (Time.timeScale < timeScale)
 			{
 				pitchDown = true;
 				pitchUp = false;
 			}
 
-			if (timeScale == Time.timeScale)
+			if (Time.timeScale > timeScale)
 			{
 				pitchUp = true;
 				pitchDown = false;
 			}
+
+			timeScale = Time.timeScale;
 		}
 
 		if (pitchDown)

@@ -56,7 +56,7 @@ public class TimeMachine : MonoBehaviour {
     private void ActivateSlowMotion()
     {
         Time.timeScale = this.slowMotionSpeed;
-        Time.fixedDeltaTime = this.slowMotionFixedDeltaTimeFactor;
+        Time.fixedDeltaTime = this.slowMotionFixedDeltaTimeFactor * this.slowMotionSpeed;
         this.InSlowMotion = true;
         this.UpdateClockSpeed();
         this.SetClockSoundEnabled(true);
