@@ -343,8 +343,7 @@ public class GameStatsManager : MonoBehaviour, OuyaSDK.IPauseListener, OuyaSDK.I
     }
 
     /// <summary>
-    /// Events is replaced by the events that arrived during the upload, on success and on error
-    /// alike.
+    /// Events is replaced by the events that arrived during the upload, once it has succeeded.
     /// </summary>
     private void MoveTemporary()
     {
@@ -389,7 +388,9 @@ public class GameStatsManager : MonoBehaviour, OuyaSDK.IPauseListener, OuyaSDK.I
 
     public void OnWebserviceError(WSResponseGameStatsUpload errorResponse)
     {
-        MoveTemporary();
+        // The events that failed to upload stay, so the next upload sends them again.
+        Events.AddRange(TemporaryEvents);
+        TemporaryEvents.Clear();
         IsUploading = false;
     }
 

@@ -58,6 +58,22 @@ public class WebservicesTests : GameTest
 	}
 
 	[Fact]
+	public void StatsRefusedByTheServerGoUpWithTheNextUpload()
+	{
+		GameServer server = OwnServer();
+		string config = Path.Combine(server.DataDir, "config.json"), keys = File.ReadAllText(config);
+		File.WriteAllText(config, keys.Replace("GAME_STATS_PEPPER_PLACEHOLDER", "forged"));
+		StartGame();
+		GameStatsManager.Instance.AddEvent("Refused.Once", 7);
+		CapturingLog(() => GameStatsManager.Instance.UploadStats(true), "/gs.php");
+
+		File.WriteAllText(config, keys);
+		GameStatsManager.Instance.UploadStats(true);
+		WaitFor(() => server.Data.Stats.Count > 0);
+		Assert.Contains(server.Data.Stats, e => e.Action == "Refused.Once" && e.Value == 7);
+	}
+
+	[Fact]
 	public void NewerTranslationsAreDownloadedAppliedAndUsedAfterARestart()
 	{
 		GameServer server = OwnServer();
