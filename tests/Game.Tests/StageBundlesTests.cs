@@ -48,4 +48,37 @@ public class StageBundlesTests : GameTest
 		downloads.UnloadStageAssetBundle(update.Url);
 		Assert.Null(downloads.GetLoadedAssetBundle(update.Url, 2));
 	}
+
+	[Fact]
+	public void APackAskedForDuringTheBulkDownloadIsDownloadedAfterItNotAlongside()
+	{
+		GameServer server = OwnServer();
+		StartGame();
+		AssetBundleManager manager = new AssetBundleManager(server.BaseUrl, "stages.php");
+		manager.Start();
+		manager.StartDownloadAssetBundle(2);
+		WaitForBundles(manager, () => manager.DownloadedAssetBundlesInfo.AssetBundles.Count == 2);
+
+		// An update of a cached pack comes only on request, here while a new pack downloads.
+		string files = Path.Combine(server.DataDir, "files");
+		File.Copy(Path.Combine(files, "stage_2.unity3d"), Path.Combine(files, "stage_3.unity3d"));
+		File.WriteAllText(Path.Combine(server.DataDir, "bundles.json"), "{\"AssetBundles\":[{\"UniqueID\":1,\"Version\":1,\"Url\":\"stage_1.unity3d\"},"
+			+ "{\"UniqueID\":2,\"Version\":2,\"Url\":\"stage_2.unity3d\"},{\"UniqueID\":3,\"Version\":1,\"Url\":\"stage_3.unity3d\"}]}");
+		StartGame();
+		manager = new AssetBundleManager(server.BaseUrl, "stages.php");
+		manager.Start();
+		manager.StartDownloadAssetBundle(2);
+		WaitForBundles(manager, () => manager.GetLatestLocalVersionOfAssetBundle(3) == 1 && manager.GetLatestLocalVersionOfAssetBundle(2) == 2);
+	}
+
+	// Ticks the manager once a frame until the condition holds; never two packs download at once.
+	void WaitForBundles(AssetBundleManager manager, System.Func<bool> condition)
+	{
+		WaitFor(() =>
+		{
+			manager.Update();
+			Assert.True(Enumerable.Range(1, 3).Count(DownloadManagerSimple.Instance.IsDownloadingStage) <= 1);
+			return condition();
+		});
+	}
 }

@@ -48,8 +48,8 @@ namespace Syvovio.AssetBundleManager
 		private float TimeAtLastServerSideInfoRequest { get; set; }
 		private bool DownloadMissingAssetBundles { get; set; }
 		/// <summary>
-		/// A single bundle request stays pending until a download callback resets it to -1. It is
-		/// therefore retried every Update while the bundle is not up to date.
+		/// A single bundle request stays pending until the callback of that bundle's download resets
+		/// it to -1. It is therefore retried every Update while the bundle is not up to date.
 		/// </summary>
 		private int DownloadBundleUniqueID { get; set; }    // -1 = not requested yet, >= 0 = id of bundle to download
 
@@ -131,8 +131,8 @@ namespace Syvovio.AssetBundleManager
 						}
 					}
 
-					// download specified single bundle
-					if (DownloadBundleUniqueID != -1)
+					// download specified single bundle, unless the loop above has just started one
+					if (DownloadBundleUniqueID != -1 && !DownloadManagerSimple.Instance.IsDownloadInProgress)
 					{
 						AssetBundleDescription singleAssetBundleDescription = ServerSideAssetBundlesInfo.AssetBundles.Find(item => item.UniqueID == DownloadBundleUniqueID);
 						if (singleAssetBundleDescription != null && !IsAssetBundleUpToDate(singleAssetBundleDescription.UniqueID))
@@ -185,7 +185,8 @@ namespace Syvovio.AssetBundleManager
 				SaveDownloadedAssetBundlesInfoToDisk();
 			}
 
-			DownloadBundleUniqueID = -1;
+			if (assetBundleDescription.UniqueID == DownloadBundleUniqueID)
+				DownloadBundleUniqueID = -1;
 		}
 
 		public int GetNumScenesForAssetBundle(int assetBundleUniqueID)
