@@ -71,6 +71,10 @@ public sealed class DownloadManager : MonoBehaviour
                 item.AssetBundleDescription.Version == stageDescription.Version))
         {
             log.Warn(Logger.User.Fendario, "Bundle '" + stageDescription.Url + "' with version '" + stageDescription.Version.ToString() + "' already downloaded. Not downloading again.");
+            if (stageDownloadFinishedDelegate != null)
+            {
+                stageDownloadFinishedDelegate(GetLoadedAssetBundle(stageDescription.Url, stageDescription.Version), stageDescription, null);
+            }
         }
         else
         {

@@ -31,6 +31,10 @@ public class StageBundlesTests : GameTest
 		StartGame();
 		manager = new AssetBundleManager(server.BaseUrl, "stages.php");
 		Assert.NotNull(DownloadManagerSimple.Instance.GetLoadedAssetBundle(stage1, 1));
+		// A bundle asked for again is handed to the caller at once.
+		AssetBundle again = null;
+		DownloadManagerSimple.Instance.DownloadStageAssetBundle(manager.DownloadedAssetBundlesInfo.GetLatestDownloadedAssetBundlesDescription(1), (bundle, stage, error) => again = bundle);
+		Assert.Same(DownloadManagerSimple.Instance.GetLoadedAssetBundle(stage1, 1), again);
 		manager.Start();
 		WaitFor(manager.AreNewOrUpdatedAssetBundlesOnServer);
 		AssetBundleDescription update = manager.GetUpdatableAssetBundles().Single();
@@ -45,6 +49,8 @@ public class StageBundlesTests : GameTest
 		WaitFor(() => finished != null);
 		Assert.False(downloads.IsDownloadingStage(2));
 		Assert.Same(finished, downloads.GetLoadedAssetBundle(update.Url, 2));
+		downloads.DownloadStageAssetBundle(update, (bundle, stage, error) => again = bundle);
+		Assert.Same(finished, again);
 		downloads.UnloadStageAssetBundle(update.Url);
 		Assert.Null(downloads.GetLoadedAssetBundle(update.Url, 2));
 	}

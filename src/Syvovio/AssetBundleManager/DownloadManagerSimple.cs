@@ -84,6 +84,8 @@ namespace Syvovio.AssetBundleManager
 			if (DownloadedBundles.Exists(item => item.AssetBundleDescription.Url == stageDescription.Url && item.AssetBundleDescription.Version == stageDescription.Version))
 			{
 				log.Warn(Logger.User.Fendario, "Bundle '" + stageDescription.Url + "' with version '" + stageDescription.Version + "' already downloaded. Not downloading again.");
+				if (stageDownloadFinishedDelegate != null)
+					stageDownloadFinishedDelegate(GetLoadedAssetBundle(stageDescription.Url, stageDescription.Version), stageDescription, null);
 			}
 			else
 			{
