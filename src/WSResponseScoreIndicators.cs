@@ -81,7 +81,7 @@ public class WSResponseScoreIndicators : WSAbstractResponse
 	{
 		ScoreIndicators = new List<ScoreIndicatorDTO>();
 
-		var scoreIndicatorsHashtable = JSONTools.GetArrayList(jsonHashtable, "ScoreIndicators");
+		var scoreIndicatorsHashtable = JSONTools.GetArrayList(jsonHashtable, "ScoreIndicators") ?? new ArrayList();
 
 		foreach(Hashtable scoreIndicatorHashtable in scoreIndicatorsHashtable)
 		{

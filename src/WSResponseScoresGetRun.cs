@@ -132,7 +132,7 @@ public class WSResponseScoresGetRun : WSAbstractResponse
 	{
 		Highscores = new List<ScoresRunDTO>();
 
-		var highscoresHashtable = JSONTools.GetArrayList(jsonHashtable, "Highscores");
+		var highscoresHashtable = JSONTools.GetArrayList(jsonHashtable, "Highscores") ?? new ArrayList();
 
 		foreach(Hashtable scoreHashtable in highscoresHashtable)
 		{

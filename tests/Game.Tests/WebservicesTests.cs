@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -117,6 +118,20 @@ public class WebservicesTests : GameTest
 
 		Run("click button_back");
 		Assert.Equal("LevelStateMenuMain", CurrentLevelState());
+	}
+
+	[Fact]
+	public void ScoreRepliesWithoutTheirListReadAsEmpty()
+	{
+		Hashtable reply = (Hashtable)MiniJSON.jsonDecode("{\"State\":0,\"Message\":\"\",\"NrPlayers\":4,\"SortBy\":\"meters\"}");
+		WSResponseScoresGetRun scores = new WSResponseScoresGetRun();
+		scores.InitializeFromJSONHashtable(reply);
+		Assert.Empty(scores.Highscores);
+		Assert.Equal(4, scores.NrPlayers);
+		Assert.Equal("meters", scores.SortBy);
+		WSResponseScoreIndicators indicators = new WSResponseScoreIndicators();
+		indicators.InitializeFromJSONHashtable(reply);
+		Assert.Empty(indicators.ScoreIndicators);
 	}
 
 	[Fact]
