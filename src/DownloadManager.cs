@@ -103,7 +103,7 @@ public sealed class DownloadManager : MonoBehaviour
             // There is one shared progress value, so with parallel downloads it reflects whichever
             // coroutine wrote to it last.
             CurrentDownloadProgress = www.progress;
-            yield return www;
+            yield return null;
         }
 
         // The bookkeeping is undone on success and on error alike, so a failed download never

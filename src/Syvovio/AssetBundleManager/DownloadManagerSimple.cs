@@ -106,7 +106,7 @@ namespace Syvovio.AssetBundleManager
 			while (!www.isDone)
 			{
 				CurrentDownloadProgress = www.progress;
-				yield return www;
+				yield return null;
 			}
 
 			// Decremented on both success and error, so a failed download does not block later
