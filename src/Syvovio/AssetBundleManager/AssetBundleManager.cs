@@ -290,6 +290,7 @@ namespace Syvovio.AssetBundleManager
 					Hashtable jsonObject = MiniJSON.jsonDecode(json) as Hashtable;
 					downloadableAssetBundlesInfo.InitializeFromJSONHashtable(jsonObject);
 					ServerSideAssetBundlesInfo = downloadableAssetBundlesInfo;
+					ServerSideAssetBundlesInfo.CheckUniqueIDs();
 
 					return true;
 				}
@@ -299,8 +300,8 @@ namespace Syvovio.AssetBundleManager
 				}
 			}
 
-			// On the successful path this check is never reached because of the earlier return, so
-			// it only runs after a failed read.
+			// The successful read checks the list before its return, so this check only runs after a
+			// failed read.
 			if (ServerSideAssetBundlesInfo != null)
 				ServerSideAssetBundlesInfo.CheckUniqueIDs();
 
