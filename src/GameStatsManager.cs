@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 
 [Serializable]
@@ -290,11 +291,11 @@ public class GameStatsManager : MonoBehaviour, OuyaSDK.IPauseListener, OuyaSDK.I
             using (Stream stream = File.Open(StatsFilePath, FileMode.Create))
             using (BinaryWriter writer = new BinaryWriter(stream))
             {
-                // Only Events are written, so anything still in TemporaryEvents during an upload
-                // is not saved.
-                writer.Write(Events.Count);
+                // The events added during a running upload are written too, so a quit does not
+                // lose them.
+                writer.Write(Events.Count + TemporaryEvents.Count);
 
-                foreach (GameStatsEvent gameEvent in Events)
+                foreach (GameStatsEvent gameEvent in Events.Concat(TemporaryEvents))
                 {
                     writer.Write(gameEvent.PlayTimeSeconds);
                     // BinaryWriter cannot write a null string, so null is stored as an empty

@@ -59,7 +59,7 @@ public class WebservicesTests : GameTest
 	}
 
 	[Fact]
-	public void StatsRefusedByTheServerGoUpWithTheNextUpload()
+	public void StatsAreKeptThroughARefusedUploadAndAQuitDuringOne()
 	{
 		GameServer server = OwnServer();
 		string config = Path.Combine(server.DataDir, "config.json"), keys = File.ReadAllText(config);
@@ -72,6 +72,14 @@ public class WebservicesTests : GameTest
 		GameStatsManager.Instance.UploadStats(true);
 		WaitFor(() => server.Data.Stats.Count > 0);
 		Assert.Contains(server.Data.Stats, e => e.Action == "Refused.Once" && e.Value == 7);
+
+		// A quit while an upload runs keeps the events added meanwhile for the next start.
+		GameStatsManager.Instance.UploadStats(true);
+		GameStatsManager.Instance.AddEvent("During.Upload", 3);
+		EngineHost.Quit();
+		StartGame();
+		Assert.Contains(GameStatsManager.Instance.Events, e => e.Action == "During.Upload");
+		Assert.Contains(GameStatsManager.Instance.Events, e => e.Action == "GameQuit");
 	}
 
 	[Fact]
