@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -58,6 +59,30 @@ public class WebservicesTests : GameTest
 	}
 
 	[Fact]
+	public void StatsAreKeptThroughARefusedUploadAndAQuitDuringOne()
+	{
+		GameServer server = OwnServer();
+		string config = Path.Combine(server.DataDir, "config.json"), keys = File.ReadAllText(config);
+		File.WriteAllText(config, keys.Replace("GAME_STATS_PEPPER_PLACEHOLDER", "forged"));
+		StartGame();
+		GameStatsManager.Instance.AddEvent("Refused.Once", 7);
+		CapturingLog(() => GameStatsManager.Instance.UploadStats(true), "/gs.php");
+
+		File.WriteAllText(config, keys);
+		GameStatsManager.Instance.UploadStats(true);
+		WaitFor(() => server.Data.Stats.Count > 0);
+		Assert.Contains(server.Data.Stats, e => e.Action == "Refused.Once" && e.Value == 7);
+
+		// A quit while an upload runs keeps the events added meanwhile for the next start.
+		GameStatsManager.Instance.UploadStats(true);
+		GameStatsManager.Instance.AddEvent("During.Upload", 3);
+		EngineHost.Quit();
+		StartGame();
+		Assert.Contains(GameStatsManager.Instance.Events, e => e.Action == "During.Upload");
+		Assert.Contains(GameStatsManager.Instance.Events, e => e.Action == "GameQuit");
+	}
+
+	[Fact]
 	public void NewerTranslationsAreDownloadedAppliedAndUsedAfterARestart()
 	{
 		GameServer server = OwnServer();
@@ -101,6 +126,20 @@ public class WebservicesTests : GameTest
 
 		Run("click button_back");
 		Assert.Equal("LevelStateMenuMain", CurrentLevelState());
+	}
+
+	[Fact]
+	public void ScoreRepliesWithoutTheirListReadAsEmpty()
+	{
+		Hashtable reply = (Hashtable)MiniJSON.jsonDecode("{\"State\":0,\"Message\":\"\",\"NrPlayers\":4,\"SortBy\":\"meters\"}");
+		WSResponseScoresGetRun scores = new WSResponseScoresGetRun();
+		scores.InitializeFromJSONHashtable(reply);
+		Assert.Empty(scores.Highscores);
+		Assert.Equal(4, scores.NrPlayers);
+		Assert.Equal("meters", scores.SortBy);
+		WSResponseScoreIndicators indicators = new WSResponseScoreIndicators();
+		indicators.InitializeFromJSONHashtable(reply);
+		Assert.Empty(indicators.ScoreIndicators);
 	}
 
 	[Fact]

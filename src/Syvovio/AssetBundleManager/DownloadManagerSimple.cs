@@ -84,6 +84,8 @@ namespace Syvovio.AssetBundleManager
 			if (DownloadedBundles.Exists(item => item.AssetBundleDescription.Url == stageDescription.Url && item.AssetBundleDescription.Version == stageDescription.Version))
 			{
 				log.Warn(Logger.User.Fendario, "Bundle '" + stageDescription.Url + "' with version '" + stageDescription.Version + "' already downloaded. Not downloading again.");
+				if (stageDownloadFinishedDelegate != null)
+					stageDownloadFinishedDelegate(GetLoadedAssetBundle(stageDescription.Url, stageDescription.Version), stageDescription, null);
 			}
 			else
 			{
@@ -104,7 +106,7 @@ namespace Syvovio.AssetBundleManager
 			while (!www.isDone)
 			{
 				CurrentDownloadProgress = www.progress;
-				yield return www;
+				yield return null;
 			}
 
 			// Decremented on both success and error, so a failed download does not block later
