@@ -102,7 +102,7 @@ public class ToyBoxManager : IWebserviceResponseHandler<WSResponseIAPProducts>
 
     /// <summary>
     /// Used on creation. Loads all ToyBoxItems from disk. Also checks if the default item is activated in every
-    /// category. If not, activate the default item. After that the items will be saved.
+    /// category. If not, activate the default item. After that the default item will be saved.
     /// </summary>
     private void LoadPlayerItems()
     {
@@ -152,9 +152,9 @@ public class ToyBoxManager : IWebserviceResponseHandler<WSResponseIAPProducts>
                     // treat it as owned.
                     defaultItem.IsPurchased = true;
                     defaultItem.CurrentlyActiveInGame = true;
-                    // Saving happens once per category that needed a default; it writes every
-                    // item, not only this one.
-                    SavePlayerItems();
+                    // Only the default item is saved: items of later categories are not loaded
+                    // yet, and saving them would overwrite their saved state.
+                    defaultItem.SaveToDisk();
                 }
                 else
                 {

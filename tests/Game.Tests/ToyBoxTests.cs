@@ -127,6 +127,18 @@ public class ToyBoxTests : PlayingTest
 	}
 
 	[Fact]
+	public void ASaveWithNoSkinInUseKeepsTheConsumablesAndTheJetPackInUse()
+	{
+		PlayerPrefs.SetInt("ToyBox.Item.Consumable.Storage.consumable_shield", 3);
+		PlayerPrefs.SetInt("ToyBox.Item.Purchased.jetpack_large", 1);
+		PlayerPrefs.SetInt("ToyBox.Item.Activated.jetpack_large", 1);
+		StartPlaying();
+		Assert.Equal(3, Game.ToyBoxManager.GetStorageAmountForConsumableItem("consumable_shield"));
+		Assert.Equal("jetpack_large", Game.ToyBoxManager.GetCurrentlyActivatedToyBoxItem<ToyBoxItemJetPack>(ToyBoxCategory.JetPacks).identifier);
+		Assert.Equal("skin_default", Game.ToyBoxManager.GetCurrentlyActivatedToyBoxItem<ToyBoxItemSkin>(ToyBoxCategory.Skins).identifier);
+	}
+
+	[Fact]
 	public void InAppCoinsAreRefusedByTheBillingStandInAndNoCoinsAreCredited()
 	{
 		StartPlaying();
