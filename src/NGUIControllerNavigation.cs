@@ -129,9 +129,8 @@ public class NGUIControllerNavigation : MonoBehaviour {
 
 
     public GameObject GetSelectedElement() {
-        if (UIElementMatrix != null) {
-            // Throws if the selected cell is null, which happens when the list is shorter than the
-            // grid.
+        // A cell past the end of a list shorter than the grid is empty and gives null.
+        if (UIElementMatrix != null && UIElementMatrix[SelectedX, SelectedY] != null) {
             return UIElementMatrix[SelectedX, SelectedY].gameObject;
         }
 
