@@ -55,6 +55,8 @@ public class FinishedStateCoins : AbstractFSMState
 		}
 		else
 		{
+			// Set again each time: a run without coins left it at zero.
+			this.timeToExit = (coinsCountToyboxStartDelay + coinsCountUpDuration) + 0.1f;
 			AudioController.Play("sound_coin_rain");
 		}
 	}

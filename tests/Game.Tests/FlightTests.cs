@@ -28,6 +28,22 @@ public class FlightTests : GameTest
 	}
 
 	[Fact]
+	public void AfterAFlightWithoutCoinsTheResultsCountTheNextFlightsCoins()
+	{
+		StartGame();
+		NewGame();
+		FlyWithoutGeneratedItems();
+		FlyToResults();
+		Assert.Equal(0, Level.NumCoinsCollectedInLevel);
+		Replay();
+		FlyWithoutGeneratedItems();
+		Place("coin");
+		Assert.Contains("panel_finished/labelCoins: 0001\n", FlyToResults());
+		// the coin rain sound ends with the count
+		Assert.False(AudioController.IsPlaying("sound_coin_rain"));
+	}
+
+	[Fact]
 	public void EveryItemKindDoesItsPartAndHazardsEndTheFlightUnlessShielded()
 	{
 		StartGame();
