@@ -44,7 +44,7 @@ public class NGUIMissionAchievedWidget : MonoBehaviour {
         if (IsShowingAchievements) {
             log.Debug(Logger.User.Welvetro, "Restarting coroutine");
             panelMissionAccomplishedElements.gameObject.SetActive(true);
-            StartCoroutine(Slide());
+            StartCoroutine("Slide");
         }
     }
 
@@ -93,7 +93,7 @@ public class NGUIMissionAchievedWidget : MonoBehaviour {
         if (!IsShowingAchievements) {
             IsShowingAchievements = true;
             panelMissionAccomplishedElements.gameObject.SetActive(true);
-            StartCoroutine(Slide());
+            StartCoroutine("Slide");
         }
     }
 
