@@ -23,6 +23,9 @@ public class PopupTextInput : AbstractPopup
 		labelButtonOk.text = Loca.Get("Popup.Option.Ok");
 		
 		inputPlayerName.text = initialInputText;
+		// The popup is enabled before its content is set, so the keyboard opened in OnEnable holds
+		// the old text; Update would copy that over the initial text.
+		Keyboard = TouchScreenKeyboard.Open(initialInputText);
 		// Matches the 15-character cut applied to the keyboard text in Update.
 		inputPlayerName.maxChars = 15;
 	}

@@ -35,6 +35,11 @@ public class MenuTests : PlayingTest
 		Run("wait 2");
 		Assert.DoesNotContain("Enter your name", HostCommands.Screen());
 		Assert.Equal("Flyer", GameController.Instance.PlayerName);
+
+		// A name given in advance is kept and confirmed as it is.
+		GameController.Instance.PopupHelper.ShowPopupTextInput(PopupHelper.OnPopupDummyCallback, "Name", "", "Flyer");
+		Run("wait 0.1", "click button_ok");
+		Assert.False(AbstractPopup.PopupVisible);
 	}
 
 	[Fact]
