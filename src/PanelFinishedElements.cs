@@ -243,7 +243,7 @@ public class PanelFinishedElements : AbstractPanelDeclarations
 	
 	public void AnimateFinishedMission(int zeroBasedMissionIndex, FinishedStateMissions.MissionAnimationFinishedDelegate animationFinishedDelegate)
 	{
-		// The error is only logged; the coroutine still starts and never invokes the delegate.
+		// The error is only logged; the coroutine still starts, with no delegate to invoke.
 		if (animationFinishedDelegate == null)
 		{
 			log.Error(Logger.User.Fendario, "animationFinishedDelegate == null");
@@ -261,5 +261,10 @@ public class PanelFinishedElements : AbstractPanelDeclarations
 		yield return new WaitForSeconds(delayBetweenStarAndSlideout);
 		
 		panelMissionsElements.AnimateSingleMissionAchievedSlide(zeroBasedMissionIndex);
+		
+		if (animationFinishedDelegate != null)
+		{
+			animationFinishedDelegate();
+		}
 	}
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -41,6 +42,14 @@ public class MissionTests : PlayingTest
 		ClickOnMenu("button_new_game");
 		FlyWithoutGeneratedItems();  // a death would skip the banner
 		WaitFor(() => HostCommands.Screen().Contains("mission_achieved_widget/labelMissionTitle: Reach a height of 1 m\n"), 120f);
+		// The star's animation ends the results' missions step, before the step's 2.5 s fallback.
+		Func<string> step = () => GameObject.Find("/finished_state").GetComponent<FSMSystem>().CurrentStateName;
+		WaitFor(() =>
+		{
+			if (CurrentLevelState() == "LevelStateTutorialPaused") Run("click button_resume");
+			return step() == "FinishedStateMissions";
+		}, 600f);
+		WaitFor(() => step() != "FinishedStateMissions", 1f);
 		string screen = FlyToResults();
 		Assert.True(Shown("panel_missions/star_0/star_full"));
 		Assert.False(Shown("panel_missions/star_1/star_full"));
