@@ -140,6 +140,8 @@ public class FinishedStateMissions : AbstractFSMState
 	{
 		this.CurrentlyAnimatedStar++;
 		this.IsAnimating = false;
+		// Each star gets its own 2.5 s before the timer forces it done.
+		this.CurrentAnimationTime = 0f;
 	}
 	#endregion
 }
