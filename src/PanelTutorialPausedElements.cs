@@ -49,11 +49,11 @@ public class PanelTutorialPausedElements : AbstractPanelDeclarations
 		{
 			var fuel = GameController.Instance.LevelController.GameCharacter.FuelDisplayValue;
 			sliderFuel.sliderValue = fuel;
+			// Shown again here, since any other lesson hides it.
+			fuelBar.SetActive(true);
 		}
 		else
 		{
-			// The fuel bar is only hidden here, never shown again, so the low-fuel lesson relies
-			// on it being active already.
 			fuelBar.SetActive(false);
 		}
 

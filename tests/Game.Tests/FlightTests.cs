@@ -151,8 +151,16 @@ public class FlightTests : GameTest
 		StartGame();
 		NewGame();
 		FlyWithoutGeneratedItems();  // no hazard ends the flight before the fuel runs low
+		// A hint of another lesson first, which shows no fuel bar.
+		LessonGenericAtPosition ahead = new LessonGenericAtPosition { lessonId = "Ahead", lessonPositionTransform = new GameObject("ahead").transform };
+		ahead.lessonPositionTransform.position = Level.GameCharacter.transform.position + Vector3.right * 5f;
+		Assert.True(ahead.CheckShowLesson());
+		Level.LevelFsmSystem.ChangeState("LevelStateTutorialPaused", ahead);
+		Assert.Null(GameObject.Find("panel_tutorial_paused/fuelBar"));
+		ClickUntilLeaving("LevelStateTutorialPaused", "button_resume");
 		WaitFor(() => CurrentLevelState() == "LevelStateTutorialPaused", 60f);
 		Assert.True(Time.timeScale < 0.1f);
+		Assert.NotNull(GameObject.Find("panel_tutorial_paused/fuelBar"));
 		ClickUntilLeaving("LevelStateTutorialPaused", "button_resume");
 		Assert.Equal("LevelStateFlight", CurrentLevelState());
 		FlyToResults();
