@@ -23,9 +23,9 @@ public class SmashStatePlayingController : AbstractFSMStateController
 	
 	protected override void OnUpdate()
 	{
-		// In the custom format "00:00" the colon is a literal and digits fill from the right. For
-		// example, 42 shows "00:42" and 125 shows "01:25".
-		labelTimeLeft.text = scoreController.CurrentSessionTime.ToString("00:00");
+		// Minutes and seconds of the rounded time left: 42 shows "00:42" and 125 shows "02:05".
+		int secondsLeft = Mathf.RoundToInt(scoreController.CurrentSessionTime);
+		labelTimeLeft.text = string.Format("{0:00}:{1:00}", secondsLeft / 60, secondsLeft % 60);
 		labelScore.text = scoreController.Score.ToString();
 		
 		// Labels are written before the game-over check, so the last frame's time and score are

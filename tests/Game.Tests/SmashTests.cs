@@ -35,8 +35,11 @@ public class SmashTests : PlayingTest
 		Assert.DoesNotContain("state_playing", screen);
 		int highscore = score.Score;
 
+		score.sessionTime = 125f;                   // a longer round: 2 minutes 5 seconds
 		Run("pad BUTTON_O");                        // retry
-		Assert.Contains("state smash_state: SmashStatePlaying", Run("screen"));
+		screen = Run("screen");
+		Assert.Contains("state smash_state: SmashStatePlaying", screen);
+		Assert.Contains("state_playing/labelTimeLeft: 02:05\n", screen);
 		Run("pad BUTTON_O", "pad BUTTON_A");        // pause, then the menu
 		WaitFor(() => CurrentLevelState() == "LevelStateMenuMain");
 		MainMenu menu = GameObject.Find("/main_menu_scene").GetComponent<MainMenu>();
