@@ -17,13 +17,12 @@ public class ManualMouseTrigger : MonoBehaviourCachedComponents
 			}
 		}
 
-		// A mouse press also sends OnMouseUp, so receivers cannot tell a press from a release.
 		if(this.sendMouseDown == true && Input.GetMouseButtonDown(0) == true)
 		{
 			Ray ray = UnityEngine.Camera.main.ScreenPointToRay(Input.mousePosition);
 			RaycastHit hit = new RaycastHit(); 
 			if(gameObject.collider.Raycast(ray, out hit, this.rayDepth) == true) {
-				this.SendMessage("OnMouseUp");
+				this.SendMessage("OnMouseDown");
 			}
 		}
 	}
