@@ -61,8 +61,8 @@ public sealed class LevelSelectionCamera : AbstractGameCamera
             return;
         }
 
-        // While a popup is shown, drag tracking is skipped, but the drag below still updates the
-        // position, which is applied only after the popup closes.
+        // While a popup is shown, drag tracking is skipped, and so is the drag below, so the
+        // camera stays where it is when the popup closes.
         if (!AbstractPopup.PopupVisible)
         {
             // Emulate MouseUp / MouseDown
@@ -97,7 +97,7 @@ public sealed class LevelSelectionCamera : AbstractGameCamera
         }
 
         // Mouse button pressed
-        if (Input.GetMouseButton(0))
+        if (Input.GetMouseButton(0) && !AbstractPopup.PopupVisible)
         {
             // Subtracting current from press position makes the map follow the finger, moving the
             // camera the opposite way.
