@@ -47,11 +47,12 @@ public class PerformanceProfileTool : MonoBehaviour
     {
         if (DraroviaGlobals.enableDebugControls)
         {
+            bool isButtonRBPressed = OuyaInputTools.GetButton(OuyaInputTools.currentPlayerId, OuyaSDK.KeyEnum.BUTTON_RB);
             if (
                 // Keyboard input is only for debug
                 Input.GetKeyDown(KeyCode.P)
-                // Controller input is gamerelevant
-                || OuyaInputTools.GetButton(OuyaInputTools.currentPlayerId, OuyaSDK.KeyEnum.BUTTON_RB))
+                // Controller input is gamerelevant; a held button toggles once, when pressed
+                || (isButtonRBPressed && !WasButtonRBPressed))
             {
                 ProfilingEnabled = !ProfilingEnabled;
                 if (ProfilingEnabled)
@@ -63,6 +64,7 @@ public class PerformanceProfileTool : MonoBehaviour
                     OnProfilingDisabled();
                 }
             }
+            WasButtonRBPressed = isButtonRBPressed;
         }
 
         // The window stays at exactly numPastSamples entries, holding the most recent frame
@@ -94,6 +96,12 @@ public class PerformanceProfileTool : MonoBehaviour
     private const int numPastSamples = 50;
 
     private List<float> FrameTimes
+    {
+        get;
+        set;
+    }
+
+    private bool WasButtonRBPressed
     {
         get;
         set;
