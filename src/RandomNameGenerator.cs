@@ -20,7 +20,7 @@ public class RandomNameGenerator {
 
 	public static string getRandomVowel ()
 	{
-		int r = getRandomBetween(1, 4);
+		int r = getRandomBetween(1, 5);
 
 		switch (r) {
 		case 1:
@@ -57,6 +57,7 @@ public class RandomNameGenerator {
 
 	public static int getRandomBetween (int lb, int ub)
 	{
-		return UnityEngine.Random.Range(lb, ub);
+		// Both bounds included: the int Range excludes its maximum.
+		return UnityEngine.Random.Range(lb, ub + 1);
 	}
 }
