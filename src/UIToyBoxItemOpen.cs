@@ -104,9 +104,9 @@ public class UIToyBoxItemOpen : AbstractUIToyBoxItem
 		if(upgradeable != null)
 		{
 			goUpgradeLevels.SetActive(true);
-			// All boxes are cleared first, so the particle test below passes on the first box that
-			// gets checked.
-			checkBoxesUpgradeLevel.ForEach(delegate(UICheckbox checkBox) {	checkBox.isChecked = false;	});
+			// Only the boxes above the current level are cleared, so the particle test below passes
+			// on the box of a newly gained level.
+			for (int i = upgradeable.CurrentLevel; i < checkBoxesUpgradeLevel.Count; i++) { checkBoxesUpgradeLevel[i].isChecked = false; }
 
 			int index = 0;
 			// Checks one box per level, starting at the first. Level 0 checks none, and levels
