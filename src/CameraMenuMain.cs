@@ -28,6 +28,7 @@ public sealed class CameraMenuMain : AbstractGameCamera
     {
         transform.position = StartPosition;
         transform.rotation = StartRotation;
+        TimeSinceEnabled = 0f;
     }
 
     public override void OnCameraTransitionToStarted()
