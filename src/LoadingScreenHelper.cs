@@ -12,9 +12,8 @@ public static class LoadingScreenHelper
 		for (int animIteration = 0; animIteration < numAnimationUpdates; animIteration++) {
 			yield return new WaitForSeconds(loadDuration / numAnimationUpdates);
 			
-			// Progress uses the index before the step, so the last step reaches 49 of 50; with 0
-			// to 0.75 the bar ends near 0.735.
-			float iterationProgress = (float)animIteration / numAnimationUpdates;
+			// Progress counts the step just waited for, so the last step reaches the end value.
+			float iterationProgress = (float)(animIteration + 1) / numAnimationUpdates;
 			float loadProgress = Mathf.Lerp(loadPercentStart, loadPercentEnd, iterationProgress);
 			if (loadingScreenElements != null) {
 				loadingScreenElements.SetLoadProgress(loadProgress);
