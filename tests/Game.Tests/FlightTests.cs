@@ -32,6 +32,22 @@ public class FlightTests : GameTest
 	}
 
 	[Fact]
+	public void AfterAFlightWithoutCoinsTheResultsCountTheNextFlightsCoins()
+	{
+		StartGame();
+		NewGame();
+		FlyWithoutGeneratedItems();
+		FlyToResults();
+		Assert.Equal(0, Level.NumCoinsCollectedInLevel);
+		Replay();
+		FlyWithoutGeneratedItems();
+		Place("coin");
+		Assert.Contains("panel_finished/labelCoins: 0001\n", FlyToResults());
+		// the coin rain sound ends with the count
+		Assert.False(AudioController.IsPlaying("sound_coin_rain"));
+	}
+
+	[Fact]
 	public void EveryItemKindDoesItsPartAndHazardsEndTheFlightUnlessShielded()
 	{
 		StartGame();
@@ -156,8 +172,16 @@ public class FlightTests : GameTest
 		StartGame();
 		NewGame();
 		FlyWithoutGeneratedItems();  // no hazard ends the flight before the fuel runs low
+		// A hint of another lesson first, which shows no fuel bar.
+		LessonGenericAtPosition ahead = new LessonGenericAtPosition { lessonId = "Ahead", lessonPositionTransform = new GameObject("ahead").transform };
+		ahead.lessonPositionTransform.position = Level.GameCharacter.transform.position + Vector3.right * 5f;
+		Assert.True(ahead.CheckShowLesson());
+		Level.LevelFsmSystem.ChangeState("LevelStateTutorialPaused", ahead);
+		Assert.Null(GameObject.Find("panel_tutorial_paused/fuelBar"));
+		ClickUntilLeaving("LevelStateTutorialPaused", "button_resume");
 		WaitFor(() => CurrentLevelState() == "LevelStateTutorialPaused", 60f);
 		Assert.True(Time.timeScale < 0.1f);
+		Assert.NotNull(GameObject.Find("panel_tutorial_paused/fuelBar"));
 		ClickUntilLeaving("LevelStateTutorialPaused", "button_resume");
 		Assert.Equal("LevelStateFlight", CurrentLevelState());
 		FlyToResults();
