@@ -109,7 +109,9 @@ public class FlightTests : GameTest
 		FlyWithoutGeneratedItems();
 		Level.ItemGenerator.levelSectionDefinitionEddington[0].itemConfigPool.ItemConfigurations.Clear();
 		// The generation runs its first step at once: it gives up instead of spinning.
-		Assert.True(System.Threading.Tasks.Task.Run(() => Level.ItemGenerator.GenerateItemsStart()).Wait(10000));
+		System.Threading.Thread generation = new System.Threading.Thread(() => Level.ItemGenerator.GenerateItemsStart()) { IsBackground = true };
+		generation.Start();
+		Assert.True(generation.Join(10000));
 		Assert.Empty(Level.ItemGenerator.AllGeneratedItems);
 	}
 
