@@ -202,6 +202,7 @@ public class FlightTests : GameTest
 		PlayerPrefs.Save();
 		StartGame();
 		NewGame();
+		FlyWithoutGeneratedItems();  // a hazard as the first item could end the flight short of a metre
 		FlyToResults();
 		Assert.Equal("LevelStateRewardBoxes", CurrentLevelState());
 		Assert.Equal(2, GameController.Instance.PlayerLevel);
@@ -254,6 +255,7 @@ public class FlightTests : GameTest
 		GameServer server = OwnServer();
 		StartGame("Ace");
 		NewGame();
+		FlyWithoutGeneratedItems();  // no hazard ends either flight before its ghost is there
 		int seed = Level.EndlessTerrain.CurrentSeed;
 		FlyToResults();
 		WaitFor(() => server.Data.Ghosts.Count == 1);
@@ -274,7 +276,7 @@ public class FlightTests : GameTest
 			while (new System.Random(DateTime.Now.Millisecond).Next(EndlessTerrain.MaxSeed) != seed) { }
 			Run("pause", "click button_new_game");
 		}
-		WaitFor(() => CurrentLevelState() == "LevelStateFlight");
+		FlyWithoutGeneratedItems();
 		Assert.Contains("ghosts/ghost_lemming(Clone)/labelGhostName: Ace\n", WaitForScreen("labelGhostName: Ace"));
 		// The ghost flies on the path it was submitted with: between two of its frames.
 		float[] n = Array.ConvertAll(server.Data.Ghosts[0].GhostData.Split(' ', StringSplitOptions.RemoveEmptyEntries), s => float.Parse(s, CultureInfo.InvariantCulture));

@@ -88,8 +88,18 @@ public class MenuTests : PlayingTest
 		Pad("BUTTON_A");
 		Assert.Equal("LevelStateMenuMain", CurrentLevelState());
 		Pad("BUTTON_DPAD_DOWN", "BUTTON_O");        // wraps round to the new game
-		WaitFor(() => CurrentLevelState() == "LevelStateRewardBoxes", 120f);
-		WaitFor(() => { Pad("BUTTON_O"); return System.Array.TrueForAll(Object.FindObjectsOfType<NGUIRewardBox>(), box => box.IsBoxOpen); });
+		FlyWithoutGeneratedItems();                 // no hazard ends the flight short of a metre
+		WaitFor(() =>
+		{
+			if (CurrentLevelState() == "LevelStateTutorialPaused") Pad("BUTTON_O");   // the hint's resume
+			return CurrentLevelState() == "LevelStateRewardBoxes";
+		}, 600f);
+		WaitFor(() =>
+		{
+			Pad("BUTTON_O");
+			NGUIRewardBox[] boxes = Object.FindObjectsOfType<NGUIRewardBox>();
+			return boxes.Length == 2 && System.Array.TrueForAll(boxes, box => box.IsBoxOpen);
+		});
 		WaitFor(() => CurrentLevelState() == "LevelStateFinished");
 		Pad("BUTTON_O");                            // the results screen's first button: a new game
 		WaitFor(() => CurrentLevelState() == "LevelStateLaunch");
