@@ -137,10 +137,12 @@ public abstract class AbstractCoinMagnetFollower : MonoBehaviour
 	
 	public void Update ()
 	{		
-		// Disabling here does not stop the rest of this frame's Update.
+		// Disabling does not stop the rest of this frame's Update, so it returns too: a coin caught
+		// after the finish would count after the run was credited and sent.
 		if (LevelController.IsLevelFinished)
 		{
 			enabled = false;
+			return;
 		}
 		
 		if (InvalidateSpawnPosition)
@@ -196,8 +198,8 @@ public abstract class AbstractCoinMagnetFollower : MonoBehaviour
 				}
 			}
 					
-			// Checking enabled keeps OnFollowFinished from running twice in a frame where the
-			// level finish already disabled the follower.
+			// Checking enabled keeps OnFollowFinished from running for a follower already disabled
+			// in this frame.
 			if (t >= 1 && enabled == true)
 			{
 				enabled = false;
