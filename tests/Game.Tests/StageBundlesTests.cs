@@ -15,12 +15,7 @@ public class StageBundlesTests : GameTest
 		StartGame();
 		AssetBundleManager manager = new AssetBundleManager(server.BaseUrl, "stages.php");
 		manager.Start();
-		WaitFor(() =>
-		{
-			manager.Update();
-			Assert.False(DownloadManagerSimple.Instance.IsDownloadingStage(1) && DownloadManagerSimple.Instance.IsDownloadingStage(2));
-			return manager.DownloadedAssetBundlesInfo.AssetBundles.Count == 2;
-		});
+		WaitForBundles(manager, () => manager.DownloadedAssetBundlesInfo.AssetBundles.Count == 2);
 		Assert.Contains("\"UniqueID\":2,\"Version\":1", File.ReadAllText(Path.Combine(dataDir, "downloaded_content.dat")));
 		Assert.False(manager.AreNewOrUpdatedAssetBundlesOnServer());
 
