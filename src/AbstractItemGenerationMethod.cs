@@ -164,7 +164,7 @@ public abstract class AbstractItemGenerationMethod
         // prevent generation in main menu scene
         if (GameController.Instance != null)
         {
-            LemmingBaseBehavior GameCharacter = GameController.Instance.LevelController.GameCharacter;
+            LemmingBaseBehavior gameCharacter = GameController.Instance.LevelController.GameCharacter;
             if (this.ItemPrefabsByName.Count == 0 || this.ShapePrefabsByName.Count == 0)
             {
                 this.FillItemAndShapePrefabsDictionary();
@@ -250,7 +250,7 @@ public abstract class AbstractItemGenerationMethod
 
                     // This wait throttles generation, so items exist only up to
                     // GenerateAheadDistance past the character.
-                    while (GameCharacter.transform.position.x < generatedItem.ItemSpawnPosition.x - this.GenerateAheadDistance)
+                    while (gameCharacter.transform.position.x < generatedItem.ItemSpawnPosition.x - this.GenerateAheadDistance)
                     {
                         yield return new WaitForSeconds(0.1f);
                     }
@@ -513,8 +513,8 @@ public abstract class AbstractItemGenerationMethod
             Vector3 normal = this.LevelController.TerrainQuery.GetNormal(pos.x, pos.z);
             // The cross product of the normal with +Z gives the surface tangent, which becomes the
             // item's forward direction while the normal becomes up.
-            Vector3 x3 = Vector3.Cross(normal, new Vector3(0f, 0f, 1f));
-            item.transform.rotation = Quaternion.LookRotation(x3, normal);
+            Vector3 forward = Vector3.Cross(normal, new Vector3(0f, 0f, 1f));
+            item.transform.rotation = Quaternion.LookRotation(forward, normal);
         }
 
         return item;

@@ -42,9 +42,9 @@ public class AutoEddingtonItemGenerationMethod : AbstractItemGenerationMethod
 
 	protected override void OnInitialize()
 	{
-		foreach (AbstractLevelSectionDefinition sa in LevelSectionDefinitions)
+		foreach (AbstractLevelSectionDefinition abstractSectionDefinition in LevelSectionDefinitions)
 		{
-			LevelSectionDefinitionEddington sectionDefinition = sa as LevelSectionDefinitionEddington;
+			LevelSectionDefinitionEddington sectionDefinition = abstractSectionDefinition as LevelSectionDefinitionEddington;
 			if (sectionDefinition != null)
             {
 				// Builds each section's item-to-character lookup from the prefabs and the default
@@ -108,14 +108,14 @@ public class AutoEddingtonItemGenerationMethod : AbstractItemGenerationMethod
 
 		// Collect probabilites
 		int index = sectionDefinition.eddingtonInputString.IndexOf(CurrentString);
-		int num = 0;
+		int numOccurrences = 0;
         while (index >= 0)
         {
 			// The next index is near the end of our input string ==> No next character available. 
 			// We cannot calculate the probability, or would need to wrap around
-			int errorIndex = index + order;
+			int nextCharIndex = index + order;
 			// An occurrence at the very end has no following character, so the scan stops there.
-			if (errorIndex < inputString.Length)
+			if (nextCharIndex < inputString.Length)
             {
 				// This code is here to handle the no next character issue (starting to get ugliness through edge cases)
 				char nextCharChar = inputString[index + order];
@@ -127,7 +127,7 @@ public class AutoEddingtonItemGenerationMethod : AbstractItemGenerationMethod
 
 				index = inputString.IndexOf(CurrentString, index + 1);
 
-				num++;
+				numOccurrences++;
             }
             else
             {
@@ -141,11 +141,11 @@ public class AutoEddingtonItemGenerationMethod : AbstractItemGenerationMethod
 
 		// Generate next character by using the probabilities
 		string nextCharacter = null;
-		if (num > 0)
+		if (numOccurrences > 0)
 		{
-			// The draw is in [1, num], and the loop stops at the first running total of zero or
+			// The draw is in [1, numOccurrences], and the loop stops at the first running total of zero or
 			// less, so each character is picked in proportion to its count.
-			int randomIndex = UnityEngine.Random.Range(1, num + 1);
+			int randomIndex = UnityEngine.Random.Range(1, numOccurrences + 1);
 			foreach (KeyValuePair<string, int> kv in Probabilities)
 			{
 				if (kv.Value == 0)

@@ -151,10 +151,10 @@ public class Balloon : AbstractJumppad {
     /// reach StartExplode.
     /// </summary>
     private void DisableColliders() {
-        Collider[] collider = this.GetComponentsInChildren<Collider>();
-        if (collider != null && collider.Length > 0) {
+        Collider[] colliders = this.GetComponentsInChildren<Collider>();
+        if (colliders != null && colliders.Length > 0) {
             
-            foreach (var item in collider) {
+            foreach (var item in colliders) {
                 item.enabled = false;
             }
         }

@@ -8,7 +8,7 @@ using System.Collections.Generic;
 public class ForetimeStorage : MonoBehaviour
 {
 	
-	private float lastSample;
+	private float timeSinceLastSample;
 	private bool manipulatingTime;
 	
 	private bool firstFrameInManipulation = true;
@@ -67,7 +67,7 @@ public class ForetimeStorage : MonoBehaviour
 	{
 		if(!EnableSampling)
 		{
-			lastSample = 0;
+			timeSinceLastSample = 0;
 			return;
 		}
 		if(manipulatingTime)
@@ -79,14 +79,14 @@ public class ForetimeStorage : MonoBehaviour
 			}
 			else
 			{
-				lastSample = 0;
+				timeSinceLastSample = 0;
 				return;
 			}
 		}
-		lastSample += Time.deltaTime;
+		timeSinceLastSample += Time.deltaTime;
 		// The leftover beyond the interval is kept in Sample, so timing does not drift: 0.13
 		// elapsed leaves 0.03 for the next sample.
-		if(lastSample > interval) Sample();
+		if(timeSinceLastSample > interval) Sample();
 	}
 	
 	// add a new entry consisting of current position, velocity, angular velocity, the interval and the current state
@@ -99,11 +99,11 @@ public class ForetimeStorage : MonoBehaviour
 		sampling.angularVelocity = RBody.angularVelocity;
 		// The actual elapsed time is stored, not the nominal interval, so rewind timing follows
 		// real frame times.
-		sampling.interval = lastSample;
+		sampling.interval = timeSinceLastSample;
 		sampling.state = LemmingBaseBehavior.GetState();
 		sampling.TimeAbsSinceStart = Time.time - TimeAbsStartReference;
 		Samples.Add(sampling);
-		lastSample -= interval;
+		timeSinceLastSample -= interval;
 	}
 	
 	// pause/resume time manipulation mode (stationary)
@@ -114,7 +114,7 @@ public class ForetimeStorage : MonoBehaviour
 			// Sample is taken with interval as elapsed time so the last entry marks exactly where
 			// manipulation began.
 			RBody.isKinematic = true;
-			lastSample = interval;
+			timeSinceLastSample = interval;
 			Sample();
 			
 			// Store current position/rotation
@@ -262,7 +262,7 @@ public class ForetimeStorage : MonoBehaviour
 		EnableSampling = false;
 		manipulatingTime = false;
 		firstFrameInManipulation = true;
-		lastSample = 0;
+		timeSinceLastSample = 0;
 		TimeAbsStartReference = 0.0f;
 	}
 

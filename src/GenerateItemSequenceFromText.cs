@@ -25,7 +25,7 @@ public class GenerateItemSequenceFromText : MonoBehaviour
 	private string inputDictionary = string.Empty;
     private int NumElements { get; set; }
     private Dictionary<string, int> Probabilities { get; set; }
-    private List<PrefabCharacterPair> ItemToTextDictionary { get; set; }
+    private List<PrefabCharacterPair> PrefabToCharacterMap { get; set; }
     private string CurrentString { get; set; }
     private string OutputString { get; set; }
     private List<string> AllCharacters { get; set; }
@@ -65,8 +65,8 @@ public class GenerateItemSequenceFromText : MonoBehaviour
 
 	private void ResetGenerator()
 	{
-		ItemToTextDictionary = new List<PrefabCharacterPair>(itemToTextDictionary.prefabToCharacterMap);
-		NumElements = ItemToTextDictionary.Count;
+		PrefabToCharacterMap = new List<PrefabCharacterPair>(itemToTextDictionary.prefabToCharacterMap);
+		NumElements = PrefabToCharacterMap.Count;
 
 		Probabilities = new Dictionary<string, int>();
 
@@ -75,7 +75,7 @@ public class GenerateItemSequenceFromText : MonoBehaviour
 		CurrentString = inputString.Substring(UnityEngine.Random.Range(0, inputString.Length - order), order);
 
 		AllCharacters = new List<string>();
-		ItemToTextDictionary.ForEach(item => AllCharacters.Add(item.character));
+		PrefabToCharacterMap.ForEach(item => AllCharacters.Add(item.character));
 
 		NumHits = 0;
 		NumMisses = 0;
@@ -107,7 +107,7 @@ public class GenerateItemSequenceFromText : MonoBehaviour
         string itemSequence = GenerateTextualOutput();
         for (int j = 0; j < itemSequence.Length; j++)
         {
-            PrefabCharacterPair prefabCharacterPair = ItemToTextDictionary.Find(item => item.character == itemSequence[j].ToString());
+            PrefabCharacterPair prefabCharacterPair = PrefabToCharacterMap.Find(item => item.character == itemSequence[j].ToString());
 
             GameObject prefabGO = null;
             if (prefabCharacterPair != null) prefabGO = prefabCharacterPair.prefab;
@@ -129,20 +129,20 @@ public class GenerateItemSequenceFromText : MonoBehaviour
 	private string GenerateNextCharacter()
 	{
         Probabilities = new Dictionary<string, int>();
-        foreach (PrefabCharacterPair prefabCharacterPair in ItemToTextDictionary)
+        foreach (PrefabCharacterPair prefabCharacterPair in PrefabToCharacterMap)
 		{
 			Probabilities.Add(prefabCharacterPair.character, 0);
 		}
 
 		// Collect probabilites
 		int index = inputString.IndexOf(CurrentString);
-		int num = 0;
+		int numOccurrences = 0;
 		while (index >= 0)
 		{
 			// The next index is near the end of our input string ==> No next character available. 
 			// We cannot calculate the probability, or would need to wrap around
-			int errorIndex = index + order;
-			if (errorIndex < inputString.Length)
+			int nextCharIndex = index + order;
+			if (nextCharIndex < inputString.Length)
 			{
 				// This code is here to handle the no next character issue (starting to get ugliness through edge cases)
 				char nextCharChar = inputString[index + order];
@@ -153,7 +153,7 @@ public class GenerateItemSequenceFromText : MonoBehaviour
 
 				index = inputString.IndexOf(CurrentString, index + 1);
 
-				num++;
+				numOccurrences++;
 			}
 			else
 			{
@@ -169,9 +169,9 @@ public class GenerateItemSequenceFromText : MonoBehaviour
 
 		// Generate next character by using the probabilities
 		string nextCharacter = "$";
-		if (num > 0)
+		if (numOccurrences > 0)
 		{
-			int randomIndex = UnityEngine.Random.Range(1, num + 1);
+			int randomIndex = UnityEngine.Random.Range(1, numOccurrences + 1);
 			foreach (KeyValuePair<string, int> kv in Probabilities)
 			{
 				if (kv.Value == 0)

@@ -101,8 +101,8 @@ public class GhostReplay {
 			// With null data, IsParsed still becomes true and every frame stays zeroed.
 			if (GhostData != null) {
 				int numGhostSamples = GhostInfo.NrGhostFrames;
-				int startArray = 0;
-				int endArray; // this is the index of the last character in the next float (incl.), because we also limit it with the next seperator afterwards
+				int startIndex = 0;
+				int endIndex; // this is the index of the last character in the next float (incl.), because we also limit it with the next seperator afterwards
 				int numPropertiesPerFrame = 8; // x y z rW rX rY rZ t
 				float[] floats = new float[numPropertiesPerFrame]; //x y z rW rX rY rZ t
 				for (int frameIndex = 0; frameIndex < numGhostSamples; frameIndex++) {
@@ -111,11 +111,11 @@ public class GhostReplay {
 						// If the text holds fewer numbers than expected, IndexOf returns -1 and
 						// Substring throws. Frames already written keep their values, and IsParsed
 						// stays false.
-						endArray = GhostData.IndexOf(" ", startArray);
+						endIndex = GhostData.IndexOf(" ", startIndex);
 						float floatNr = 0;
-						floatNr = float.Parse(GhostData.Substring(startArray, endArray - startArray), CultureInfo.InvariantCulture);
+						floatNr = float.Parse(GhostData.Substring(startIndex, endIndex - startIndex), CultureInfo.InvariantCulture);
 						floats[propertyIndex] = floatNr;
-						startArray = endArray + 1; //Dont jump to far
+						startIndex = endIndex + 1; //Dont jump to far
 					}
 					curFrame.pX = floats[0];
 					curFrame.pY = floats[1];

@@ -6,10 +6,10 @@ using UnityEngine;
 /// </summary>
 public class HeuristicItemGenerationMethod : AbstractItemGenerationMethod
 {
-	public HeuristicItemGenerationMethod(List<LevelSectionDefinitionGeneric> levelSectionDefinition)
+	public HeuristicItemGenerationMethod(List<LevelSectionDefinitionGeneric> levelSectionDefinitions)
 	{
 		LevelSectionDefinitions = new List<AbstractLevelSectionDefinition>();
-		levelSectionDefinition.ForEach(item => LevelSectionDefinitions.Add(item));
+		levelSectionDefinitions.ForEach(item => LevelSectionDefinitions.Add(item));
 	}
 
     /// <summary>

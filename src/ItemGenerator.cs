@@ -158,8 +158,8 @@ public class ItemGenerator : MonoBehaviour
 		// find first item near given pos.
 		for (int i=0; i < allGeneratedItems.Count; i++) {
 			
-			GeneratedItemDescription fi = allGeneratedItems[i];
-			if (fi.ItemSpawnPosition.x >= posX - dist && fi.ItemSpawnPosition.x <= posX + dist) {
+			GeneratedItemDescription generatedItem = allGeneratedItems[i];
+			if (generatedItem.ItemSpawnPosition.x >= posX - dist && generatedItem.ItemSpawnPosition.x <= posX + dist) {
 				startIndex = i;
 				break;
 			}
@@ -179,12 +179,12 @@ public class ItemGenerator : MonoBehaviour
 				int itemIndex = startIndex - i;
 				
 				if (itemIndex >= 0 && itemIndex < allGeneratedItems.Count) {
-					GeneratedItemDescription fi = allGeneratedItems[itemIndex];
+					GeneratedItemDescription generatedItem = allGeneratedItems[itemIndex];
 					
 					// Fills from the end so the item at startIndex lands last; only the first
 					// character of EddingtonCharacter is used, so an empty string would throw
 					// here.
-					chars[numBackItems - 1 - i] = fi.EddingtonCharacter[0];
+					chars[numBackItems - 1 - i] = generatedItem.EddingtonCharacter[0];
 				}
 				else {
 					log.Warn(Logger.User.Fendario, "itemIndex out of range. There are probably not enough items in the list of generated items for the given numItems backward search count.");

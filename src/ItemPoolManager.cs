@@ -53,13 +53,13 @@ public class ItemPoolManager : MonoBehaviour
 		{
 			log.InfoJG ("PregenerateItems()");
 			
-			foreach (var prefabGO in poolPregeneratePrefabs)
+			foreach (var pregeneratePrefab in poolPregeneratePrefabs)
 			{
-				if (prefabGO.poolableItemPrefab != null && prefabGO.poolableItemPrefab.gameObject != null)
+				if (pregeneratePrefab.poolableItemPrefab != null && pregeneratePrefab.poolableItemPrefab.gameObject != null)
 				{
-					for (int i = 0; i < prefabGO.numPregeneratedItems; i++) 
+					for (int i = 0; i < pregeneratePrefab.numPregeneratedItems; i++) 
 					{
-						GameObject item = Instantiate (prefabGO.poolableItemPrefab.gameObject) as GameObject;
+						GameObject item = Instantiate (pregeneratePrefab.poolableItemPrefab.gameObject) as GameObject;
 						MoveItemToPool (item);
 					}
 				}
@@ -67,9 +67,9 @@ public class ItemPoolManager : MonoBehaviour
 				{
 					log.Error (Logger.User.Fendario, "Failed to pre-generate pool items for prefab.");
 					
-					if (prefabGO != null)
+					if (pregeneratePrefab != null)
 					{
-						log.Error (Logger.User.Fendario, "Prefab: '" + prefabGO.poolableItemPrefab + "'");
+						log.Error (Logger.User.Fendario, "Prefab: '" + pregeneratePrefab.poolableItemPrefab + "'");
 					}
 				}
 			}

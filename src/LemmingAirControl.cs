@@ -410,13 +410,13 @@ public class LemmingAirControl
         if (!targetSteerRotation.Equals(rotationPointUp))
         {
             // set the target rotation to the forward movement direction
-            var particleDirection = new Vector3(0f, 1f, 0f);
+            var moveDirection = new Vector3(0f, 1f, 0f);
             var velocity = rBody.velocity;
             var velocitySqrMagnitude = velocity.sqrMagnitude;
             // At zero velocity normalizing is undefined, so the default up direction is kept.
             if (velocitySqrMagnitude > Single.Epsilon)
             {
-                particleDirection = velocity.normalized;
+                moveDirection = velocity.normalized;
 
                 if (drift)
                 {
@@ -424,16 +424,16 @@ public class LemmingAirControl
                     var dropAngle = -0.35f;
 
                     // restrict the downward angle to a maximum
-                    if (particleDirection.y < dropAngle)
+                    if (moveDirection.y < dropAngle)
                     {
-                        particleDirection = particleDirection.NewSetY(dropAngle);
-                        particleDirection.Normalize();
+                        moveDirection = moveDirection.NewSetY(dropAngle);
+                        moveDirection.Normalize();
                     }
                 }
             }
 
-            Vector3 up = Vector3.Cross(particleDirection, new Vector3(0, 0, 1f));
-            targetSteerRotation = Quaternion.LookRotation(particleDirection, up);
+            Vector3 up = Vector3.Cross(moveDirection, new Vector3(0, 0, 1f));
+            targetSteerRotation = Quaternion.LookRotation(moveDirection, up);
 
             // Only the pitch is kept; yaw is fixed at 85 degrees and roll at 0.
             targetSteerRotation = Quaternion.Euler(targetSteerRotation.eulerAngles.x + 90f, 85f, 0f);

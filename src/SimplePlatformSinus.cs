@@ -10,9 +10,9 @@ public class SimplePlatformSinus : MonoBehaviourCachedComponents {
 
     protected float angle;
     /// <summary>
-    /// Despite the name, this factor converts degrees to radians for Mathf.Sin.
+    /// Converts degrees to radians for Mathf.Sin.
     /// </summary>
-    protected float toDegrees = Mathf.PI/180.0f;
+    protected float degreesToRadians = Mathf.PI/180.0f;
 
     public float forwardSpeed = 0.1f;
 
@@ -29,7 +29,7 @@ public class SimplePlatformSinus : MonoBehaviourCachedComponents {
         }
         // Bobs between offset - maxUpAndDown and offset + maxUpAndDown; with the defaults, y runs
         // from 4 to 6, one cycle every 2.4 seconds (360 / 150).
-        currentPosition.y = maxUpAndDown * Mathf.Sin(angle * toDegrees) + offset;
+        currentPosition.y = maxUpAndDown * Mathf.Sin(angle * degreesToRadians) + offset;
         // Drift is per frame, not per second, so its speed depends on the frame rate.
         currentPosition.x += forwardSpeed;
         transform.position = currentPosition;
