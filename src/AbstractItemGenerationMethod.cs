@@ -402,8 +402,7 @@ public abstract class AbstractItemGenerationMethod
             shapePrefab = this.ShapePrefabsByName[shapePrefabName];
         }
         
-        GameObject shapedItem = InstantiateShapedItem(itemPrefab, shapePrefab, itemConfiguration.prefabName, centerPosition, itemConfiguration.alignRotationToGround, itemConfiguration.limitMaxYToScreen);
-        return shapedItem;
+        return InstantiateShapedItem(itemPrefab, shapePrefab, itemConfiguration.prefabName, centerPosition, itemConfiguration.alignRotationToGround, itemConfiguration.limitMaxYToScreen);
     }
 
     public GameObject InstantiateShapedItem(GameObject prefab, GameObject shapePrefab, string generatedParentName, Vector3 centerPosition, bool alignRotationToGround, bool limitMaxYToScreen)

@@ -60,9 +60,7 @@ public class EncodeItemSequenceAsText : MonoBehaviour
     {
         outItemSampleHeights = new Dictionary<string, float>();
 
-        GameObject itemsRoot = null;
-        // itemsRoot is always null here, so Find always runs.
-        if (itemsRoot == null) itemsRoot = GameObject.Find(SceneHierarchy.pathEddingtonSceneEntities);
+        GameObject itemsRoot = GameObject.Find(SceneHierarchy.pathEddingtonSceneEntities);
         if (itemsRoot == null)
         {
             log.Info(Logger.User.Fendario, "itemsRoot == null. Please Make sure that " + SceneHierarchy.pathEddingtonSceneEntities + " exists and contains all items.");
@@ -121,11 +119,11 @@ public class EncodeItemSequenceAsText : MonoBehaviour
 
         
         StringBuilder sb = new StringBuilder();
-        for (uint i = 0; i < itemsInScene.Count; i++)
+        for (int i = 0; i < itemsInScene.Count; i++)
         {
             // Matches by exact name. Instances named differently from their prefab (for example
             // with "(Clone)") are not collected by IsItem in the first place.
-            PrefabCharacterPair prefabCharacterPair = prefabToCharacterMap.Find(item => item.prefab.name == itemsInScene[(int)i].name);
+            PrefabCharacterPair prefabCharacterPair = prefabToCharacterMap.Find(item => item.prefab.name == itemsInScene[i].name);
             sb.Append(prefabCharacterPair.character);
         }
         string encodedSequence = sb.ToString();

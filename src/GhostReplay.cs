@@ -112,9 +112,7 @@ public class GhostReplay {
 						// Substring throws. Frames already written keep their values, and IsParsed
 						// stays false.
 						endIndex = GhostData.IndexOf(" ", startIndex);
-						float floatNr = 0;
-						floatNr = float.Parse(GhostData.Substring(startIndex, endIndex - startIndex), CultureInfo.InvariantCulture);
-						floats[propertyIndex] = floatNr;
+						floats[propertyIndex] = float.Parse(GhostData.Substring(startIndex, endIndex - startIndex), CultureInfo.InvariantCulture);
 						startIndex = endIndex + 1; //Dont jump to far
 					}
 					curFrame.pX = floats[0];

@@ -27,8 +27,7 @@ public class HeuristicItemGenerationMethod : AbstractItemGenerationMethod
 
 		GameObject gameObject = InstantiateShapedItem(itemConfig, itemPosition);
 
-		GeneratedItemDescription gi = new GeneratedItemDescription(gameObject, itemConfig, itemPosition, string.Empty);
-        return gi;
+		return new GeneratedItemDescription(gameObject, itemConfig, itemPosition, string.Empty);
 	}
 
     private Vector3 GenerateItemPos(GeneratedItemDescription previousItem, ItemConfiguration currentItemConfig)

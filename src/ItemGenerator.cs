@@ -197,10 +197,7 @@ public class ItemGenerator : MonoBehaviour
 	}
 	
 	public string GetSectionNameAtPos(float posX) {
-		
-		string str = ItemGenerationMethod.GetSectionName(posX);
-		
-		return str;
+		return ItemGenerationMethod.GetSectionName(posX);
 	}
 	
 	

@@ -14,15 +14,14 @@ public class LemmingPurgatory {
 	[XmlElement("character")]
 	public Character[] Characters {
 		get {
-			Character[] array = new Character[lemmings.Count];
-			this.lemmings.CopyTo(array);
-			return array;
+			Character[] characters = new Character[lemmings.Count];
+			this.lemmings.CopyTo(characters);
+			return characters;
 		}
 		set {
 			if (value == null) return;
-			Character[] array = (Character[]) value;
 			lemmings.Clear();
-			foreach (Character character in array)
+			foreach (Character character in value)
 				lemmings.Add(character);
 		}
 	}

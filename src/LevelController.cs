@@ -658,8 +658,7 @@ public sealed class LevelController : MonoBehaviour
     /// </summary>
     public static T GetPanelDeclaration<T>() where T : AbstractPanelDeclarations
 	{
-        string name = SceneHierarchy.pathUiCameraLevel;
-        return SceneHierarchyTools.GetComponentInChildren<T>(name);
+        return SceneHierarchyTools.GetComponentInChildren<T>(SceneHierarchy.pathUiCameraLevel);
     }
 
     private IEnumerator UpdateEndlessTerrain()

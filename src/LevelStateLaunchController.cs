@@ -257,7 +257,7 @@ public class LevelStateLaunchController : AbstractFSMStateController
 		Vector3 anchorPos = launchTreePoint.position;
 
 		LevelController levelController = GameController.Instance.LevelController;
-		levelController.SetEnvironment(global::LevelController.EnvironmentState.Level);
+		levelController.SetEnvironment(LevelController.EnvironmentState.Level);
 		FadeInOutCS.FadeOutDelayed();
 
 		levelController.LevelCameraController.SetCurrentCamera(LevelCameraIds.CamLevel.ToString());

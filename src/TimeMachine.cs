@@ -105,8 +105,7 @@ public class TimeMachine : MonoBehaviour {
         float timeLeft = this.maxSlowMotionTime - this.ForetimeStorage.GetActiveStorageDuration();
         if (timeLeft < 0.0f)
             timeLeft = 0.0f;
-        float timeLeftPercent = timeLeft / this.maxSlowMotionTime;
-        return timeLeftPercent;
+        return timeLeft / this.maxSlowMotionTime;
     }
     
     public void Reload()
@@ -121,7 +120,7 @@ public class TimeMachine : MonoBehaviour {
     
     private void UpdateClockSpeed()
     {
-        ClockMovement cm = GameObject.Find("Clock").GetComponent<ClockMovement>() as ClockMovement;
+        ClockMovement cm = GameObject.Find("Clock").GetComponent<ClockMovement>();
         
         if (this.inSlowMotion)
             cm.SetMovementMode(ClockMovement.ClockMovementMode.Dragging);
