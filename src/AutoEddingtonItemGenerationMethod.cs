@@ -291,18 +291,18 @@ public class AutoEddingtonItemGenerationMethod : AbstractItemGenerationMethod
 
 		if (previousItem != null)
         {
-			itemPosition = (previousItem.ItemSpawnPosition + new Vector3(4, 0, 0));
+			itemPosition = (previousItem.ItemSpawnPosition + new Vector3(cellSizeX, 0, 0));
 		}
         else
         {
-			itemPosition = LemmingStartPos.position + new Vector3(10, 0, 0);
+			itemPosition = LemmingStartPos.position + new Vector3(firstItemDistance, 0, 0);
 		}
 
         // For now we generate on a unity grid. Proto-typing a simple solution first. Might want to provide exact offset
         // Strangely roundToInt does not give us the desired rounding.
         float posX = itemPosition.x;
         // For example, x = 13 becomes round(3.25) * 4 = 12.
-        posX = Mathf.RoundToInt(posX / 4f) * 4f;
+        posX = Mathf.RoundToInt(posX / cellSizeX) * cellSizeX;
         itemPosition = itemPosition.NewSetX(posX);
 
         float ypos = LevelController.TerrainQuery.GetHeight(itemPosition.x, itemPosition.z);

@@ -68,7 +68,7 @@ public class CoinCrate : AbstractJumppad
     {
         // A balloon crate breaks when it falls onto the terrain; it gives coins this way only
         // while the coin magnet powerup is active.
-        if (IsBalloonCrate && other.gameObject.tag == "Terrain")
+        if (IsBalloonCrate && other.gameObject.tag == ElementConstants.tagTerrain)
 		{			
             if (LevelController.IsCoinMagnetPowerupEnabled) {
 				if (LevelController.GameCharacter.IsInControl) {

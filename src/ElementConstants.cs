@@ -15,8 +15,5 @@ public class ElementConstants
 	
 	public static string POWERUP_TNT_CRATE = "PowerUpTntCrate";
 
-	/// <summary>
-	/// Also used as a literal "Terrain" in CoinCrate, so both must change together.
-	/// </summary>
 	public const string tagTerrain = "Terrain";
 }

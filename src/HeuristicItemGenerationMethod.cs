@@ -48,14 +48,14 @@ public class HeuristicItemGenerationMethod : AbstractItemGenerationMethod
 		}
         else
         {
-			itemPosition = LemmingStartPos.position + new Vector3(10, 0, 0);
+			itemPosition = LemmingStartPos.position + new Vector3(firstItemDistance, 0, 0);
 		}
 
 		// For now we generate on a unity grid. Proto-typing a simple solution first.
 		// Strangely roundToInt does not give us the desired rounding.
 		float posX = itemPosition.x;
 		// Snaps x to a multiple of 4, for example 13 → 12.
-		posX = Mathf.RoundToInt(posX / 4f) * 4f;
+		posX = Mathf.RoundToInt(posX / cellSizeX) * cellSizeX;
 		itemPosition = itemPosition.NewSetX(posX);
 
 		float ypos = LevelController.TerrainQuery.GetHeight(itemPosition.x, itemPosition.z);

@@ -32,7 +32,7 @@ public class LevelStateSubmitData : AbstractFSMState, IWebserviceResponseHandler
         if (levelController.LastFlightDistanceFloat > previousLongestFlight)
         {
 			GameController.Instance.SetPreviousLongestFlight(currentSeed, levelController.LastFlightDistanceFloat);
-            Webservices.Instance.SendRequest<WSResponseScoresSubmitGhost>(new WSRequestScoresSubmitGhost(playerName, levelController.LastFlightDistanceFloat, levelController.LastFlightGhostDataNrGhostFrames, levelController.LastFlightGhostData, SocialManager.UserId, 1, currentSeed, DraroviaGlobals.ClientVersion), this);
+            Webservices.Instance.SendRequest<WSResponseScoresSubmitGhost>(new WSRequestScoresSubmitGhost(playerName, levelController.LastFlightDistanceFloat, levelController.LastFlightGhostDataNrGhostFrames, levelController.LastFlightGhostData, SocialManager.UserId, GhostReplay.ghostSerializationVersion, currentSeed, DraroviaGlobals.ClientVersion), this);
         }
 
 		string itemSequenceAtEnd = levelController.GameCharacter.ItemSequenceAtDeathOrLandedPos;

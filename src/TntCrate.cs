@@ -63,7 +63,7 @@ public class TntCrate : AbstractJumppad {
 
     public void OnCollisionEnter(Collision other) {
         // A balloon crate breaks when it lands on terrain after its balloon lets go.
-        if (IsBalloonCrate && other.gameObject.tag == "Terrain") {
+        if (IsBalloonCrate && other.gameObject.tag == ElementConstants.tagTerrain) {
             PlayDestructionParticleFX();
             if (!LevelController.IsLevelFinished) {
                 LevelController.LevelCameraController.StartCameraShake("cam_shake1");
