@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using RestKit.Serialization;
 using UnityEngine;
 
 /// <summary>
