@@ -6,7 +6,7 @@ public class LevelStateFlight : AbstractFSMState
 {
     private const float timeScaleUpdateIntervalSeconds = 2f;
     /// <summary>
-    /// Neither this nor the time-scale interval is used in the code shown.
+    /// Neither this nor the time-scale interval is used.
     /// </summary>
     private static Dictionary<string, int> velocities;
 

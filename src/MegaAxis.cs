@@ -1,8 +1,8 @@
+/// <summary>
+/// Axis choice used by the Mega components.
+/// </summary>
 public enum MegaAxis
 {
-    /// <summary>
-    /// Axis choice used by the Mega components.
-    /// </summary>
     X,
     Y,
     Z,

@@ -1,8 +1,8 @@
+/// <summary>
+/// Whether following is driven by alpha or by distance.
+/// </summary>
 public enum MegaFollowMode
 {
-    /// <summary>
-    /// Whether following is driven by alpha or by distance.
-    /// </summary>
     Alpha,
     Distance,
 }

@@ -1,10 +1,10 @@
 using UnityEngine;
 
+/// <summary>
+/// Kind of spline handle: positioned or free.
+/// </summary>
 public enum MegaHandleType
 {
-   /// <summary>
-   /// Kind of spline handle: positioned or free.
-   /// </summary>
    Position,
    Free,
 }

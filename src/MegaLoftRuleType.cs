@@ -1,8 +1,8 @@
+/// <summary>
+/// Role of a loft rule within the sequence it builds.
+/// </summary>
 public enum MegaLoftRuleType
 {
-    /// <summary>
-    /// Role of a loft rule within the sequence it builds.
-    /// </summary>
     Start,
     End,
     Filler,

@@ -1,8 +1,8 @@
+/// <summary>
+/// Kind of loft to build: simple, complex, clone or scatter.
+/// </summary>
 public enum MegaLoftType
 {
-    /// <summary>
-    /// Kind of loft to build: simple, complex, clone or scatter.
-    /// </summary>
     Simple,
     Complex,
     Clone,

@@ -1,8 +1,8 @@
+/// <summary>
+/// Behaviour past the ends: loop, clamp or ping-pong.
+/// </summary>
 public enum MegaRepeatMode
 {
-    /// <summary>
-    /// Behaviour past the ends: loop, clamp or ping-pong.
-    /// </summary>
     Loop,
     Clamp,
     PingPong,

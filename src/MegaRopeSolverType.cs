@@ -1,8 +1,8 @@
+/// <summary>
+/// Integration method for rope simulation: Euler or Verlet.
+/// </summary>
 public enum MegaRopeSolverType
 {
-    /// <summary>
-    /// Integration method for rope simulation: Euler or Verlet.
-    /// </summary>
     Euler,
     Verlet,
 }

@@ -1,8 +1,8 @@
+/// <summary>
+/// Kind of object a rope is rendered as.
+/// </summary>
 public enum MegaRopeType
 {
-    /// <summary>
-    /// Kind of object a rope is rendered as.
-    /// </summary>
     Rope,
     Chain,
     Hose,

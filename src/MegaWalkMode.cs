@@ -1,8 +1,8 @@
+/// <summary>
+/// Whether walking is driven by alpha or by distance.
+/// </summary>
 public enum MegaWalkMode
 {
-    /// <summary>
-    /// Whether walking is driven by alpha or by distance.
-    /// </summary>
     Alpha,
     Distance,
 }

@@ -1,8 +1,8 @@
+/// <summary>
+/// Cross-section shapes a generated mesh can take.
+/// </summary>
 public enum MeshShapeType
 { 
-    /// <summary>
-    /// Cross-section shapes a generated mesh can take.
-    /// </summary>
     Fill,
     Tube,
     Box,
