@@ -17,7 +17,7 @@ public class FPSCounterCS : MonoBehaviour
 	
 	public void Start()
 	{
-		this.GuiText = (GUIText)this.guiText;
+		this.GuiText = this.guiText;
 	}
 	
 	public void Update()

@@ -81,9 +81,9 @@ public class WSResponseScoreIndicators : WSAbstractResponse
 	{
 		ScoreIndicators = new List<ScoreIndicatorDTO>();
 
-		var scoreIndicatorsHashtable = JSONTools.GetArrayList(jsonHashtable, "ScoreIndicators") ?? new ArrayList();
+		var scoreIndicatorsArrayList = JSONTools.GetArrayList(jsonHashtable, "ScoreIndicators") ?? new ArrayList();
 
-		foreach(Hashtable scoreIndicatorHashtable in scoreIndicatorsHashtable)
+		foreach(Hashtable scoreIndicatorHashtable in scoreIndicatorsArrayList)
 		{
 			if(scoreIndicatorHashtable == null)
 			{

@@ -132,9 +132,9 @@ public class WSResponseScoresGetRun : WSAbstractResponse
 	{
 		Highscores = new List<ScoresRunDTO>();
 
-		var highscoresHashtable = JSONTools.GetArrayList(jsonHashtable, "Highscores") ?? new ArrayList();
+		var highscoresArrayList = JSONTools.GetArrayList(jsonHashtable, "Highscores") ?? new ArrayList();
 
-		foreach(Hashtable scoreHashtable in highscoresHashtable)
+		foreach(Hashtable scoreHashtable in highscoresArrayList)
 		{
 			if(scoreHashtable == null)
 			{

@@ -195,10 +195,10 @@ namespace Syvovio.AssetBundleManager
 			{
 				// The scene count comes from the downloaded record even though the server list is
 				// checked first, so it returns 0 for packs never downloaded.
-				AssetBundleDescription serverHotelDescription = DownloadedAssetBundlesInfo.AssetBundles.Find(item => item.UniqueID == assetBundleUniqueID);
+				AssetBundleDescription downloadedAssetBundleDescription = DownloadedAssetBundlesInfo.AssetBundles.Find(item => item.UniqueID == assetBundleUniqueID);
 
-				if (serverHotelDescription != null)
-					return serverHotelDescription.SceneFiles.Count;
+				if (downloadedAssetBundleDescription != null)
+					return downloadedAssetBundleDescription.SceneFiles.Count;
 			}
 
 			return 0;
@@ -225,10 +225,10 @@ namespace Syvovio.AssetBundleManager
 
 			if (ServerSideAssetBundlesInfo != null)
 			{
-				AssetBundleDescription serverHotelDescription = ServerSideAssetBundlesInfo.AssetBundles.Find(item => item.UniqueID == assetBundleUniqueID);
+				AssetBundleDescription serverAssetBundleDescription = ServerSideAssetBundlesInfo.AssetBundles.Find(item => item.UniqueID == assetBundleUniqueID);
 
-				if (serverHotelDescription != null)
-					isUpToDate = Caching.IsVersionCached(serverHotelDescription.Url, serverHotelDescription.Version);
+				if (serverAssetBundleDescription != null)
+					isUpToDate = Caching.IsVersionCached(serverAssetBundleDescription.Url, serverAssetBundleDescription.Version);
 			}
 
 			return isUpToDate;

@@ -50,8 +50,7 @@ namespace Syvovio.AssetBundleManager
 
 			GameObject downloadManagerObject = new GameObject("download_manager_simple");
 			DontDestroyOnLoad(downloadManagerObject);
-			DownloadManagerSimple downloadManager = downloadManagerObject.AddComponent<DownloadManagerSimple>();
-			return downloadManager;
+			return downloadManagerObject.AddComponent<DownloadManagerSimple>();
 		}
 
 		private int NumDownloadsInProgress { get; set; }

@@ -40,13 +40,12 @@ namespace Syvovio.AssetBundleManager
 
 		public override void InitializeFromJSONHashtable(Hashtable jsonHashtable)
 		{
-			Hashtable hashtable = jsonHashtable;
 			// A missing or non-array "AssetBundles" key leaves the list unchanged. Entries are
 			// appended, so this should be called on a fresh instance.
-			ArrayList arrayList = hashtable["AssetBundles"] as ArrayList;
+			ArrayList assetBundlesArrayList = jsonHashtable["AssetBundles"] as ArrayList;
 
-			if (arrayList != null)
-				foreach (object assetBundleHashTableObject in arrayList)
+			if (assetBundlesArrayList != null)
+				foreach (object assetBundleHashTableObject in assetBundlesArrayList)
 				{
 					AssetBundleDescription assetBundleDescription = new AssetBundleDescription();
 					assetBundleDescription.InitializeFromJSONHashtable(assetBundleHashTableObject as Hashtable);

@@ -23,17 +23,15 @@ namespace Syvovio.AssetBundleManager
         /// </summary>
         public override void InitializeFromJSONHashtable(Hashtable jsonHashtable)
         {
-            Hashtable jsonHash = jsonHashtable;
-
             // Replaces the list, so entries from any earlier initialization are dropped rather
             // than merged.
             AssetBundles = new List<AssetBundleDescription>();
 
-            foreach (var abDescriptionData in jsonHash["AssetBundles"] as ArrayList)
+            foreach (var abDescriptionData in jsonHashtable["AssetBundles"] as ArrayList)
             {
-                AssetBundleDescription asssetBundleDescription = new AssetBundleDescription();
-                asssetBundleDescription.InitializeFromJSONHashtable(abDescriptionData as Hashtable);
-                AssetBundles.Add(asssetBundleDescription);
+                AssetBundleDescription assetBundleDescription = new AssetBundleDescription();
+                assetBundleDescription.InitializeFromJSONHashtable(abDescriptionData as Hashtable);
+                AssetBundles.Add(assetBundleDescription);
             }
         }
 

@@ -43,8 +43,7 @@ namespace Syvovio.AssetBundleManager
             // Kept across scene loads so running request coroutines are not stopped by a scene
             // change.
             UnityEngine.GameObject.DontDestroyOnLoad(go);
-            var ws = go.AddComponent<WSClientSimple>();
-            return ws;
+            return go.AddComponent<WSClientSimple>();
         }
 
         public static string ServerBaseUrl { get { return serverBaseUrl; } set { serverBaseUrl = value; } }
@@ -132,8 +131,7 @@ namespace Syvovio.AssetBundleManager
                 try
                 {
                     // If the override throws, the unaltered raw text is decoded instead.
-                    var unencryptedResponse = response.BeforeResponseDeserialized(rawResponse);
-                    rawResponse = unencryptedResponse;
+                    rawResponse = response.BeforeResponseDeserialized(rawResponse);
                 }
                 catch (Exception e)
                 {
