@@ -21,7 +21,7 @@ public class CatapultLoadingScreen : MonoBehaviour
 	public void Awake()
 	{
 		if (this.panelLoadingScreenElements != null) {
-			this.panelLoadingScreenElements.SetLoadProgress(0f);
+			this.panelLoadingScreenElements.SetLoadProgress(loadingBarStartPoint);
 		}
 		else {
 			this.log.Error(Logger.User.Fendario, "panelLoadingScreenElements == null");
@@ -29,12 +29,12 @@ public class CatapultLoadingScreen : MonoBehaviour
 		
 		this.NumUpdateFrames = 0;
 		this.LoadNewLevel = false;
-		this.panelLoadingScreenElements.SetLoadProgress(0f);
+		this.panelLoadingScreenElements.SetLoadProgress(loadingBarStartPoint);
 	}
 
 	public void Start()
 	{
-		this.StartCoroutine(LoadingScreenHelper.AnimatedLoadingScreen(this.panelLoadingScreenElements, 0.75f, 0f, 0.75f));
+		this.StartCoroutine(LoadingScreenHelper.AnimatedLoadingScreen(this.panelLoadingScreenElements, 0.75f, loadingBarStartPoint, 0.75f));
 	}
 	
 	/// <summary>

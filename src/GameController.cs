@@ -116,9 +116,9 @@ public sealed class GameController : MonoBehaviour, OuyaSDK.IPauseListener, Ouya
         }
         set
         {
-            if (value != null && value.Length > 15)
+            if (value != null && value.Length > DraroviaGlobals.maxPlayerNameLength)
             {
-                value = value.Substring(0, 15);
+                value = value.Substring(0, DraroviaGlobals.maxPlayerNameLength);
             }
             PlayerPrefs.SetString(PlayerPrefsKeys.playerNickname, value);
         }
@@ -144,7 +144,7 @@ public sealed class GameController : MonoBehaviour, OuyaSDK.IPauseListener, Ouya
 
     public void ResetPreviousLongestFlight()
     {
-        for (int i = 0; i < 10; i++)
+        for (int i = 0; i < EndlessTerrain.MaxSeed; i++)
         {
             SetPreviousLongestFlight(i, 0.0f);
         }
@@ -153,7 +153,7 @@ public sealed class GameController : MonoBehaviour, OuyaSDK.IPauseListener, Ouya
     public float GetMaxPreviousLongestFlight()
     {
         float longestFlight = 0.0f;
-        for (int i = 0; i < 10; i++)
+        for (int i = 0; i < EndlessTerrain.MaxSeed; i++)
         {
             float tempFlight = GetPreviousLongestFlight(i);
             if (tempFlight > longestFlight)

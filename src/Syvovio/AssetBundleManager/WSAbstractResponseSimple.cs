@@ -21,9 +21,8 @@ namespace Syvovio.AssetBundleManager
         /* HasSystemError checks for a system state (1000 or higher) */
         public bool HasSystemError()
         {
-            // Same threshold as WSClientSimple.StatusSystemError, which the client sets when the
-            // reply can't be decoded.
-            return State >= 1000;
+            // WSClientSimple sets this state when the reply can't be decoded.
+            return State >= WSClientSimple.StatusSystemError;
         }
 
         /**
