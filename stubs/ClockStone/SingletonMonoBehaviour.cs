@@ -25,9 +25,3 @@ public abstract class SingletonMonoBehaviour<T> : MonoBehaviour where T : MonoBe
 		}
 	}
 }
-
-namespace ClockStone
-{
-	// Placeholder so that using ClockStone; compiles.
-	public static class Placeholder { }
-}
