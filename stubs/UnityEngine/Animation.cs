@@ -160,9 +160,8 @@ namespace UnityEngine
 		internal static void AdvanceAll(float dt)
 		{
 			var now = new HashSet<Animation>(ReferenceEqualityComparer.Instance);
-			foreach (Object o in Object.FindObjectsOfType(typeof(Animation)))
+			foreach (Animation a in Object.FindObjectsOfType(typeof(Animation)))
 			{
-				Animation a = (Animation)o;
 				if (!a.enabled) continue;
 				now.Add(a);
 				if (!running.Contains(a) && a.playAutomatically) a.Play();

@@ -201,8 +201,8 @@ namespace UnityEngine
 		{
 			// critically damped spring (the documented game-programming approximation)
 			smoothTime = Math.Max(0.0001f, smoothTime);
-			float omega = 2f / smoothTime, xx = omega * deltaTime;
-			float exp = 1f / (1f + xx + 0.48f * xx * xx + 0.235f * xx * xx * xx);
+			float omega = 2f / smoothTime, x = omega * deltaTime;
+			float exp = 1f / (1f + x + 0.48f * x * x + 0.235f * x * x * x);
 			float maxChange = maxSpeed * smoothTime;
 			float change = Clamp(current - target, -maxChange, maxChange);
 			float origTarget = target;

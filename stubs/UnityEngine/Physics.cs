@@ -107,7 +107,7 @@ namespace UnityEngine
 				n = Vector3.zero;
 				for (int i = 0; i < 3; i++)
 				{
-					float lo = Vector3.Dot(o - s.c, s.ax[i]), ld = Vector3.Dot(d, s.ax[i]), h = Physics.Get(s.h, i);
+					float lo = Vector3.Dot(o - s.c, s.ax[i]), ld = Vector3.Dot(d, s.ax[i]), h = s.h[i];
 					if (Math.Abs(ld) < 1e-8f)
 					{
 						if (Math.Abs(lo) > h) return false;
@@ -189,7 +189,6 @@ namespace UnityEngine
 			public float r;
 		}
 
-		internal static float Get(Vector3 v, int i) { return i == 0 ? v.x : i == 1 ? v.y : v.z; }
 		static Vector3 Abs(Vector3 v) { return new Vector3(Math.Abs(v.x), Math.Abs(v.y), Math.Abs(v.z)); }
 
 		// Frozen position axes keep their old value.
@@ -206,7 +205,7 @@ namespace UnityEngine
 			Vector3 scale = Abs(tr.lossyScale);
 			Quaternion q = tr.rotation;
 			Shape s = new Shape { c = tr.position + q * Vector3.Scale(scale, col.LocalCenter), r = col.LocalRadius };
-			s.ax = new Vector3[] { q * new Vector3(1f, 0f, 0f), q * Vector3.up, q * new Vector3(0f, 0f, 1f) };
+			s.ax = new Vector3[] { q * Vector3.right, q * Vector3.up, q * Vector3.forward };
 			if (s.r >= 0f)
 			{
 				s.r *= Math.Max(scale.x, Math.Max(scale.y, scale.z));
@@ -225,7 +224,7 @@ namespace UnityEngine
 			Vector3 q = b.c;
 			for (int i = 0; i < 3; i++)
 			{
-				float h = Get(b.h, i);
+				float h = b.h[i];
 				q = q + b.ax[i] * Math.Max(-h, Math.Min(h, Vector3.Dot(p - b.c, b.ax[i])));
 			}
 			return q;
@@ -260,7 +259,7 @@ namespace UnityEngine
 				else
 					for (int i = 0; i < 3; i++)
 					{
-						float l = Vector3.Dot(sp.c - bx.c, bx.ax[i]), pen = Get(bx.h, i) - Math.Abs(l) + sp.r;
+						float l = Vector3.Dot(sp.c - bx.c, bx.ax[i]), pen = bx.h[i] - Math.Abs(l) + sp.r;
 						if (pen < depth) { depth = pen; n = bx.ax[i] * (l < 0f ? -1f : 1f); }
 					}
 				if (flip) n = -n;
@@ -271,7 +270,7 @@ namespace UnityEngine
 				{
 					Vector3 l = k < 3 ? a.ax[k] : b.ax[k - 3];
 					float dist = Vector3.Dot(a.c - b.c, l), pen = -Math.Abs(dist);
-					for (int i = 0; i < 3; i++) pen += Math.Abs(Vector3.Dot(l, a.ax[i])) * Get(a.h, i) + Math.Abs(Vector3.Dot(l, b.ax[i])) * Get(b.h, i);
+					for (int i = 0; i < 3; i++) pen += Math.Abs(Vector3.Dot(l, a.ax[i])) * a.h[i] + Math.Abs(Vector3.Dot(l, b.ax[i])) * b.h[i];
 					if (pen < depth) { depth = pen; n = l * (dist < 0f ? -1f : 1f); }
 				}
 				point = ClosestOnBox(b, a.c);
@@ -295,9 +294,8 @@ namespace UnityEngine
 		internal static void Simulate(float dt)
 		{
 			var joined = new List<KeyValuePair<Rigidbody, Joint>>();
-			foreach (Object o in Object.FindObjectsOfType(typeof(Rigidbody)))
+			foreach (Rigidbody b in Object.FindObjectsOfType(typeof(Rigidbody)))
 			{
-				Rigidbody b = (Rigidbody)o;
 				Vector3 accel = b.accel, dv = b.dv;
 				b.accel = b.dv = Vector3.zero;
 				if (b.isKinematic) continue;
@@ -319,8 +317,8 @@ namespace UnityEngine
 			foreach (var p in joined) p.Value.Follow(p.Key);
 
 			var cols = new List<Collider>();
-			foreach (Object o in Object.FindObjectsOfType(typeof(Collider)))
-				if (((Collider)o).enabled) cols.Add((Collider)o);
+			foreach (Collider col in Object.FindObjectsOfType(typeof(Collider)))
+				if (col.enabled) cols.Add(col);
 			int count = cols.Count;
 			var bodies = new Rigidbody[count];
 			var shapes = new Shape[count];
