@@ -112,7 +112,7 @@ namespace UnityEngine
 		static Dictionary<string, string[]> prefs;
 		static string file;
 
-		static Dictionary<string, string[]> P
+		static Dictionary<string, string[]> Prefs
 		{
 			get
 			{
@@ -123,8 +123,8 @@ namespace UnityEngine
 			}
 		}
 		internal static void Unload() { prefs = null; }
-		static string Get(string key, string type) { string[] v; return P.TryGetValue(key, out v) && v[0] == type ? v[1] : null; }
-		static void Set(string key, string type, string value) { P[key] = new[] { type, value }; Save(); }
+		static string Get(string key, string type) { string[] v; return Prefs.TryGetValue(key, out v) && v[0] == type ? v[1] : null; }
+		static void Set(string key, string type, string value) { Prefs[key] = new[] { type, value }; Save(); }
 
 		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue) { string v = Get(key, "i"); return v == null ? defaultValue : int.Parse(v); }
@@ -135,9 +135,9 @@ namespace UnityEngine
 		public static void SetInt(string key, int value) { Set(key, "i", value.ToString()); }
 		public static void SetFloat(string key, float value) { Set(key, "f", value.ToString("R", System.Globalization.CultureInfo.InvariantCulture)); }
 		public static void SetString(string key, string value) { Set(key, "s", value ?? ""); }
-		public static bool HasKey(string key) { return P.ContainsKey(key); }
-		public static void DeleteAll() { P.Clear(); Save(); }
-		public static void Save() { string json = JsonSerializer.Serialize(P); File.WriteAllText(file, json); }
+		public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
+		public static void DeleteAll() { Prefs.Clear(); Save(); }
+		public static void Save() { string json = JsonSerializer.Serialize(Prefs); File.WriteAllText(file, json); }
 	}
 
 	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
