@@ -66,7 +66,6 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>() where T : Component { return (T)GetComponentInChildren(typeof(T)); }
 		public T[] GetComponentsInChildren<T>() where T : Component { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component { return Collect<T>(this, true, includeInactive).ToArray(); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return Collect<Component>(this, true, includeInactive, type).ToArray(); }
 
 		internal static List<T> Collect<T>(GameObject g, bool children, bool includeInactive, Type type = null) where T : Component
 		{
@@ -106,12 +105,6 @@ namespace UnityEngine
 			foreach (Component c in comps.ToArray())
 				if (c is MonoBehaviour && !c.destroyed && Messages.Send((MonoBehaviour)c, methodName, value)) found = true;
 			if (!found && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			bool found = false;
-			Walk(this, true, false, c => { if (c is MonoBehaviour && Messages.Send((MonoBehaviour)c, methodName, value)) found = true; });
-			if (!found && options == SendMessageOptions.RequireReceiver) Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
 		}
 
 		public void SampleAnimation(AnimationClip clip, float time) { }
@@ -165,7 +158,6 @@ namespace UnityEngine
 		public void SendMessage(string methodName) { go.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { go.SendMessage(methodName, value, options); }
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { go.BroadcastMessage(methodName, value, options); }
 
 		public Rigidbody rigidbody { get { return go.rigidbody; } }
 		public Collider collider { get { return go.collider; } }

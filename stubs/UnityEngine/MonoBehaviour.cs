@@ -16,8 +16,6 @@ namespace UnityEngine
 	{
 		internal bool done, additive;
 		public bool isDone { get { return done; } }
-		public float progress { get { return done ? 1f : 0f; } }
-		public int priority;
 	}
 	public sealed class Coroutine : YieldInstruction
 	{
@@ -71,11 +69,9 @@ namespace UnityEngine
 			return c;
 		}
 		public void StopCoroutine(string methodName) { foreach (Coroutine c in EngineHost.coroutines) if (c.owner == this && c.methodName == methodName) c.done = true; }
-		public void StopCoroutine(IEnumerator routine) { foreach (Coroutine c in EngineHost.coroutines) if (c.owner == this && c.routine == routine) c.done = true; }
 		public void StopAllCoroutines() { EngineHost.StopCoroutines(this); }
 
 		public void Invoke(string methodName, float time) { EngineHost.invokes.Add(new EngineHost.Invocation { owner = this, name = methodName, at = Time.time + time }); }
-		public void CancelInvoke() { EngineHost.invokes.RemoveAll(i => i.owner == this); }
 		public void CancelInvoke(string methodName) { EngineHost.invokes.RemoveAll(i => i.owner == this && i.name == methodName); }
 
 	}
