@@ -7,8 +7,6 @@ namespace UnityEngine
 	public class AudioClip : Object
 	{
 		public float length { get; set; } = 1f;
-		public int samples { get { return (int)(length * frequency); } }
-		public int frequency { get; set; } = 44100;
 	}
 
 	// Plays until Stop or until its clip's length has passed (unless looping); time is scaled game
@@ -18,7 +16,7 @@ namespace UnityEngine
 		float startTime = float.NegativeInfinity;
 		bool playing;
 		public AudioClip clip;
-		public float volume = 1f, pitch = 1f, maxDistance = 500f;
+		public float volume = 1f, pitch = 1f;
 		public bool loop;
 		public bool isPlaying { get { return playing && (loop || clip == null || time < clip.length); } }
 		public float time
@@ -29,7 +27,6 @@ namespace UnityEngine
 		public void Play() { playing = true; startTime = Time.time; }
 		public void Play(ulong delay) { Play(); }
 		public void Stop() { playing = false; }
-		public void Pause() { playing = false; }
 		public void PlayOneShot(AudioClip clip) { }
 		public void PlayOneShot(AudioClip clip, float volumeScale) { }
 	}
@@ -48,13 +45,11 @@ namespace UnityEngine
 		public float duration = 1f, startDelay;
 		public bool loop;
 		public bool isPlaying { get { return playing && (loop || Time.time - startTime < duration); } }
-		public bool isPaused { get { return false; } }
 		public float time { get { return isPlaying ? Time.time - startTime : 0f; } }
 		public void Play() { Play(true); }
 		public void Play(bool withChildren) { playing = true; startTime = Time.time; if (withChildren) foreach (ParticleSystem p in ChildSystems()) p.Play(false); }
 		public void Stop() { Stop(true); }
 		public void Stop(bool withChildren) { playing = false; if (withChildren) foreach (ParticleSystem p in ChildSystems()) p.Stop(false); }
-		public void Pause() { playing = false; }
 		public void Clear() { }
 		public void Clear(bool withChildren) { }
 		ParticleSystem[] ChildSystems() { return Array.FindAll(GetComponentsInChildren<ParticleSystem>(true), p => p != this); }

@@ -66,7 +66,6 @@ namespace UnityEngine
 			{
 				fixedAccumulator -= Time.fixedDeltaTime;
 				Time.deltaTime = Time.fixedDeltaTime;
-				Time.fixedTime += Time.fixedDeltaTime;
 				Send("FixedUpdate");
 				Physics.Simulate(Time.fixedDeltaTime);
 			}
@@ -108,7 +107,7 @@ namespace UnityEngine
 			objects.Clear(); destroyQueue.Clear(); delayedDestroys.Clear(); coroutines.Clear(); invokes.Clear(); pendingLoads.Clear(); Errors.Clear();
 			fixedAccumulator = 0; building = 0;
 			Time.ResetClock(); Input.Clear(); PlayerPrefs.Unload();
-			Application.loadedLevelNameF = ""; Camera.mainOverride = null; TouchScreenKeyboard.Clear();
+			Application.loadedLevelNameF = ""; TouchScreenKeyboard.Clear();
 		}
 
 		static List<MonoBehaviour> Behaviours(bool startedOnly)

@@ -1,28 +1,18 @@
 // Stand-in for UnityEngine immediate-mode GUI and text: GUI, GUILayout, GUIStyle, GUISkin,
-// GUIContent, GUIText, TextMesh (value holders; nothing is drawn, buttons are never pressed).
+// GUIText, TextMesh (value holders; nothing is drawn, buttons are never pressed).
 using System;
 
 namespace UnityEngine
 {
-	public class GUIStyleState { public Color textColor { get; set; } public Texture2D background { get; set; } }
+	public class GUIStyleState { public Color textColor { get; set; } }
 	public class GUIStyle
 	{
 		public GUIStyle() { }
-		public GUIStyle(GUIStyle other) { }
 		public GUIStyleState normal { get; set; } = new GUIStyleState();
-		public GUIStyleState hover { get; set; } = new GUIStyleState();
-		public GUIStyleState active { get; set; } = new GUIStyleState();
 	}
 	public class GUISkin : Object
 	{
 		public GUIStyle label = new GUIStyle(), button = new GUIStyle(), box = new GUIStyle();
-	}
-	public class GUIContent
-	{
-		public string text;
-		public Texture image;
-		public GUIContent() { }
-		public GUIContent(string text) { this.text = text; }
 	}
 	public sealed class GUILayoutOption { }
 
@@ -30,14 +20,9 @@ namespace UnityEngine
 	{
 		public static Color color { get; set; } = Color.white;
 		public static int depth { get; set; }
-		public static bool enabled { get; set; } = true;
-		public static GUISkin skin { get; set; } = new GUISkin();
 		public static void Box(Rect position, string text) { }
-		public static void Label(Rect position, string text) { }
-		public static void Label(Rect position, string text, GUIStyle style) { }
 		public static bool Button(Rect position, string text) { return false; }
 		public static void DrawTexture(Rect position, Texture image) { }
-		public static string TextField(Rect position, string text) { return text; }
 	}
 
 	public static class GUILayout
@@ -56,9 +41,7 @@ namespace UnityEngine
 		public static void Label(string text, params GUILayoutOption[] options) { }
 		public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { }
 		public static void Space(float pixels) { }
-		public static string TextField(string text, params GUILayoutOption[] options) { return text; }
 		public static string TextField(string text, GUIStyle style, params GUILayoutOption[] options) { return text; }
-		public static bool Toggle(bool value, string text, params GUILayoutOption[] options) { return value; }
 	}
 
 	public class GUIElement : Behaviour { }

@@ -47,19 +47,11 @@ namespace UnityEngine
 		public Transform transform { get { return collider != null ? collider.transform : null; } }
 	}
 
-	public struct ContactPoint
-	{
-		public Vector3 point { get; internal set; }
-		public Vector3 normal { get; internal set; }
-	}
-
 	public class Collision
 	{
 		public GameObject gameObject { get { return collider.gameObject; } }
 		public Collider collider { get; internal set; }
 		public Rigidbody rigidbody { get; internal set; }
-		public Vector3 relativeVelocity { get; internal set; }
-		public ContactPoint[] contacts { get; internal set; }
 	}
 
 	// Every collider is an oriented box or a sphere in the space of its transform (position,
@@ -231,25 +223,22 @@ namespace UnityEngine
 		}
 
 		// Overlap of a and b: n points from b to a, depth > 0 when they interpenetrate.
-		static bool Overlap(Shape a, Shape b, out Vector3 n, out float depth, out Vector3 point)
+		static bool Overlap(Shape a, Shape b, out Vector3 n, out float depth)
 		{
 			n = Vector3.up;
 			depth = float.MaxValue;
-			point = b.c;
 			if (a.r >= 0f && b.r >= 0f)
 			{
 				Vector3 d = a.c - b.c;
 				float m = d.magnitude;
 				if (m > 1e-6f) n = d * (1f / m);
 				depth = a.r + b.r - m;
-				point = b.c + n * b.r;
 			}
 			else if (a.r >= 0f || b.r >= 0f)
 			{
 				bool flip = b.r >= 0f;
 				Shape sp = flip ? b : a, bx = flip ? a : b;
-				point = ClosestOnBox(bx, sp.c);
-				Vector3 d = sp.c - point;
+				Vector3 d = sp.c - ClosestOnBox(bx, sp.c);
 				float m = d.magnitude;
 				if (m > 1e-6f)
 				{
@@ -273,7 +262,6 @@ namespace UnityEngine
 					for (int i = 0; i < 3; i++) pen += Math.Abs(Vector3.Dot(l, a.ax[i])) * a.h[i] + Math.Abs(Vector3.Dot(l, b.ax[i])) * b.h[i];
 					if (pen < depth) { depth = pen; n = l * (dist < 0f ? -1f : 1f); }
 				}
-				point = ClosestOnBox(b, a.c);
 			}
 			return depth > -Skin;
 		}
@@ -284,9 +272,9 @@ namespace UnityEngine
 			if (b != null && b.gameObject != c.gameObject) b.gameObject.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
 		}
 
-		static Collision Hit(Collider other, Rigidbody body, Vector3 rel, Vector3 point, Vector3 normal)
+		static Collision Hit(Collider other, Rigidbody body)
 		{
-			return new Collision { collider = other, rigidbody = body, relativeVelocity = rel, contacts = new[] { new ContactPoint { point = point, normal = normal } } };
+			return new Collision { collider = other, rigidbody = body };
 		}
 
 		// One fixed step: integrate free bodies, move joined ones, then resolve contacts and send
@@ -337,9 +325,9 @@ namespace UnityEngine
 					Shape si = shapes[i], sj = shapes[j];
 					Vector3 gap = Abs(si.c - sj.c);
 					if (gap.x > si.e.x + sj.e.x + Skin || gap.y > si.e.y + sj.e.y + Skin || gap.z > si.e.z + sj.e.z + Skin) continue;
-					Vector3 n, point;
+					Vector3 n;
 					float depth;
-					if (!Overlap(si, sj, out n, out depth, out point)) continue;
+					if (!Overlap(si, sj, out n, out depth)) continue;
 					Collider ci = cols[i], cj = cols[j];
 					var key = ci.GetInstanceID() < cj.GetInstanceID() ? (ci, cj) : (cj, ci);
 					if (ci.isTrigger || cj.isTrigger)
@@ -350,7 +338,7 @@ namespace UnityEngine
 					}
 					bool di = !bi.isKinematic, dj = bj != null && !bj.isKinematic;
 					if (!di && !dj) continue;
-					Vector3 vi = bi.velocity, vj = bj != null ? bj.velocity : Vector3.zero, rel = vi - vj;
+					Vector3 vi = bi.velocity, vj = bj != null ? bj.velocity : Vector3.zero;
 					if (depth > 0f)
 					{
 						float share = di && dj ? 0.5f : 1f;
@@ -360,7 +348,7 @@ namespace UnityEngine
 					if (di && Vector3.Dot(vi, n) < 0f) bi.velocity = vi - n * Vector3.Dot(vi, n);
 					if (dj && Vector3.Dot(vj, n) > 0f) bj.velocity = vj - n * Vector3.Dot(vj, n);
 					string message = nowContacts.Add(key) && !contacts.Contains(key) ? "OnCollisionEnter" : "OnCollisionStay";
-					Collision toI = Hit(cj, bj, rel, point, n), toJ = Hit(ci, bi, -rel, point, -n);
+					Collision toI = Hit(cj, bj), toJ = Hit(ci, bi);
 					messages.Add(() => { Send(ci, bi, message, toI); Send(cj, bj, message, toJ); });
 				}
 			}

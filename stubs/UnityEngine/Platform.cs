@@ -16,7 +16,6 @@ namespace UnityEngine
 		internal static float realtime;
 		public static float deltaTime { get; internal set; }
 		public static float time { get; internal set; }
-		public static float fixedTime { get; internal set; }
 		public static int frameCount { get; internal set; }
 		public static float smoothDeltaTime { get; internal set; }
 		public static float fixedDeltaTime { get; set; } = 0.02f;
@@ -32,7 +31,7 @@ namespace UnityEngine
 		}
 		internal static void ResetClock()
 		{
-			deltaTime = time = fixedTime = smoothDeltaTime = 0; frameCount = 0; fixedDeltaTime = 0.02f; timeScale = 1f;
+			deltaTime = time = smoothDeltaTime = 0; frameCount = 0; fixedDeltaTime = 0.02f; timeScale = 1f;
 			clock.Restart(); realOffset = 0; realtime = 0;
 		}
 	}
@@ -68,7 +67,6 @@ namespace UnityEngine
 			if (!pressed && held.Remove(k)) upNext.Add(k);
 		}
 		public static void SetKey(KeyCode key, bool pressed) { Set("k" + key, pressed); }
-		public static void SetAxis(string axisName, float value) { axes[axisName] = value; }
 		internal static void BeginFrame()
 		{
 			down = new HashSet<string>(downNext); downNext.Clear();
@@ -95,8 +93,6 @@ namespace UnityEngine
 		static TouchScreenKeyboard current;
 		public string text { get; set; }
 		public bool active { get; set; }
-		public bool done { get; set; }
-		public static bool visible { get { return current != null && current.active; } }
 		public static TouchScreenKeyboard Open(string text) { current = new TouchScreenKeyboard { text = text ?? "", active = true }; return current; }
 		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType type, bool autocorrection = true, bool multiline = false, bool secure = false) { return Open(text); }
 		// Host: what the player typed on the open keyboard.
@@ -166,7 +162,6 @@ namespace UnityEngine
 		public static void LoadLevel(string name) { EngineHost.RequestLoad(name, null); }
 		public static AsyncOperation LoadLevelAsync(string levelName) { AsyncOperation op = new AsyncOperation(); EngineHost.RequestLoad(levelName, op); return op; }
 		public static AsyncOperation LoadLevelAdditiveAsync(string levelName) { AsyncOperation op = new AsyncOperation { additive = true }; EngineHost.RequestLoad(levelName, op); return op; }
-		public static void Quit() { EngineHost.Quit(); }
 	}
 
 	public static class Screen
@@ -190,8 +185,7 @@ namespace UnityEngine
 	public static class QualitySettings
 	{
 		public static string[] names { get { return new[] { "Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic" }; } }
-		public static int currentLevel { get; private set; } = 3;
-		public static void SetQualityLevel(int index, bool applyExpensiveChanges) { currentLevel = index; }
+		public static void SetQualityLevel(int index, bool applyExpensiveChanges) { }
 	}
 
 	public static class Debug
@@ -210,8 +204,6 @@ namespace UnityEngine
 	public sealed class HideInInspector : Attribute { }
 	public sealed class ExecuteInEditMode : Attribute { }
 	public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
-	public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-	public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
 
 	public static class Social
 	{
@@ -220,9 +212,7 @@ namespace UnityEngine
 		class LocalUser : ILocalUser
 		{
 			public string id { get { return "0"; } }
-			public bool authenticated { get { return false; } }
 			public IUserProfile[] friends { get { return new IUserProfile[0]; } }
-			public void Authenticate(Action<bool> callback) { if (callback != null) callback(false); }
 		}
 	}
 }
@@ -235,8 +225,6 @@ namespace UnityEngine.SocialPlatforms
 	}
 	public interface ILocalUser : IUserProfile
 	{
-		bool authenticated { get; }
 		IUserProfile[] friends { get; }
-		void Authenticate(Action<bool> callback);
 	}
 }

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine rendering: Camera (simple perspective model), Renderer family, Material,
-// Shader, Textures, Mesh, RenderSettings, Gizmos (holders, no drawing).
+// Shader, Textures, RenderSettings, Gizmos (holders, no drawing).
 using System;
 using System.Collections.Generic;
 
@@ -7,7 +7,6 @@ namespace UnityEngine
 {
 	public class Camera : Behaviour
 	{
-		internal static Camera mainOverride;
 		public float fieldOfView = 60f;
 		public float depth, orthographicSize = 5f;
 		public bool orthographic;
@@ -16,18 +15,15 @@ namespace UnityEngine
 		public float fov { get { return fieldOfView; } set { fieldOfView = value; } }
 		public float aspect { get { return aspectF > 0 ? aspectF : (float)Screen.width / Screen.height; } set { aspectF = value; } }
 
-		// The camera tagged MainCamera (first enabled one on an active object), unless the host
-		// picked one with SetMain.
+		// The camera tagged MainCamera (first enabled one on an active object).
 		public static Camera main
 		{
 			get
 			{
-				if (mainOverride != null) return mainOverride;
 				foreach (Camera c in FindObjectsOfType<Camera>()) if (c.enabled && c.tag == "MainCamera") return c;
 				return null;
 			}
 		}
-		public static void SetMain(Camera camera) { mainOverride = camera; }
 		public static Camera current { get { return main; } }
 
 		float TanHalf { get { return Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad); } }
@@ -64,19 +60,9 @@ namespace UnityEngine
 		public Material material { get { return mats.Length > 0 ? mats[0] : null; } set { if (mats.Length == 0) mats = new Material[1]; mats[0] = value; } }
 		public Material sharedMaterial { get { return material; } set { material = value; } }
 		public Material[] materials { get { return mats; } set { mats = value ?? new Material[0]; } }
-		public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
 	}
 	public class MeshRenderer : Renderer { }
-	public class TrailRenderer : Renderer { public float time = 5f, startWidth = 1f, endWidth = 1f; }
-
-	public struct Bounds
-	{
-		public Vector3 center, size;
-		public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
-		public Vector3 extents { get { return size * 0.5f; } }
-		public Vector3 min { get { return center - extents; } }
-		public Vector3 max { get { return center + extents; } }
-	}
+	public class TrailRenderer : Renderer { public float time = 5f; }
 
 	public class Shader : Object
 	{
@@ -86,10 +72,9 @@ namespace UnityEngine
 	{
 		readonly Dictionary<string, object> props = new Dictionary<string, object>();
 		public Shader shader;
-		public Texture mainTexture;
 		public Vector2 mainTextureOffset;
 		public Material(Shader shader) { this.shader = shader; }
-		public Material(Material source) { shader = source.shader; mainTexture = source.mainTexture; props = new Dictionary<string, object>(source.props); objName = source.objName; }
+		public Material(Material source) { shader = source.shader; props = new Dictionary<string, object>(source.props); objName = source.objName; }
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		T Get<T>(string n, T d) { object v; return props.TryGetValue(n, out v) && v is T ? (T)v : d; }
 		public Color GetColor(string propertyName) { return Get(propertyName, Color.white); }
@@ -101,10 +86,6 @@ namespace UnityEngine
 	public class Texture2D : Texture
 	{
 		public Texture2D(int width, int height) { this.width = width; this.height = height; }
-	}
-	public class Mesh : Object
-	{
-		public Bounds bounds;
 	}
 
 
