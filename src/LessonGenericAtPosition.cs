@@ -20,8 +20,8 @@ public class LessonGenericAtPosition: AbstractTutorialLesson
 		bool ret = false;
 		if (this.LevelController != null) {
 			Vector3 charPos = this.LevelController.GameCharacter.transform.position;
-			Vector3 posPos = this.lessonPositionTransform.position;
-			if (posPos.x > charPos.x + 2 && posPos.x < charPos.x + 8) {
+			Vector3 lessonPos = this.lessonPositionTransform.position;
+			if (lessonPos.x > charPos.x + 2 && lessonPos.x < charPos.x + 8) {
 				this.TutorialReferenceTransform = lessonPositionTransform;
 				ret = true;
 			}

@@ -33,15 +33,15 @@ public class LevelHitGameItemMission : AbstractMission
 		// add up across flights.
 		if(!MultipleRuns)
 		{
-			LemmingFlightStartedEvent lce = gameEvent as LemmingFlightStartedEvent;
-			if(lce != null)
+			LemmingFlightStartedEvent lfse = gameEvent as LemmingFlightStartedEvent;
+			if(lfse != null)
 			{
 				NumItemsCurrentLevel = 0;
 			}	
 		}
 		
-		GameItemHitEvent bye = gameEvent as GameItemHitEvent;
-		if(bye != null && bye.GameItem == GameItem)
+		GameItemHitEvent ihe = gameEvent as GameItemHitEvent;
+		if(ihe != null && ihe.GameItem == GameItem)
 		{
 			NumItemsCurrentLevel ++;
 			// The equality check fires MissionAchieved once, on the hit that reaches the goal.

@@ -12,16 +12,16 @@ public class LevelHitJetpacksMission : AbstractMission
 
 	public override void OnNewGameEvent (AbstractGameEvent gameEvent)
 	{
-		LemmingFlightStartedEvent lce = gameEvent as LemmingFlightStartedEvent;
-		if(lce != null)
+		LemmingFlightStartedEvent lfse = gameEvent as LemmingFlightStartedEvent;
+		if(lfse != null)
 		{
 			// The counter resets at every flight start, so the jetpacks must all be hit within a
 			// single flight.
 			NumJetpacksCurrentLevel = 0;
 		}
 		
-		GameItemHitEvent bye = gameEvent as GameItemHitEvent;
-		if(bye != null && bye.GameItem == GameItems.JetPack)
+		GameItemHitEvent ihe = gameEvent as GameItemHitEvent;
+		if(ihe != null && ihe.GameItem == GameItems.JetPack)
 		{
 			NumJetpacksCurrentLevel ++;
 			if(NumJetpacksCurrentLevel == NumJetpacksGoal)

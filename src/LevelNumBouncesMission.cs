@@ -12,8 +12,8 @@ public class LevelNumBouncesMission : AbstractMission
 
 	public override void OnNewGameEvent(AbstractGameEvent gameEvent)
 	{
-		LemmingFlightStartedEvent lce = gameEvent as LemmingFlightStartedEvent;
-		if(lce != null)
+		LemmingFlightStartedEvent lfse = gameEvent as LemmingFlightStartedEvent;
+		if(lfse != null)
 		{
 			// The counter resets at every flight start, so the bounces must all happen within a
 			// single flight.

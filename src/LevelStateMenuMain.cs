@@ -82,7 +82,7 @@ public class LevelStateMenuMain : AbstractFSMState
         // Waits 0.75 s in state before showing the name prompt.
         if (ShowPlayerNamePopup && TimeInState > 0.75f && !AbstractPopup.PopupVisible)
         {
-            GameController.Instance.PopupHelper.ShowPopupTextInput(OnPopupSendToHeavenDismissed, Loca.Get("Popup.EnterName.Title"), Loca.Get("Popup.EnterName.Text"), string.Empty);
+            GameController.Instance.PopupHelper.ShowPopupTextInput(OnPopupEnterNameDismissed, Loca.Get("Popup.EnterName.Title"), Loca.Get("Popup.EnterName.Text"), string.Empty);
             ShowPlayerNamePopup = false;
         }
 
@@ -200,26 +200,26 @@ public class LevelStateMenuMain : AbstractFSMState
 
     }
 
-    private void OnPopupSendToHeavenDismissed(AbstractPopup popup, PopupOption option)
+    private void OnPopupEnterNameDismissed(AbstractPopup popup, PopupOption option)
     {
         PopupTextInput textInput = popup as PopupTextInput;
 
         if (textInput != null)
         {
-            string oldName = textInput.inputPlayerName.text;
+            string newName = textInput.inputPlayerName.text;
 
             // An empty name reopens the prompt on the next update.
-            if (string.IsNullOrEmpty(oldName))
+            if (string.IsNullOrEmpty(newName))
             {
                 ShowPlayerNamePopup = true;
             }
             else
             {
 				string oldPlayerName = GameController.Instance.PlayerName;
-                GameController.Instance.PlayerName = oldName;
+                GameController.Instance.PlayerName = newName;
 
                 // Longest-flight records belong to a name, so a new name clears them.
-                if (oldName != oldPlayerName)
+                if (newName != oldPlayerName)
                 {
                     GameController.Instance.ResetPreviousLongestFlight();
                 }
@@ -288,10 +288,10 @@ public class LevelStateMenuMain : AbstractFSMState
                          // Two rolls fill the two simulated reward box labels.
                          for (int gambleIndex = 0; gambleIndex < 2; gambleIndex++)
                          {
-                             NGUIRewardBox.RewardTypeEnum RewardType = NGUIRewardBox.GetRandomRewardType();
+                             NGUIRewardBox.RewardTypeEnum rewardType = NGUIRewardBox.GetRandomRewardType();
                             string rewardString = string.Empty;
 
-                            if (RewardType == NGUIRewardBox.RewardTypeEnum.Consumables)
+                            if (rewardType == NGUIRewardBox.RewardTypeEnum.Consumables)
                             {
                              AbstractToyBoxItemConsumable consumableItem = GameController.Instance.ToyBoxManager.GetRandomConsumable();
                              int consumableAmount = NGUIRewardBox.GetRandomConsumableAmount();

@@ -13,9 +13,9 @@ public class OUYAButtonController : MonoBehaviour {
         IsButtonPressed = false;
         if (GameController.Instance != null) {
             if (ouyaButtonSprite != null) {
-                UISprite ouyaButtonSprite_ = GameController.Instance.ouyaButtonSprites.GetSpriteForKey(ouyaKey);
-                ouyaButtonSprite.atlas = ouyaButtonSprite_.atlas;
-                ouyaButtonSprite.spriteName = ouyaButtonSprite_.spriteName;
+                UISprite keySprite = GameController.Instance.ouyaButtonSprites.GetSpriteForKey(ouyaKey);
+                ouyaButtonSprite.atlas = keySprite.atlas;
+                ouyaButtonSprite.spriteName = keySprite.spriteName;
             }
 
             ButtonController = GetComponent<ButtonController>();

@@ -260,11 +260,11 @@ public class PanelMissionsElements : AbstractPanelDeclarations
 		bool showMissionRewardBoxes = false;
 		// Star index 4 is the fifth star, completing the row and triggering the mission reward
 		// boxes.
-		int missionIndexToReplace = 4;
-		if (starIndex == missionIndexToReplace)
+		int lastStarIndex = 4;
+		if (starIndex == lastStarIndex)
 		{
 			showMissionRewardBoxes = true;
-			this.stars[missionIndexToReplace].particleFX.Stop();
+			this.stars[lastStarIndex].particleFX.Stop();
 		}
 			
 		// find missionIndex that is set to achieved

@@ -104,10 +104,10 @@ public class PanelRewardBoxElements : AbstractPanelDeclarations
 			return;
 		}
 		
-		bool allBoxesOpen = true;
+		bool leftBoxOpen = true;
 		if (rewardLeftGO.IsBoxOpen == false)
 		{
-			allBoxesOpen = false;
+			leftBoxOpen = false;
 		}
 
 		switch (sender.name)
@@ -116,7 +116,7 @@ public class PanelRewardBoxElements : AbstractPanelDeclarations
 			case rewardRightName:
 			{
 				// Hits on the right box count only after the left one is open.
-				if (allBoxesOpen)
+				if (leftBoxOpen)
 				{
 					bool boxOpenOld = rewardRightGO.IsBoxOpen;
 					this.PunchBox(rewardRightGO);
