@@ -89,8 +89,7 @@ public abstract class AbstractTutorialLesson : object
 			return false;
 		}
 		
-		bool ret = this.OnCheckShowLesson();
-		return ret;
+		return this.OnCheckShowLesson();
 	}
 	
 	protected abstract bool OnCheckShowLesson();

@@ -24,13 +24,12 @@ public class FadingInfoTextHelper: MonoBehaviour
 	
 	public void AddFadingInfoText(string text) 
 	{
-		this.AddFadingInfoText(text, new Color(1f, 0.82f, 0.14f));
+		this.AddFadingInfoText(text, FadingInfoTextNGUI.defaultTextColor);
 	}
 	
 	public void AddFadingInfoText(string text, Color textColor) 
 	{
-		FadingInfoTextNGUI fadingInfoTextItem = null;
-		fadingInfoTextItem = GameObject.Instantiate(this.fadingInfoTextPrototype) as FadingInfoTextNGUI;
+		FadingInfoTextNGUI fadingInfoTextItem = GameObject.Instantiate(this.fadingInfoTextPrototype) as FadingInfoTextNGUI;
 		if (fadingInfoTextItem != null) {
 			// Names the object after the first five characters at most, so shorter texts do not
 			// throw in Substring.

@@ -23,7 +23,7 @@ public sealed class LevelSelectionCamera : AbstractGameCamera
     public Vector3 CameraPosition { get; set; }
     private Vector3 MouseDownCameraPosition { get; set; }
     private Vector2 MouseDownMousePosition { get; set; }
-    private Vector2 autoMoveVelocity = Vector3.zero;
+    private Vector2 autoMoveVelocity = Vector2.zero;
     public Vector2 CamPosBoundaryMin { get; set; }
     public Vector2 CamPosBoundaryMax { get; set; }
     private Vector3 mousePosLastFrame { get; set; }

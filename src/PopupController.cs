@@ -55,7 +55,7 @@ public class PopupController : MonoBehaviour
 	public void Pop()
 	{
 		// Integer Range excludes the top, so every hole index is valid.
-		int hole = (int) Random.Range(0, this.holeControllers.Length);
+		int hole = Random.Range(0, this.holeControllers.Length);
 		
 		// A hole still busy skips this pop, with no retry at another hole.
 		if (this.currentHolePopTimes[hole] > 0)

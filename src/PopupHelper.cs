@@ -129,9 +129,7 @@ public class PopupHelper : MonoBehaviour
 			return null;
 		}
 
-		AbstractPopup popupInstance = null;
-
-		popupInstance = Instantiate(popupPrototype) as AbstractPopup;
+		AbstractPopup popupInstance = Instantiate(popupPrototype) as AbstractPopup;
 
 		if (popupInstance != null)
 		{

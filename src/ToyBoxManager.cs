@@ -216,8 +216,7 @@ public class ToyBoxManager : IWebserviceResponseHandler<WSResponseIAPProducts>
             // one. The cast yields null if it is not a T.
             return ToyBoxItems[toyBoxCategory].Find(delegate(AbstractToyBoxItem item)
                 {
-                    bool condition = true;
-                    return item.CurrentlyActiveInGame == condition;
+                    return item.CurrentlyActiveInGame;
                 }) as T;
         }
         catch (ArgumentNullException)
@@ -246,8 +245,7 @@ public class ToyBoxManager : IWebserviceResponseHandler<WSResponseIAPProducts>
             // fail.
             return ToyBoxItems[toyBoxCategory].FindAll(delegate(AbstractToyBoxItem item)
             {
-                bool condition = true;
-                return item.CurrentlyActiveInGame == condition && item is T;
+                return item.CurrentlyActiveInGame && item is T;
             }).ConvertAll(delegate(AbstractToyBoxItem item) { return (T) item; });
         }
         catch (ArgumentNullException)

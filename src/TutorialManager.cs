@@ -153,7 +153,6 @@ public class TutorialManager: MonoBehaviour
 
 	private string GetLessonFinishedPrefsKey(AbstractTutorialLesson lesson)
 	{
-		string lessonPrefsKey = "Tutorial."+lesson.lessonId+".IsFinished";
-		return lessonPrefsKey;
+		return "Tutorial."+lesson.lessonId+".IsFinished";
 	}
 }
