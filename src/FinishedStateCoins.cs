@@ -76,7 +76,7 @@ public class FinishedStateCoins : AbstractFSMState
 			float factorCoinsInLevel = Mathf.Clamp01((this.TimeInState - coinsCountLevelStartDelay) / coinsCountUpDuration);
 			// Example: 40 coins at 0.25 s into the count gives factor 0.5 and shows 20.
 			float coinsInLevelToCount = currentLevelController.NumCoinsCollectedInLevel * factorCoinsInLevel;
-			this.PanelFinishedElements.labelCoins.text = string.Format("{0:0000}", Mathf.RoundToInt(coinsInLevelToCount));
+			this.PanelFinishedElements.labelCoins.text = string.Format(CoinDisplayFormatStrings.coinsLevelFormatString, Mathf.RoundToInt(coinsInLevelToCount));
 		}
 
 		if (this.TimeInState > coinsCountToyboxStartDelay)
@@ -85,7 +85,7 @@ public class FinishedStateCoins : AbstractFSMState
 			// Counts from bank balance minus this level's coins up to the balance, since the coins
 			// are already banked.
 			float totalCoinsInLevelToCount = Mathf.Lerp(GameController.Instance.BankAccount.GetAmount(ToyBoxCurrency.Coins) - currentLevelController.NumCoinsCollectedInLevel, GameController.Instance.BankAccount.GetAmount(ToyBoxCurrency.Coins), factorTotalCoinsInLevel);
-			this.PanelFinishedElements.labelTotalCoins.text = string.Format("{0:000000}", Mathf.RoundToInt(totalCoinsInLevelToCount));
+			this.PanelFinishedElements.labelTotalCoins.text = string.Format(CoinDisplayFormatStrings.coinsToyBoxFormatString, Mathf.RoundToInt(totalCoinsInLevelToCount));
 		}
 
 		if (this.TimeInState > this.timeToExit)
@@ -99,8 +99,8 @@ public class FinishedStateCoins : AbstractFSMState
 		LevelController currentLevelController = GameController.Instance.LevelController;
 		
 		// coins
-		this.PanelFinishedElements.labelCoins.text = string.Format("{0:0000}", currentLevelController.NumCoinsCollectedInLevel);
-		this.PanelFinishedElements.labelTotalCoins.text = string.Format("{0:000000}", GameController.Instance.BankAccount.GetAmount(ToyBoxCurrency.Coins));
+		this.PanelFinishedElements.labelCoins.text = string.Format(CoinDisplayFormatStrings.coinsLevelFormatString, currentLevelController.NumCoinsCollectedInLevel);
+		this.PanelFinishedElements.labelTotalCoins.text = string.Format(CoinDisplayFormatStrings.coinsToyBoxFormatString, GameController.Instance.BankAccount.GetAmount(ToyBoxCurrency.Coins));
 		
 		this.PanelFinishedElements.coinsRainParticleFX.Stop();
 		

@@ -149,8 +149,8 @@ public class FinishedStatePlayerLevel : AbstractFSMState
 			break;
 		case GameEventType.RewardBoxCoins:
 			// After a coin reward the total label is refreshed from the bank.
-			int boughtCoins = GameController.Instance.BankAccount.GetAmount(ToyBoxCurrency.Coins);
-			this.PanelFinishedElements.labelTotalCoins.text = string.Format("{0:000000}", boughtCoins);
+			int totalCoins = GameController.Instance.BankAccount.GetAmount(ToyBoxCurrency.Coins);
+			this.PanelFinishedElements.labelTotalCoins.text = string.Format(CoinDisplayFormatStrings.coinsToyBoxFormatString, totalCoins);
 			break;
 		}
 	}

@@ -127,12 +127,12 @@ public class PanelFinishedElements : AbstractPanelDeclarations
 		
 		DebugDeathCause = "DEBUG DeathCause: '" + levelController.GameCharacter.ItemSequenceAtDeathOrLandedPos + "'"; 
 		
-		labelCoins.text = string.Format("{0:0000}", 0);
+		labelCoins.text = string.Format(CoinDisplayFormatStrings.coinsLevelFormatString, 0);
 		
 		// Subtracting this run's coins gives the balance before the level, e.g. 1500 banked with
 		// 300 collected shows 001200.
 		int nNumCoins = GameController.Instance.BankAccount.GetAmount(ToyBoxCurrency.Coins) - levelController.NumCoinsCollectedInLevel;
-		labelTotalCoins.text = string.Format("{0:000000}", nNumCoins);						// coins already colleced before this level
+		labelTotalCoins.text = string.Format(CoinDisplayFormatStrings.coinsToyBoxFormatString, nNumCoins);						// coins already colleced before this level
 			
 		// Starts the level bar from the value saved at the last restart, defaulting to 0.
 		sliderPlayerLevelProgress.sliderValue = EncryptedPlayerPrefs.GetFloat("Misc.XPSliderValueOld", 0f);

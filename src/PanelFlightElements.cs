@@ -36,7 +36,7 @@ public class PanelFlightElements : AbstractPanelDeclarations
 	{
 		// Updating panelFlight variables
 		labelLastFlightDistance.text = GameCharacter.GetMetersToBarrel().ToString();		// meters in level/flight
-		labelCoinsCollected.text =  string.Format("{0:0000}", LevelController.NumCoinsCollectedInLevel);
+		labelCoinsCollected.text =  string.Format(CoinDisplayFormatStrings.coinsLevelFormatString, LevelController.NumCoinsCollectedInLevel);
 		
 		float fuelDisplayValue = GameCharacter.FuelDisplayValue;
 		sliderFuel.sliderValue = fuelDisplayValue;

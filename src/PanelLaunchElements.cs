@@ -21,6 +21,6 @@ public class PanelLaunchElements : AbstractPanelDeclarations
 	private void UpdateCoinDisplay()
 	{
 		// Six-digit zero-padded coins, e.g. 42 shows 000042.
-		labelCoinsInBankAccount.text = string.Format("{0:000000}", GameController.Instance.BankAccount.GetAmount(ToyBoxCurrency.Coins));
+		labelCoinsInBankAccount.text = string.Format(CoinDisplayFormatStrings.coinsToyBoxFormatString, GameController.Instance.BankAccount.GetAmount(ToyBoxCurrency.Coins));
 	}
 }

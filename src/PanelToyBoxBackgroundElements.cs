@@ -27,7 +27,7 @@ public class PanelToyBoxBackgroundElements : AbstractPanelDeclarations
 	public void UpdateMoneyDisplay()
 	{
 		GameController gameController = GameController.Instance;
-		labelNumCoins.text = string.Format("{0:000000}", gameController.BankAccount.GetAmount(ToyBoxCurrency.Coins));
+		labelNumCoins.text = string.Format(CoinDisplayFormatStrings.coinsToyBoxFormatString, gameController.BankAccount.GetAmount(ToyBoxCurrency.Coins));
 		
 		// consumables
 		ToyBoxManager toyBoxManager = gameController.ToyBoxManager;

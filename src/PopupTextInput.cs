@@ -27,7 +27,7 @@ public class PopupTextInput : AbstractPopup
 		// the old text; Update would copy that over the initial text.
 		Keyboard = TouchScreenKeyboard.Open(initialInputText);
 		// Matches the 15-character cut applied to the keyboard text in Update.
-		inputPlayerName.maxChars = 15;
+		inputPlayerName.maxChars = DraroviaGlobals.maxPlayerNameLength;
 	}
 
 
@@ -52,9 +52,9 @@ public class PopupTextInput : AbstractPopup
 	/// </summary>
 	private void Update()
 	{
-		if (Keyboard.text.Length > 15)
+		if (Keyboard.text.Length > DraroviaGlobals.maxPlayerNameLength)
 		{
-			Keyboard.text = Keyboard.text.Substring(0, 15);
+			Keyboard.text = Keyboard.text.Substring(0, DraroviaGlobals.maxPlayerNameLength);
 		}
 
 		inputPlayerName.text = Keyboard.text;

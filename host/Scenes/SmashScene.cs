@@ -83,7 +83,7 @@ public static class SmashScene
 		Build.Clip(critter.AddComponent<Animation>(), "look", 1f).wrapMode = WrapMode.Loop;
 		Build.Add<ParticleEmitter>(critter, "smash_particles");
 		hole.lemmingMaterials = new Material[3];
-		for (int m = 0; m < 3; m++) hole.lemmingMaterials[m] = new Material(Shader.Find("Diffuse"));
+		for (int m = 0; m < hole.lemmingMaterials.Length; m++) hole.lemmingMaterials[m] = new Material(Shader.Find("Diffuse"));
 		return hole;
 	}
 }
