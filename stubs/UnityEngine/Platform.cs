@@ -92,8 +92,7 @@ namespace UnityEngine
 	{
 		static TouchScreenKeyboard current;
 		public string text { get; set; }
-		public bool active { get; set; }
-		public static TouchScreenKeyboard Open(string text) { current = new TouchScreenKeyboard { text = text ?? "", active = true }; return current; }
+		public static TouchScreenKeyboard Open(string text) { current = new TouchScreenKeyboard { text = text ?? "" }; return current; }
 		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType type, bool autocorrection = true, bool multiline = false, bool secure = false) { return Open(text); }
 		// Host: what the player typed on the open keyboard.
 		public static void SetText(string text) { if (current == null) Open(""); current.text = text; }
