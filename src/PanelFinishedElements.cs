@@ -219,6 +219,9 @@ public class PanelFinishedElements : AbstractPanelDeclarations
 			break;
 			
 			case "button_tree":
+				// The next results count up their own flight from the level bar's value now, as after a replay.
+				EncryptedPlayerPrefs.SetFloat("Misc.XPSliderValueOld", GameController.Instance.PlayerCurrentLevelXP);
+				ResetAnimationStates();
 				ChangeState("LevelStateMenuMain");
 			break;
 		}

@@ -29,6 +29,12 @@ public class FlightTests : GameTest
 		FlyToResults();
 		Assert.Empty(EngineHost.Errors);
 		Assert.Equal(coins + Level.NumCoinsCollectedInLevel, GameController.Instance.BankAccount.GetAmount(ToyBoxCurrency.Coins));
+
+		// After the tree and a new game from the main menu, the results are the new flight's own.
+		ClickUntilLeaving("LevelStateFinished", "button_tree");
+		NewGame();
+		screen = FlyToResults();
+		Assert.Contains("panel_finished/labelCurrentDistance: " + Level.LastFlightDistance + "m\n", screen);
 	}
 
 	[Fact]
